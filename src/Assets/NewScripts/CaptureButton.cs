@@ -1,0 +1,106 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class CaptureButton : BaseButton
+{
+    public Image image;
+    public Sprite normalImage;
+    public Sprite downImage;
+    public Text menuText;
+    public GameObject tipBack;
+
+    public override void LongPressDo()
+    {
+        base.LongPressDo();
+
+        PressDownDo();
+    }
+
+    public override void PressDownDo()
+    {
+        base.PressDownDo();
+
+        if(able)
+        {
+            menuText.color = new Color32(30, 30, 30, 220);
+            image.sprite = downImage;
+            tipBack.gameObject.SetActive(true);
+        }        
+    }
+
+    public override void PressUpDo()
+    {
+        base.PressUpDo();
+
+        if(able)
+        {
+            menuText.color = new Color32(254, 254, 254, 220);
+            image.sprite = normalImage;
+            tipBack.gameObject.SetActive(false);
+        }        
+    }
+
+    public override void ExitDo()
+    {
+        if(able)
+        {
+            menuText.color = new Color32(254, 254, 254, 220);
+            image.sprite = normalImage;
+            tipBack.gameObject.SetActive(false);
+        }
+
+        base.ExitDo();
+    }
+
+    public override void EnterDo()
+    {
+        if (able)
+        {
+            menuText.color = new Color32(30, 30, 30, 220);
+            image.sprite = downImage;
+            tipBack.gameObject.SetActive(true);
+        }        
+
+        base.EnterDo();
+    }
+
+    public override void Enable(bool data)
+    {
+        base.Enable(data);
+
+        if (data)
+        {
+            menuText.color = new Color32(254, 254, 254, 220);
+            image.color = new Color32(255, 255, 255, 220);
+            image.sprite = normalImage;
+        }
+
+        else
+        {
+            menuText.color = new Color32(180, 180, 180, 220);
+            image.color = new Color32(127, 127, 127, 220);
+            image.sprite = normalImage;
+        }
+
+        tipBack.gameObject.SetActive(false);
+    }
+
+    public override void Click()
+    {
+        if (able)
+        {
+            base.Click();
+
+            StartCoroutine(ClickShow());
+        }
+    }
+
+    IEnumerator ClickShow()
+    {
+        PressDownDo();
+        yield return new WaitForSeconds(0.2f);
+        PressUpDo();
+    }
+}

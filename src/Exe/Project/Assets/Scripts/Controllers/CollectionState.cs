@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CollectionState : State
+{
+	protected CollectionController owner;
+
+	protected virtual void Awake()
+	{
+		owner = GetComponent<CollectionController>();
+	}
+}

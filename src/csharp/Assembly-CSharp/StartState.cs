@@ -1,0 +1,8 @@
+public class StartState : State {
+
+	protected StartSceneController owner;
+
+	protected virtual void Awake() {
+		owner = GetComponent<StartSceneController>();
+	}
+}
