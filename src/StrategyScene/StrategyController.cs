@@ -404,7 +404,7 @@ public partial class StrategyController : StateMachine {
     /// 雇佣任务舰队全灭时
     /// </summary>
     /// <returns></returns>
-    public IEnumerator IFleetDestory(Fleet fleet, List<int> enemyFactionIds, bool isAssassin)
+    public IEnumerator IFleetDestory(Fleet fleet, List<int> enemyFactionIds, bool isAssassin = false)
     {
         fleet.status.Clear();
         fleet.lost = 3;

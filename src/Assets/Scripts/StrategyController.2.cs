@@ -189,14 +189,14 @@ public partial class StrategyController : StateMachine
                                 if (blankPoints.Count > 0)
                                 {
                                     BiasPoint newPos = blankPoints[UnityEngine.Random.Range(0, blankPoints.Count)];
-                                    Fleet fleet = new Fleet(Controller.playFaction, 55, newPos, 0, false);
-                                    player.AddSortFleet(fleet);
+                                    Fleet fleet2 = new Fleet(Controller.playFaction, 55, newPos, 0, false);
+                                    player.AddSortFleet(fleet2);
                                     GameObject fleetObject2 = Instantiate(Resources.Load("Prefabs/Strategy/fleet")) as GameObject;
                                     fleetObject2.transform.SetParent(fleetList, false);
-                                    fleetObject2.GetComponent<MapFleetController>().fleet = fleet;
-                                    fleet.controller = fleetObject2.GetComponent<MapFleetController>();
-                                    fleetObject2.GetComponent<RectTransform>().localPosition = PointtoPos(fleet.point);
-                                    GetStrategyPoint(fleet.point).fleet = fleet;
+                                    fleetObject2.GetComponent<MapFleetController>().fleet = fleet2;
+                                    fleet2.controller = fleetObject2.GetComponent<MapFleetController>();
+                                    fleetObject2.GetComponent<RectTransform>().localPosition = PointtoPos(fleet2.point);
+                                    GetStrategyPoint(fleet2.point).fleet = fleet2;
                                     fleetObject2.GetComponent<MapFleetController>().Show();
                                     break;
                                 }

@@ -4,6 +4,7 @@ using UnityEngine;
 /// 部队效果
 /// </summary>
 public class TroopEffect {
+    public const int PhaseShield = 9;
     public UnitEffect effect;
 
     //回合数

@@ -245,7 +245,7 @@ public partial class StrategyEnemyMonthState : StrategyState {
                         RemoveTalkListeners();
                         yield return new WaitForSeconds(0.2f);
                         owner.dialogueCtrl.talkUI.SetActive(value: false);
-                        yield return StartCoroutine(AutoBattle(inverse: true));
+                        yield return StartCoroutine(AutoBattle(playerFight: true));
                     } else {
                         SoundController.Instance.PlaySound("Effect/UI/buttonCancel");
                         RemoveTalkListeners();
@@ -500,6 +500,6 @@ public partial class StrategyEnemyMonthState : StrategyState {
             }
         }
 
-        yield return StartCoroutine(this.AutoBattle(inverse: false));
+        yield return StartCoroutine(this.AutoBattle(playerFight: false));
     }
 }

@@ -483,7 +483,7 @@ public class Fleet
 		return new Unit (unitType, exp, this, false);
 	}
 
-	public void RecruitUnit (int id, bool spend)
+	public void RecruitUnit (int id, bool spend = true)
 	{
 		Faction f = Informations.Instance.GetFaction (faction);
 		UnitTypeData ut = Informations.Instance.GetUnitTypeData (id);

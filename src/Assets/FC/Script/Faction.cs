@@ -31,6 +31,7 @@ public class Faction
         5：强大
         6：外族
     */
+    public class FactionStatus : global::FactionStatus { }
     public int factionFlag; //势力旗帜
     public int colorStyle;  //旗舰颜色
     public int roomStyle;   //内部装潢

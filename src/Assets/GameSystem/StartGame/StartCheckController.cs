@@ -77,6 +77,8 @@ public class StartCheckController : MonoBehaviour {
         cancelText.text = LanguageCollect.Instance.GetMenuName(cancel);
     }
 
+    public void Ask(int content, int ok, float cancel) => Ask(content, ok, (int)cancel);
+
     public void Check(int content, int check) {
 		OKButton.onClick.RemoveAllListeners();
 		cancelButton.onClick.RemoveAllListeners();

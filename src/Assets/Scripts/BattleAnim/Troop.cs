@@ -124,7 +124,7 @@ public partial class Troop : MonoBehaviour
 		{
 			SoundController.Instance.PlaySound("Effect/Map/radar");
 		}
-		List<Point> circle = battleCtrl.GetCircle(point, overhaul.effectRange, clearRange: true);
+		List<Point> circle = battleCtrl.GetCircle(point, overhaul.effectRange, hasCenter: true);
 		int newExp = 0;
 		foreach (Point item in circle)
 		{
@@ -209,7 +209,7 @@ public partial class Troop : MonoBehaviour
 	{
 		battleCtrl.ClearMoveRange();
 		UnitAbility replenish = Informations.Instance.GetUnitAbility(30);
-		List<Point> points = battleCtrl.GetCircle(point, replenish.effectRange, clearRange: false);
+		List<Point> points = battleCtrl.GetCircle(point, replenish.effectRange, hasCenter: false);
 		int newExp = 0;
 		yield return StartCoroutine(ShowAblityName(30));
 		foreach (Point p in points)
@@ -438,7 +438,7 @@ public partial class Troop : MonoBehaviour
 		currentEnergy -= weapon.Energy;
 		StartCoroutine(ShowWeaponName(weapon));
 		yield return StartCoroutine(EnergyAnim(beginEn, currentEnergy));
-		yield return StartCoroutine(IPointWeaponShow(target, weaponOrder, playerAtker: false, hitCounts, 47));
+		yield return StartCoroutine(IPointWeaponShow(target, weaponOrder, isDodge: false, hitCounts, 47));
 		int beginShiledEn = target.currentEnergy;
 		target.currentEnergy -= target.Shield.energy;
 		StartCoroutine(target.ShowShieldName(target.Shield));
@@ -549,7 +549,7 @@ public partial class Troop : MonoBehaviour
 		currentEnergy -= weapon.Energy;
 		StartCoroutine(ShowWeaponName(weapon));
 		yield return StartCoroutine(EnergyAnim(beginEn, currentEnergy));
-		yield return StartCoroutine(IPointWeaponShow(target, weaponOrder, playerAtker: false, hitCounts, 48));
+		yield return StartCoroutine(IPointWeaponShow(target, weaponOrder, isDodge: false, hitCounts, 48));
 		int beginShiledEn = target.currentEnergy;
 		target.currentEnergy -= target.Shield.energy;
 		StartCoroutine(target.ShowShieldName(target.Shield));
@@ -690,7 +690,7 @@ public partial class Troop : MonoBehaviour
 		int beginTargetPower = target.currentPower;
 		int beginTargetEnergy = target.currentEnergy;
 		int beginTargetMorale = target.currentMorale;
-		yield return StartCoroutine(IPointWeaponShow(target, weaponOrder, playerAtker: false, hitCounts, 45));
+		yield return StartCoroutine(IPointWeaponShow(target, weaponOrder, isDodge: false, hitCounts, 45));
 		yield return StartCoroutine(target.ShowHitCount(hitCount));
 		target.currentEnergy -= target.Shield.energy;
 		StartCoroutine(target.EnergyAnim(beginTargetEnergy, target.currentEnergy));

@@ -4,62 +4,6 @@ using System.Collections.Generic;
 
 public partial class Troop : MonoBehaviour
 {
-	public Unit unit;
-	
-	public Directions dir;
-
-	private BattleController battleCtrl;
-
-	public GameObject spriteBack;
-
-	public Transform[] unitTransforms;
-
-	public Weapon[] Weapons
-	{
-		get
-		{
-			Weapon[] result = new Weapon[2];
-			if (!(unit == null))
-			{
-				switch (unit.Model)
-				{
-				case 1:
-				case 2:
-				case 3:
-				case 4:
-					if (unit.Team)
-					{
-						result[0] = unit.weapons[0];
-						if (unit.weapons.Count > 1)
-						{
-							result[1] = unit.weapons[1];
-							if (unit.state == 1)
-							{
-								result[0] = unit.weapons[1];
-								result[1] = unit.weapons[0];
-							}
-						}
-					}
-					else
-					{
-						result[0] = unit.weapons[0];
-					}
-					break;
-				}
-			}
-			return result;
-		}
-	}
-
-	public UnitWeapon Shield => unit.shield;
-
-	[HideInInspector]
-	public List<TroopSpriteController> unitSprites;
-
-	public List<int> teamHurts;
-
-	public Point point;
-
 	private IEnumerator IMissle(GameObject missle, int hitReport)
 	{
 		if (battleCtrl.GetTile(point).discover)

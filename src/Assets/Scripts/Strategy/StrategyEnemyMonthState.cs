@@ -3,14 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-public class StrategyEnemyMonthState : StrategyState
+public partial class StrategyEnemyMonthState : StrategyState
 {
-	private bool isBreak;
-
-	private List<Fleet> aidFleets;
-
-	private List<int> aidDistance;
-
 	private IEnumerator GoHelpBattle(bool isAttack)
 	{
 		string speak = "";

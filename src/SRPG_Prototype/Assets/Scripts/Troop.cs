@@ -216,7 +216,7 @@ public partial class Troop : MonoBehaviour
     }
 
     //伤害计算
-    public int GetDamage(Troop enemy, Weapon weapon, UnitWeapon enemyShield, bool countAttack, bool ambush, int autoFacing)
+    public int GetDamage(Troop enemy, Weapon weapon, UnitWeapon enemyShield = null, bool countAttack = false, bool ambush = false, int autoFacing = -1)
     {
         Faction fac = Informations.Instance.GetFaction(Faction);
         Faction enemyFac = Informations.Instance.GetFaction(enemy.Faction);
@@ -932,7 +932,7 @@ public partial class Troop : MonoBehaviour
         }
         return false;
     }
-    public int CheckHit(Troop target, Weapon weapon, bool dodge, bool auto)    //武器对目标的命中率计算
+    public int CheckHit(Troop target, Weapon weapon, bool dodge = false, bool auto = false)    //武器对目标的命中率计算
     {
         if (weapon.ability.damageType == 1 || weapon.ability.damageType == 2 || weapon.ability.damageType == 5 ||
             weapon.ability.damageType == 6 || weapon.ability.damageType == 7 || weapon.ability.target== 2)

@@ -487,7 +487,7 @@ public partial class StrategyController : StateMachine
     /// </summary>
     /// <param name="center"></param>
     /// <param name="radius"></param>
-    public List<BiasPoint> GetCircle(BiasPoint center, int radius, bool hasCenter)
+    public List<BiasPoint> GetCircle(BiasPoint center, int radius, bool hasCenter = false)
     {
         List<BiasPoint> points = new List<BiasPoint>();
         points.Add(center);

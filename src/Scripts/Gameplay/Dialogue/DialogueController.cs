@@ -507,7 +507,7 @@ public class DialogueController : MonoBehaviour {
         }
     }
 
-    public IEnumerator SelectReinforcement(int commanderId, string speakText, int okbuttonName, int checkbuttonName, int cancelbuttonName, List<Fleet> fleets, List<int> distance)
+    public IEnumerator SelectReinforcement(int commanderId, string speakText, int okbuttonName, int checkbuttonName, int cancelbuttonName, List<Fleet> fleets = null, List<int> distance = null)
     {
         if (!talking)
         {
@@ -653,6 +653,7 @@ public class DialogueController : MonoBehaviour {
             }
         }
     }
+    public IEnumerator EventShort(string speakText, bool speakAuto = false, bool eventText = false) => EventShort(speakText, speakAuto || eventText);
 
     public IEnumerator TalkShort(int speaker, string speakText, bool isEnd)
     {
@@ -684,8 +685,9 @@ public class DialogueController : MonoBehaviour {
             }
         }
     }
+    public IEnumerator TalkShort(int speaker, string speakText, bool eventText = false, bool speakAuto = false, bool battleSpeak = false) => TalkShort(speaker, speakText, eventText || speakAuto || battleSpeak);
 
-    public IEnumerator RoomTalkShort(int speaker, string speakText, bool isEnd)
+    public IEnumerator RoomTalkShort(int speaker, string speakText, bool isEnd = false)
     {
         eventShow.gameObject.SetActive(true);
         yield return StartCoroutine(eventShow.Speak(speaker));

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 public partial class Troop : MonoBehaviour
 {
-    public void ActionOver(bool isFight)
+    public void ActionOver(bool over = false)
     {
         actionOver = true;
         moveBackUp = null;
@@ -28,7 +28,7 @@ public partial class Troop : MonoBehaviour
                 }
             }
         }
-        if (isFight && unit.AblityIds.Contains(25) && currentMove > 0 && !hitAndRun && !EffectListContain(4) && !EffectListContain(5) && !EffectListContain(12))
+        if (over && unit.AblityIds.Contains(25) && currentMove > 0 && !hitAndRun && !EffectListContain(4) && !EffectListContain(5) && !EffectListContain(12))
         {
             hitAndRun = true;
             StartCoroutine(TextAnim(Informations.Instance.GetUnitAbility(25).name));
@@ -70,7 +70,7 @@ public partial class Troop : MonoBehaviour
             }
         }
     }
-    public IEnumerator BuffPass(bool turnBegin)//回合开始或结束时，检查effectList里的每一项特效
+    public IEnumerator BuffPass(bool turnBegin = false)//回合开始或结束时，检查effectList里的每一项特效
     {
         bool needMoraleTest = false;//需要进行士气判定
         bool deathMark = false;//死亡标记

@@ -378,7 +378,7 @@ public partial class Troop : MonoBehaviour
         yield break;
     }
 
-    public IEnumerator TextAnim(int textId, int colorType)
+    public IEnumerator TextAnim(int textId, int colorType = 0)
     {
         if (!isRetreat && !isDestory)
         {

@@ -471,7 +471,7 @@ public partial class Troop : MonoBehaviour
         }
     }
 
-    IEnumerator IPointWeaponShow(Troop target, int weaponOrder, bool isDodge, List<int> hitCounts, int targetShield)
+    IEnumerator IPointWeaponShow(Troop target, int weaponOrder, bool isDodge, List<int> hitCounts, int targetShield = 0)
     {
         switch (Weapons[weaponOrder].ability.id)
         {

@@ -223,7 +223,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 						yield return StartCoroutine(owner.IFleetDestory(targets9[order], new List<int>
 						{
 							faction.id
-						}, destory: false));
+						}, isAssassin: false));
 					}
 					else if (targets9[order].status.Contains(1))
 					{
@@ -357,7 +357,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 				yield return StartCoroutine(owner.IFleetDestory(targets10[order], new List<int>
 				{
 					faction.id
-				}, destory: true));
+				}, isAssassin: true));
 				Faction targetFaction = Informations.Instance.GetFaction(targets10[order].faction);
 				if (targetFaction.factionStatus >= 7)
 				{
@@ -376,7 +376,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 				yield return StartCoroutine(owner.IFleetDestory(fleet, new List<int>
 				{
 					targets10[order].faction
-				}, destory: false));
+				}, isAssassin: false));
 				break;
 			}
 			AIRestFleet(fleet);
@@ -912,7 +912,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 				StrategyPoint tSp10 = owner.GetStrategyPoint(bPoint10);
 				if (tSp10.fleet != null && fleet.CheckEnemyFleet(tSp10.fleet) && Informations.Instance.GetFaction(tSp10.fleet.faction).factionSide != 10)
 				{
-					List<BiasPoint> tPoint = owner.GetCircle(tSp10.fleet.point, 1, Furthest: false);
+					List<BiasPoint> tPoint = owner.GetCircle(tSp10.fleet.point, 1, hasCenter: false);
 					if (tPoint.Count <= 0)
 					{
 						continue;
@@ -971,7 +971,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 				yield break;
 			}
 			List<Fleet> temp = new List<Fleet>();
-			List<BiasPoint> pPoint2 = owner.GetCircle(targets22[order].point, 1, Furthest: false);
+			List<BiasPoint> pPoint2 = owner.GetCircle(targets22[order].point, 1, hasCenter: false);
 			if (pPoint2.Count > 0)
 			{
 				for (int i = pPoint2.Count - 1; i >= 0; i--)
@@ -1799,7 +1799,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 				if (sp8.fleet != null && (fleet.faction == sp8.fleet.faction || faction.CheckFriend(sp8.fleet.faction)) && !sp8.fleet.status.Contains(7))
 				{
 					Informations.Instance.GetFaction(sp8.fleet.faction);
-					List<BiasPoint> tPoint3 = owner.GetCircle(sp8.fleet.point, 8, Furthest: false);
+					List<BiasPoint> tPoint3 = owner.GetCircle(sp8.fleet.point, 8, hasCenter: false);
 					if (tPoint3.Count <= 0)
 					{
 						continue;
@@ -1869,7 +1869,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 				break;
 			}
 			bool check = false;
-			List<BiasPoint> tPoint2 = owner.GetCircle(fleet.point, 8, Furthest: false);
+			List<BiasPoint> tPoint2 = owner.GetCircle(fleet.point, 8, hasCenter: false);
 			if (tPoint2.Count > 0)
 			{
 				for (int j4 = tPoint2.Count - 1; j4 >= 0; j4--)
