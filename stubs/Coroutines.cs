@@ -45,10 +45,5 @@ namespace UnityEngine
             this.routine = routine;
             stack.Push(routine);
         }
-
-        internal bool Runs(IEnumerator r)
-        {
-            return ReferenceEquals(routine, r);
-        }
     }
 }

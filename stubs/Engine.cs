@@ -130,6 +130,7 @@ namespace UnityEngine
             Frame();
         }
 
+        // The text typed into the InputField as a whole, then its onValueChanged.
         public static void Type(GameObject go, string text)
         {
             InputField field = go == null ? null : go.Existing<InputField>();
@@ -139,6 +140,14 @@ namespace UnityEngine
                 return;
             }
             field.text = text;
+            try
+            {
+                field.onValueChanged.Invoke(text);
+            }
+            catch (Exception e)
+            {
+                Runtime.Report(e, "input of " + Runtime.PathOf(go));
+            }
         }
 
         // One line per active object that has a Text with text: "path: text", in hierarchy order.

@@ -16,21 +16,5 @@ namespace UnityEngine
         {
             return Runtime.StartCoroutine(this, routine);
         }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in coroutines.ToArray())
-                if (c.Runs(routine)) Runtime.StopCoroutine(c);
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null) Runtime.StopCoroutine(routine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            Runtime.StopCoroutines(this);
-        }
     }
 }

@@ -597,6 +597,12 @@ namespace UnityEngine
                 GameObject found = Walk(c.go, parts, i + 1);
                 if (found != null) return found;
             }
+            // "name[n]": the n-th child of that name (instantiated list items share their name).
+            int open = parts[i].LastIndexOf('[');
+            if (open > 0 && parts[i].EndsWith("]") && int.TryParse(parts[i].Substring(open + 1, parts[i].Length - open - 2), out int n))
+                foreach (Transform c in go.transform.children)
+                    if (c.go.activeSelfField && !c.go.destroyed && c.go.name == parts[i].Substring(0, open) && n-- == 0)
+                        return Walk(c.go, parts, i + 1);
             return null;
         }
 

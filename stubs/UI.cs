@@ -65,7 +65,11 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
+        public class OnChangeEvent : UnityEvent<string> { }
+
         public string text { get; set; } = "";
+
+        public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
     }
 
     public class ContentSizeFitter : UIBehaviour

@@ -21,6 +21,13 @@ public abstract class Play
         Host.Boot();
     }
 
+    // Quits and starts the program again on the same data folder, as a new process would.
+    protected void Restart()
+    {
+        FreshStatics();
+        Host.Boot();
+    }
+
     // Plays typed host commands, one a line; returns the last command's screen.
     protected string Do(params string[] commands)
     {

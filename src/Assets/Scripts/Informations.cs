@@ -294,14 +294,6 @@ public class Informations
 		return Find(troopAnims, model);
 	}
 
-	/// <summary>
-	/// Where the buildings of a planet type stand on its surface and orbit views.
-	/// </summary>
-	public PlanetBuildingPos GetPlanetBuildingPos(int planetType)
-	{
-		return Find(planetBuildingPos, planetType);
-	}
-
 	public CollectionCommander GetCollectionCommander(int order)
 	{
 		return Find(collectionCommanders, order);

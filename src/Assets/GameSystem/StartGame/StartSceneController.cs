@@ -57,6 +57,11 @@ public class StartSceneController : StateMachine
 		customCoCtrl.gameObject.SetActive(false);
 		tipBack.SetActive(false);
 		fadeOut.gameObject.SetActive(false);
+		// What the scene wires to the custom commander's input fields.
+		customCoCtrl.nameInputFiled.onValueChanged.AddListener(text => customCoCtrl.OnChangeNameInput());
+		customCoCtrl.storyInputField.onValueChanged.AddListener(text => customCoCtrl.OnChangeStoryInput());
+		customCoCtrl.strategyInputField.onValueChanged.AddListener(text => customCoCtrl.OnChangeStrategySpeakInput());
+		customCoCtrl.tacticsInputField.onValueChanged.AddListener(text => customCoCtrl.OnChangeTacticSpeakInput());
 		ChangeState<StartInitState>();
 	}
 
