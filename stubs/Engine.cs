@@ -61,9 +61,13 @@ namespace UnityEngine
         // Moves the pointer (screen pixels, origin bottom left) off any clicked object, and sends the
         // message SetMousePosition(Vector2) to the active scripts that have it, as the input module would
         // (also sent once when a scene has been built; the pointer starts at the centre of the screen).
+        // The next frame sees the move on the mouse axes (Input "Mouse X/Y", Rewired actions "MouseX/Y").
         public static void SetMouse(float x, float y)
         {
+            Vector3 old = Input.mousePosition;
             Input.mousePosition = new Vector3(x, y, 0);
+            Input.nextAxes["Mouse X"] = Input.nextAxes["MouseX"] = x - old.x;
+            Input.nextAxes["Mouse Y"] = Input.nextAxes["MouseY"] = y - old.y;
             Point(null);
             SendMouse();
         }

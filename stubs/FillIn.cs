@@ -67,7 +67,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in fields)
                 {
-                    if (f.GetValue(c) != null) continue;
+                    if (f.GetValue(c) != null || f.FieldType == c.GetType()) continue;   // a link to another of its kind is set at run time (Troop.launchTroop)
                     object v = Make(f.FieldType, f.Name, c.transform, true);
                     if (v != null) f.SetValue(c, v);
                 }

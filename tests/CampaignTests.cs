@@ -5,11 +5,9 @@ using Xunit;
 // S03 new campaign, S04/S05 scenario editor, S09 tutorial start.
 public class CampaignTests : Play
 {
-    static readonly string[] FirstRun = { "click languageSetting/languageButton[0]", "click languageSetting/backButton" };
-
     public CampaignTests()
     {
-        Do(FirstRun);
+        FirstRun();
     }
 
     [Fact]
@@ -97,24 +95,6 @@ public class CampaignTests : Play
         NoErrors();
     }
 
-    // Two custom commanders made in the custom commander editor (S06), then the scenario editor opened.
-    void OpenScenarioEditor()
-    {
-        Do("click customButton");
-        MakeCommander(0, "Ada Stern");
-        MakeCommander(1, "Bo Lind");
-        Do("click customCoCtrl/mainBackButton", "click startButton");
-        Assert.IsType<StartEditSnrMainState>(CurrentState("StartGame"));
-    }
-
-    void MakeCommander(int slot, string name)
-    {
-        Do($"click customCoCtrl/customCommanderButtons[{slot}]", "click customCoCtrl/newButton", "click customCoCtrl/replacePortraitButton",
-            $"click customCoCtrl/portraitsBack/customPortraitButton(Clone)[{slot + 1}]", "click customCoCtrl/choosePortraitOKButton",
-            "click customCoCtrl/replaceFlagunitButton", $"click customCoCtrl/chooseUnitBack/customFlagunitButton(Clone)[{slot + 1}]",
-            "click customCoCtrl/chooseUnitOKButton", "type customCoCtrl/nameInputFiled " + name, "click customCoCtrl/editOKButton");
-    }
-
     ActiveCommander Active(int i) => Get<StartSceneController>("StartGame").activeCommanders[i];
 
     // The third faction on offer, as the placing screen lists them.
@@ -162,16 +142,6 @@ public class CampaignTests : Play
         Do("click editSnrCtrl/nextButton", "click selectCtrl/backButton");   // the faction list goes back to the editor
         Assert.IsType<StartEditSnrMainState>(CurrentState("StartGame"));
         NoErrors();
-    }
-
-    // Ada leads a new custom faction on the first free planet.
-    void MakeFaction()
-    {
-        Do("click editSnrCtrl/activeButton", "click editSnrCtrl/selectAllButton", "click editSnrCtrl/activeApplyButton",
-            "click editSnrCtrl/newFactionButton", "type editSnrCtrl/nameInputField Free Worlds", "type editSnrCtrl/leaderTitleInputField Speaker",
-            "click editSnrCtrl/sideButtons[1]", "click editSnrCtrl/editFlagButtons[3]", "click editSnrCtrl/goldButtons[2]",
-            "click editSnrCtrl/changeLeaderButton", "click editSnrCtrl/leaderBack/selectLeaderLine(Clone)[0]", "click editSnrCtrl/leaderOKButton",
-            "click editSnrCtrl/changePlanetButton", "click editSnrCtrl/planetButtonBack/customPlanetButton(Clone)[0]", "click editSnrCtrl/planetOKButton");
     }
 
     [Fact]

@@ -46,6 +46,116 @@ public abstract class Play
 
     protected void NoErrors() => Assert.Empty(Engine.Errors);
 
+    protected bool Shown(string path) => Engine.Find(path) != null;
+
+    protected void FirstRun() => Do("click languageSetting/languageButton[0]", "click languageSetting/backButton");
+
+    // A new campaign with the first faction on offer, on the map after the campaign goals.
+    protected void NewCampaign()
+    {
+        FirstRun();
+        Do("click startButton", "click selectCtrl/startButton", "click campaignSetting/okButton", "wait 10", "click gameGoalCtrl/okButton", "wait 1");
+    }
+
+    // Ends the month as a player would: answers the counsellor, reads every line, hires whoever offers to join
+    // (or refuses, when hire is false), closes the monthly report and the level-ups, until the map is the
+    // player's again. Returns every screen seen on the way.
+    protected string EndMonth(bool hire = true)
+    {
+        int month = Controller.month;
+        string seen = Do("click mainCtrl/endMonthButton");
+        for (int i = 0; i < 100 && !(Controller.month > month && CurrentState("StrategyController") is StrategyMainState && Shown("mainCtrl/endMonthButton")); i++)
+        {
+            string screen = Do("show");
+            seen += "\n" + screen;
+            if (screen.Contains("hireCtrl/candidateHirText")) Do(hire ? "click hireCtrl/candidateHireButton" : "click hireCtrl/refuseButton");
+            else if (screen.Contains("reportCtrl/OKText")) Do("click reportCtrl/OKButton");
+            else if (screen.Contains("commanderLevelUpCtrl/commanderName")) Do("click commanderLevelUpCtrl/okButton");
+            else if (Shown("dialogueCtrl/okButton")) Do("click dialogueCtrl/okButton");
+            else Do("key MouseLeftButton", "wait 2");
+        }
+        return seen + "\n" + Do("wait 2");
+    }
+
+    // Clicks the strategy map's tile (x, y) where the camera shows it on the screen, a pixel above its centre (the
+    // map reads the exact centre of a cell as its neighbour's).
+    protected string ClickTile(int x, int y)
+    {
+        Vector3 world = Engine.Find("StrategyController").GetComponent<StrategyController>().PointtoPos(new BiasPoint(x, y));
+        Camera cam = Camera.main;
+        float perPixel = 2f * cam.orthographicSize / Screen.height;
+        float px = Screen.width / 2f + (world.x - cam.transform.position.x) / perPixel;
+        float py = Screen.height / 2f + (world.y - cam.transform.position.y) / perPixel + 1;
+        return Do(FormattableString.Invariant($"mouse {px} {py}"), "key MouseLeftButton");
+    }
+
+    // Clicks the battle map's cell (x, y) where the camera shows it on the screen.
+    protected string ClickCell(int x, int y)
+    {
+        Vector3 world = BattleController.PointToPostion(new Point(x, y));
+        Camera cam = Camera.main;
+        float perPixel = 2f * cam.orthographicSize / Screen.height;
+        float px = Screen.width / 2f + (world.x - cam.transform.position.x) / perPixel;
+        float py = Screen.height / 2f + (world.y - cam.transform.position.y) / perPixel;
+        return Do(FormattableString.Invariant($"mouse {px} {py}"), "key MouseLeftButton");
+    }
+
+    // New campaign; the second fleet (Marcus Hale) flies in two months next to Orison, the unclaimed fortified planet
+    // at (72,44), and chooses it as the target: ends at the counsellor's question (okButton = battle, checkButton = auto).
+    protected void AttackOrison()
+    {
+        NewCampaign();
+        Do("click mainCtrl/fleetButton", "click mainCtrl/fleetListBack/fleetHeadButton(Clone)[1]");
+        ClickTile(70, 42);
+        Do("click FleetMenuCtrl/normalRestButton", "wait 1");
+        EndMonth();
+        Do("click mainCtrl/fleetListBack/fleetHeadButton(Clone)[1]");
+        ClickTile(71, 43);
+        Do("click FleetMenuCtrl/normalAttackButton");
+        ClickTile(72, 44);
+        Do("wait 4");
+    }
+
+    // AttackOrison, then the battle: the scene "Battle" at the player's first turn.
+    protected void ReachBattle()
+    {
+        AttackOrison();
+        Do("click dialogueCtrl/okButton", "wait 2");
+        for (int i = 0; i < 20 && !(Engine.CurrentScene == "Battle" && CurrentState("Board") is BattlePlayerTurnState); i++)
+            Do("key MouseLeftButton", "wait 1");
+    }
+
+    protected void SaveTo(int slot) =>
+        Do("click mainCtrl/saveButton", $"click saveLoadCtrl/slots[{slot}]", "click saveLoadCtrl/saveLoadButton", "wait 1", "click saveLoadCtrl/backButton");
+
+    // Two custom commanders made in the custom commander editor (S06), then the scenario editor opened.
+    protected void OpenScenarioEditor()
+    {
+        Do("click customButton");
+        MakeCommander(0, "Ada Stern");
+        MakeCommander(1, "Bo Lind");
+        Do("click customCoCtrl/mainBackButton", "click startButton");
+        Assert.IsType<StartEditSnrMainState>(CurrentState("StartGame"));
+    }
+
+    protected void MakeCommander(int slot, string name)
+    {
+        Do($"click customCoCtrl/customCommanderButtons[{slot}]", "click customCoCtrl/newButton", "click customCoCtrl/replacePortraitButton",
+            $"click customCoCtrl/portraitsBack/customPortraitButton(Clone)[{slot + 1}]", "click customCoCtrl/choosePortraitOKButton",
+            "click customCoCtrl/replaceFlagunitButton", $"click customCoCtrl/chooseUnitBack/customFlagunitButton(Clone)[{slot + 1}]",
+            "click customCoCtrl/chooseUnitOKButton", "type customCoCtrl/nameInputFiled " + name, "click customCoCtrl/editOKButton");
+    }
+
+    // Ada leads a new custom faction of that side button (the second: side 4) on the first free planet.
+    protected void MakeFaction(int side = 1)
+    {
+        Do("click editSnrCtrl/activeButton", "click editSnrCtrl/selectAllButton", "click editSnrCtrl/activeApplyButton",
+            "click editSnrCtrl/newFactionButton", "type editSnrCtrl/nameInputField Free Worlds", "type editSnrCtrl/leaderTitleInputField Speaker",
+            $"click editSnrCtrl/sideButtons[{side}]", "click editSnrCtrl/editFlagButtons[3]", "click editSnrCtrl/goldButtons[2]",
+            "click editSnrCtrl/changeLeaderButton", "click editSnrCtrl/leaderBack/selectLeaderLine(Clone)[0]", "click editSnrCtrl/leaderOKButton",
+            "click editSnrCtrl/changePlanetButton", "click editSnrCtrl/planetButtonBack/customPlanetButton(Clone)[0]", "click editSnrCtrl/planetOKButton");
+    }
+
     // A new process starts with the game's static fields as their initializers set them: the first
     // test takes them as they are, before any game code ran, and every test starts from a copy.
     static List<(FieldInfo field, object value)> initial;

@@ -8,36 +8,6 @@ using Xunit;
 // S06 custom commander editor, S07 loading a saved game, S08 the quick-save slot, and the save round trip of issue 3.
 public class SaveTests : Play
 {
-    void FirstRun() => Do("click languageSetting/languageButton[0]", "click languageSetting/backButton");
-
-    void NewCampaign()
-    {
-        FirstRun();
-        Do("click startButton", "click selectCtrl/startButton", "click campaignSetting/okButton", "wait 10", "click gameGoalCtrl/okButton", "wait 1");
-    }
-
-    bool Shown(string path) => Engine.Find(path) != null;
-
-    // Ends the month as a player would: answers the counsellor, reads every line, hires whoever offers to join
-    // and closes the monthly report, until the map is the player's again.
-    void EndMonth()
-    {
-        int month = Controller.month;
-        Do("click mainCtrl/endMonthButton");
-        for (int i = 0; i < 100 && !(Controller.month > month && CurrentState("StrategyController") is StrategyMainState); i++)
-        {
-            string screen = Do("show");
-            if (screen.Contains("hireCtrl/candidateHirText")) Do("click hireCtrl/candidateHireButton");
-            else if (screen.Contains("reportCtrl/OKText")) Do("click reportCtrl/OKButton");
-            else if (Shown("dialogueCtrl/okButton")) Do("click dialogueCtrl/okButton");
-            else Do("key MouseLeftButton", "wait 2");
-        }
-        Do("wait 2");
-    }
-
-    void SaveTo(int slot) =>
-        Do("click mainCtrl/saveButton", $"click saveLoadCtrl/slots[{slot}]", "click saveLoadCtrl/saveLoadButton", "wait 1", "click saveLoadCtrl/backButton");
-
     CustomCommander Slot(int i) => Informations.Instance.customCommanderTable[i];
 
     // A new commander in the selected slot, still in the editor: the second original portrait, the second flagship on offer and a name.

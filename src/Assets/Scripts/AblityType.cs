@@ -1,21 +1,21 @@
 /// <summary>
-/// Ability ids (UnitTypeData.ablitys) that give a troop an extra action button in battle.
-/// They follow the ability ids that the battle code tests by number (1..34).
+/// Ability ids (UnitTypeData.ablitys) that give a troop an extra action button in battle: the ids that
+/// BattlePlayerTroopControlState and the AI look for (dive 1, supply 2, repair 3, radar 7, focus 8, ...).
 /// </summary>
 public enum AblityType
 {
-	Attack = 35,
-	Energize = 36,
-	StrKill = 37,
-	SweepAttack = 38,
-	StrKillYH = 39,
-	JqfAttack = 40,
-	LianNu = 41,
-	StrTCLH = 42,
-	JqfDLL = 43,
-	JqfGH = 44,
-	JqfCLLL = 45,
-	JqfZZAOT = 46,
-	JqfZYYB = 47,
-	JqfCLLY = 48
+	Attack = 1,
+	Energize = 2,
+	StrKill = 3,
+	SweepAttack = 7,
+	StrKillYH = 8,
+	JqfAttack = 14,
+	LianNu = 16,
+	StrTCLH = 19,
+	JqfDLL = 21,
+	JqfGH = 22,
+	JqfCLLL = 24,
+	JqfZZAOT = 30,
+	JqfZYYB = 32,
+	JqfCLLY = 33
 }

@@ -1,0 +1,129 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// T06 attack with a fleet, T46 a battle result on the map, T07 capture; B01-B05 the battle's start and the player's turn.
+public class WarTests : Play
+{
+    BattleController Board => Engine.Find("Board").GetComponent<BattleController>();
+
+    State Map => CurrentState("StrategyController");
+
+    [Fact]
+    public void T06_B01_AttackOnAFortifiedPlanetOpensTheBattleAgainstItsFort()
+    {
+        ReachBattle();
+        Assert.Equal("Battle", Engine.CurrentScene);
+        Assert.Equal(3, BattleController.attackFleet.commander);
+        Assert.Null(BattleController.defenceFleet);
+        Assert.Equal((7, 7, 1), (BattleController.planetId, BattleController.systemId, BattleController.noPlanetFleetType));
+        Assert.Equal(1, Informations.Instance.planetWarCount[6]);
+
+        Assert.True(Board.playerAttack);
+        Assert.Equal(new[] { Sides.Player, Sides.Enemy }, Board.sideTurn);
+        Assert.Equal(1, Board.turnCount);
+        Assert.Equal(BattleController.attackFleet.units.Count, Board.playerTroops.Count);
+        Assert.NotEmpty(Board.enemyTroops.Concat(Board.forts));
+        Assert.IsType<BattlePlayerTurnState>(CurrentState("Board"));
+        NoErrors();
+    }
+
+    [Fact]
+    public void T06_BackReturnsToTheTargetsAndRightMouseToTheCommands()
+    {
+        AttackOrison();
+        Do("click dialogueCtrl/cancelButton");
+        Assert.IsType<StrategyFleetAttackState>(Map);
+        Assert.Equal("Strategy", Engine.CurrentScene);
+        ClickTile(60, 35);   // own fleet, not next to us: ignored
+        Assert.IsType<StrategyFleetAttackState>(Map);
+        Do("key MouseRightButton", "wait 1");
+        Assert.IsType<StrategyFleetMainState>(Map);
+        NoErrors();
+    }
+
+    [Fact]
+    public void T46_AutoBattleWonClearsTheFortAndTheReport()
+    {
+        AttackOrison();
+        Do("click dialogueCtrl/checkButton", "wait 4", "click dialogueCtrl/okButton", "wait 2");
+        for (int i = 0; i < 10 && !(Map is StrategyMainState && Informations.Instance.battleReport == null); i++)
+            Do("key MouseLeftButton", "wait 2");
+        Assert.Null(Informations.Instance.battleReport);
+        Assert.Null(BattleController.attackFleet);
+        Planet orison = Informations.Instance.GetPlanet(7);
+        Assert.False(orison.HasFort());
+        Assert.Equal(0, orison.faction);
+        Assert.Equal("Strategy", Engine.CurrentScene);
+        NoErrors();
+    }
+
+    [Fact]
+    public void B02_B03_EndingTheTurnAsksFirstThenTheFortActsAndTheNextTurnAddsTP()
+    {
+        ReachBattle();
+        int tp = Board.playerTP;
+        string screen = Do("click mainUICtrl/endTurnButton", "wait 3");
+        Assert.Contains(LanguageCollect.Instance.GetMenuName(607), screen);
+        Do("click dialogueCtrl/cancelButton", "wait 1");
+        Assert.IsType<BattlePlayerTurnState>(CurrentState("Board"));
+        Assert.Equal(1, Board.turnCount);
+
+        Do("click mainUICtrl/endTurnButton", "wait 3", "click dialogueCtrl/okButton", "wait 3");
+        for (int i = 0; i < 10 && !(CurrentState("Board") is BattlePlayerTurnState); i++)
+            Do("key MouseLeftButton", "wait 2");
+        Assert.IsType<BattlePlayerTurnState>(CurrentState("Board"));
+        Assert.Equal(2, Board.turnCount);
+        Assert.Equal(tp + Informations.tacticsAutoAdd, Board.playerTP);
+        Assert.All(Board.playerTroops, t => Assert.False(t.actionOver));
+        NoErrors();
+    }
+
+    [Fact]
+    public void B04_B05_TroopMovesAndTheMoveIsTakenBack()
+    {
+        ReachBattle();
+        Troop flagship = Board.playerTroops[0];
+        Point start = flagship.point;
+        ClickCell(start.x, start.y);
+        Assert.IsType<BattlePlayerTroopMoveState>(CurrentState("Board"));
+        ClickCell(start.x, start.y + 9);   // out of reach: ignored
+        Assert.IsType<BattlePlayerTroopMoveState>(CurrentState("Board"));
+
+        ClickCell(start.x, start.y + 2);
+        Assert.IsType<BattlePlayerTroopControlState>(CurrentState("Board"));
+        Assert.Equal((start.x, start.y + 2), (flagship.point.x, flagship.point.y));
+        Assert.Same(flagship, Board.GetTile(flagship.point).troop);
+
+        Do("key MouseRightButton", "wait 1");
+        Assert.IsType<BattlePlayerTroopMoveState>(CurrentState("Board"));
+        Assert.Equal((start.x, start.y), (flagship.point.x, flagship.point.y));
+        Do("key MouseRightButton", "wait 1");
+        Assert.IsType<BattlePlayerTurnState>(CurrentState("Board"));
+        NoErrors();
+    }
+    [Fact]
+    public void T07_AssaultWearsDownTheDefenceOfAPlanetWithoutFort()
+    {
+        AttackOrison();
+        Do("click dialogueCtrl/checkButton", "wait 4", "click dialogueCtrl/okButton", "wait 2");
+        for (int i = 0; i < 10 && !(Map is StrategyMainState && Informations.Instance.battleReport == null); i++)
+            Do("key MouseLeftButton", "wait 2");
+        EndMonth();
+        Do("click mainCtrl/fleetListBack/fleetHeadButton(Clone)[1]");
+        ClickTile(72, 44);   // onto Orison, its fort gone
+        Planet orison = Informations.Instance.GetPlanet(7);
+        int defense = orison.defense;
+        Do("click FleetMenuCtrl/normalCaptureButton", "wait 1");
+        Assert.IsType<StrategyFleetCaptureState>(Map);
+        Assert.False(Shown("captureCtrl/nuclearButton") || Shown("captureCtrl/plagueButton"));   // the fleet has neither
+
+        Assert.Contains("Assault Orison?", Do("click captureCtrl/assaultButton", "wait 3"));
+        for (int i = 0; i < 5 && Map is StrategyFleetCaptureState; i++)
+            Do("key MouseLeftButton", "wait 2");
+        Assert.IsType<StrategyMainState>(Map);
+        Assert.True(orison.defense < defense && orison.defense > 0);
+        Assert.Equal(0, orison.faction);
+        NoErrors();
+    }
+}
