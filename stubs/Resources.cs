@@ -41,18 +41,10 @@ namespace UnityEngine
             return made;
         }
 
-        // A battle map prefab holds its grid sprite as its first child.
-        private static GameObject MakePrefab(string path, string last)
-        {
-            var prefab = new GameObject(last, true);
-            if (path.StartsWith("Prefabs/Battle/Maps/")) Runtime.SetParent(new GameObject("grid", true).AddComponent<SpriteRenderer>().transform, prefab.transform, false);
-            return prefab;
-        }
-
         private static Object Make(string path, Type type)
         {
             string last = path.Substring(path.LastIndexOf('/') + 1);
-            if (type == typeof(GameObject) || type == typeof(Object)) return MakePrefab(path, last);
+            if (type == typeof(GameObject) || type == typeof(Object)) return new GameObject(last, true);
             if (type == typeof(TextAsset))
             {
                 foreach (string ext in new[] { ".txt", ".csv", ".bytes" })

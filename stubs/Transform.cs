@@ -41,8 +41,10 @@ namespace UnityEngine
 
         public int childCount { get { return children.Count; } }
 
+        // A child the missing scene or prefab would have held is made blank when first asked for.
         public Transform GetChild(int index)
         {
+            while (children.Count <= index) Runtime.SetParent(new GameObject("child" + children.Count, true).transform, this, false);
             return children[index];
         }
 

@@ -1,26 +1,56 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
+// T07 a siege carried to the end.
 public class WarTests2 : Play
 {
     State Map => CurrentState("StrategyController");
-    static void Log(string s) => File.AppendAllText("/tmp/jwar2/log.txt", s + "\n");
 
-    [Fact]
-    public void Explore()
+    // Reads on (left clicks) until the map is the player's again.
+    string ReadOn()
+    {
+        string seen = "";
+        for (int i = 0; i < 10 && !(Map is StrategyMainState && Shown("mainCtrl/endMonthButton")); i++)
+            seen += Do("key MouseLeftButton", "wait 2");
+        return seen;
+    }
+
+    // AttackOrison won by the auto battle (its fort is gone), then the fleet flies onto Orison the next month.
+    void OntoOrison()
     {
         AttackOrison();
         Do("click dialogueCtrl/checkButton", "wait 4", "click dialogueCtrl/okButton", "wait 2");
-        for (int i = 0; i < 10 && !(Map is StrategyMainState && Informations.Instance.battleReport == null); i++)
-            Do("key MouseLeftButton", "wait 2");
+        ReadOn();
         EndMonth();
         Do("click mainCtrl/fleetListBack/fleetHeadButton(Clone)[1]");
         ClickTile(72, 44);
+    }
+
+    [Fact]
+    public void T07_BombingEveryMonthTakesTheUnclaimedPlanet()
+    {
+        OntoOrison();
         Planet orison = Informations.Instance.GetPlanet(7);
-        Fleet f = Informations.Instance.GetFaction(1).fleets.First(x => x.commander == 3);
-        Log($"def {orison.defense} assault {f.TotalAssault} bomb {f.TotalBombing} res {orison.GetAssaultResult(f)} fleetpower {f.TotalPower}");
-        foreach (var fl in Informations.Instance.GetFaction(1).fleets) Log($"fleet {fl.commander} at {fl.point.x},{fl.point.y} assault {fl.TotalAssault} bomb {fl.TotalBombing} nuc {fl.Nuclear}");
+        Faction player = Informations.Instance.GetFaction(1);
+        string screen = "";
+        for (int month = 0; month < 4; month++)
+        {
+            if (month > 0)
+            {
+                EndMonth();
+                Do("click mainCtrl/fleetListBack/fleetHeadButton(Clone)[1]");
+                ClickTile(72, 44);   // stays over Orison: its commands
+            }
+            Assert.Equal(200 - 50 * month, orison.defense);   // no recovery while besieged
+            screen += Do("click FleetMenuCtrl/normalCaptureButton", "wait 1", "click captureCtrl/bombingButton", "wait 3");
+            screen += ReadOn();
+        }
+        Assert.Contains("Orison was bombed. Value -50.", screen);   // the first bombing also razed a building
+        Assert.Contains("Orison is ours now.", screen);
+        Assert.Equal((0, 1, 1), (orison.defense, orison.faction, orison.HQlevel));
+        Assert.Contains(7, player.planets);
+        Assert.True(player.fleets.First(f => f.commander == 3).actOver);
+        NoErrors();
     }
 }

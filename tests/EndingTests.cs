@@ -1,0 +1,23 @@
+using Xunit;
+
+// T41 the AI's envoys at the end of a month. T42 (victory/defeat), T31 (the Ark) and B17's winning exit are not reached
+// here: see the notes in the report.
+public class EndingTests : Play
+{
+    static Faction F(int id) => Informations.Instance.GetFaction(id);
+
+    [Fact]
+    public void T41_FrontierLeagueEnvoysDeclareWarInTheSecondMonth()
+    {
+        NewCampaign();
+        EndMonth();
+        Assert.DoesNotContain(4, F(1).enemies);
+        string seen = EndMonth();
+        Assert.Contains("talkText: First Consul, envoys from Frontier League have arrived.", seen);
+        Assert.Contains("talkText: First Consul, Frontier League declares war on us.", seen);
+        Assert.Contains("talkText: Frontier League declared war on us. Relations -50.", seen);
+        Assert.Contains(4, F(1).enemies);
+        Assert.Contains(1, F(4).enemies);
+        NoErrors();
+    }
+}

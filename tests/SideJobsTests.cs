@@ -1,0 +1,169 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// T12 fleet info and skill chips, T14 transfer between fleets, T32 hive mind, T35 faction garage. The side-3 and side-10
+// factions are custom factions made in the scenario editor (custom sides 6 and 8).
+public class SideJobsTests : Play
+{
+    static Faction F(int id) => Informations.Instance.GetFaction(id);
+
+    Faction Player => F(Controller.playFaction);
+
+    State Now => CurrentState("StrategyController");
+
+    bool Enabled(string path) => Get<UnityEngine.UI.Button>(path).enabled;
+
+    // A new campaign with the faction of that head on the selection screen, played up to the map.
+    void Campaign(int head)
+    {
+        FirstRun();
+        Do("click startButton", $"click selectCtrl/factionHeads[{head}]", "click selectCtrl/startButton", "click campaignSetting/okButton",
+            "wait 10", "click gameGoalCtrl/okButton", "wait 1");
+        Assert.IsType<StrategyMainState>(Now);
+    }
+
+    // Waits for the question to be written out, then answers it with that dialogue button.
+    void Answer(string button)
+    {
+        for (int i = 0; i < 10 && !Shown("dialogueCtrl/" + button); i++) Do("wait 1");
+        Assert.True(Shown("dialogueCtrl/" + button), Do("show"));
+        Do("click dialogueCtrl/" + button);
+    }
+
+    // Reads the lines that follow until the dialogue closes; returns what was shown.
+    string ReadOn()
+    {
+        string screen = "";
+        for (int i = 0; i < 20 && Shown("dialogueCtrl/talkUI"); i++) screen += Do("wait 1", "key MouseLeftButton");
+        return screen + Do("wait 1");
+    }
+
+    // A custom faction of that side button, made in the scenario editor and played up to the map.
+    void CustomCampaign(int side)
+    {
+        FirstRun();
+        OpenScenarioEditor();
+        MakeFaction(side);
+        Do("click editSnrCtrl/learningPointButtons[2]", "click editSnrCtrl/saveButton", "click editSnrCtrl/nextButton", "click selectCtrl/customFactionHeads[0]",
+            "click selectCtrl/startButton", "click campaignSetting/okButton", "wait 10");
+        string screen = "";
+        for (int i = 0; i < 8 && !screen.Contains("gameGoalCtrl/okText"); i++)
+            screen = Do("key MouseLeftButton", "wait 2", "show");
+        Do("click gameGoalCtrl/okButton");
+        ReadOn();
+        Assert.IsType<StrategyMainState>(Now);
+    }
+
+    // Opens the commands of the player's first fleet without moving it.
+    void CommandFirstFleet()
+    {
+        Do("click mainCtrl/fleetButton", "click mainCtrl/fleetListBack/fleetHeadButton(Clone)[0]", "click mainCtrl/fleetListBack/fleetHeadButton(Clone)[0]");
+        Assert.IsType<StrategyFleetMainState>(Now);
+    }
+
+    [Fact]
+    public void T14_UnitsAreSwappedWithTheNeighbouringFleet()
+    {
+        Campaign(2);   // the Free Traders' Guild: Dara Quell at (70,28), Tobin Marsh at (72,30)
+        Fleet dara = Player.fleets[0], tobin = Player.fleets[1];
+        Do("click mainCtrl/fleetButton", "click mainCtrl/fleetListBack/fleetHeadButton(Clone)[1]");
+        ClickTile(71, 28);   // Tobin moves beside Dara
+        Do("wait 2", "click FleetMenuCtrl/normalTransferButton", "wait 1");
+        Assert.IsType<StrategyFleetTransferSelectState>(Now);
+        ClickTile(74, 30);   // not a fleet of ours
+        Assert.IsType<StrategyFleetTransferSelectState>(Now);
+        ClickTile(70, 28);
+        Assert.IsType<StrategyFleetTransferState>(Now);
+        Unit given = dara.units[1], taken = tobin.units[2];
+
+        Do("click fleetTransferCtrl/leftUnitSolts[1]/unitButton(Clone)");
+        Assert.True(Shown("fleetTransferCtrl/transferButtonToRight"));
+        Assert.Contains("rightMessagePanel/transferMessage(Clone): Over the command limit.", Do("click fleetTransferCtrl/transferButtonToRight"));
+        Assert.False(Enabled("fleetTransferCtrl/actButton"));   // Tobin's 55 command cannot take 5 more
+        Do("click fleetTransferCtrl/backButton", "wait 1");
+        Assert.IsType<StrategyFleetTransferSelectState>(Now);
+        Assert.Contains(given, dara.units);
+
+        ClickTile(70, 28);
+        Do("click fleetTransferCtrl/leftUnitSolts[1]/unitButton(Clone)", "click fleetTransferCtrl/rightUnitSolts[2]/unitButton(Clone)",
+            "click fleetTransferCtrl/transferButtonLeftRight");
+        Assert.True(Enabled("fleetTransferCtrl/actButton"));
+        Assert.Contains("talkText: The units have moved to the fleet of Dara Quell.", Do("click fleetTransferCtrl/actButton", "wait 3"));
+        ReadOn();
+        Assert.IsType<StrategyMainState>(Now);
+        Assert.Contains(taken, dara.units);
+        Assert.Contains(given, tobin.units);
+        Assert.True(tobin.actOver);
+        Assert.False(dara.actOver);
+        NoErrors();
+    }
+
+    [Fact]
+    public void T35_TheSalvageGarageIsEnlargedForSupplies()
+    {
+        CustomCampaign(5);
+        Assert.Equal(3, Player.factionSide);
+        Assert.Contains("garageCtrl/keeingUnitsCount: 0 / 5", Do("click mainCtrl/garageButton", "wait 1", "show"));
+        Do("click garageCtrl/upgradeButton");
+        Answer("cancelButton");
+        Assert.Equal((0, 6000), (Player.garageLevel, Player.supply));
+
+        Do("wait 1", "click garageCtrl/upgradeButton");
+        Answer("okButton");
+        Assert.Contains("garageCtrl/keeingUnitsCount: 0 / 8", Do("wait 1", "show"));
+        Assert.Equal((1, 4000), (Player.garageLevel, Player.supply));
+        Do("click garageCtrl/backButton", "wait 1");
+        Assert.IsType<StrategyMainState>(Now);
+        NoErrors();
+    }
+
+    [Fact]
+    public void T32_TheHiveCallsTheDragonOnce()
+    {
+        CustomCampaign(7);
+        Assert.Equal(10, Player.factionSide);
+        Assert.Contains("hiveMindCtrl/essenceCount: 10", Do("click mainCtrl/hiveMindButton", "wait 1", "show"));
+        Do("click hiveMindCtrl/callDragonButton", "wait 4");
+        ReadOn();
+        Assert.Equal(0, Player.essence);
+        Assert.True(Controller.historyEvents[16]);
+        Assert.Contains(F(12).fleets, f => f.commander == 69);
+        Assert.Contains(Informations.Instance.alienRogueList, r => r.id == 76);
+        Assert.False(Shown("hiveMindCtrl/callDragonBack"));
+        Do("click hiveMindCtrl/callDragonButton", "wait 2");   // called once
+        Assert.Equal(1, F(12).fleets.Count(f => f.commander == 69));
+        Assert.False(Enabled("hiveMindCtrl/apostles[6]/reshapeButton"));   // apostle 76 waits three months, and 5 essence
+        Do("click hiveMindCtrl/backButton", "wait 1");
+        Assert.IsType<StrategyMainState>(Now);
+        NoErrors();
+    }
+
+    [Fact]
+    public void T12_ASkillChipIsMadeAndImplanted()
+    {
+        CustomCampaign(5);   // 300 learning points, one research centre
+        CommandFirstFleet();
+        Commander ada = Informations.Instance.GetCommander(Player.fleets[0].commander);
+        Do("click FleetMenuCtrl/normalInfoButton", "wait 1");
+        Assert.IsType<StrategyFleetInfoState>(Now);
+        Do("click fleetInfoCtrl/skillchipButton", "wait 1");
+        Assert.IsType<StrategyFleetSkillState>(Now);
+        Do("click CommanderSkillChipCtrl/makeSkillChipButton", "wait 1");
+        int chip = Array.FindIndex(Player.chips, n => n == 1) + 1;
+        Assert.True(chip > 0);
+        Assert.Equal((0, 1), (Player.learningPoint, Player.skillChipProduced));
+        Assert.False(Enabled("CommanderSkillChipCtrl/makeSkillChipButton"));   // the one research centre made its chip
+
+        Do("click CommanderSkillChipCtrl/factionChipPanel/chipButton(Clone)", "click CommanderSkillChipCtrl/chipSlots[0]",
+            "click CommanderSkillChipCtrl/implantButton", "wait 1");
+        Assert.Equal(chip, ada.skills[0]);
+        Assert.Equal(0, Player.chips[chip - 1]);
+        Do("click CommanderSkillChipCtrl/chipSlots[0]");
+        Assert.False(Enabled("CommanderSkillChipCtrl/removeButton"));   // removing costs 100 learning points
+        Do("click CommanderSkillChipCtrl/backButton", "wait 1");
+        Assert.IsNotType<StrategyFleetSkillState>(Now);
+        NoErrors();
+    }
+}
