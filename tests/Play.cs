@@ -125,25 +125,44 @@ public abstract class Play
             Do("key MouseLeftButton", "wait 1");
     }
 
+    // Waits for the question to be written out, then answers it with that dialogue button.
+    protected void Answer(string button)
+    {
+        for (int i = 0; i < 10 && !Shown("dialogueCtrl/" + button); i++) Do("wait 1");
+        Assert.True(Shown("dialogueCtrl/" + button), Do("show"));
+        Do("click dialogueCtrl/" + button);
+    }
+
+    // Reads the lines that follow until the dialogue closes; returns what was shown.
+    protected string ReadOn()
+    {
+        string screen = "";
+        for (int i = 0; i < 20 && Shown("dialogueCtrl/talkUI"); i++) screen += Do("wait 1", "key MouseLeftButton");
+        return screen + Do("wait 1");
+    }
+
     protected void SaveTo(int slot) =>
         Do("click mainCtrl/saveButton", $"click saveLoadCtrl/slots[{slot}]", "click saveLoadCtrl/saveLoadButton", "wait 1", "click saveLoadCtrl/backButton");
 
     // Two custom commanders made in the custom commander editor (S06), then the scenario editor opened.
-    protected void OpenScenarioEditor()
+    protected void OpenScenarioEditor(params string[] adaMore)
     {
         Do("click customButton");
-        MakeCommander(0, "Ada Stern");
+        MakeCommander(0, "Ada Stern", adaMore);
         MakeCommander(1, "Bo Lind");
         Do("click customCoCtrl/mainBackButton", "click startButton");
         Assert.IsType<StartEditSnrMainState>(CurrentState("StartGame"));
     }
 
-    protected void MakeCommander(int slot, string name)
+    // more: further clicks in the editor before OK (e.g. a strategy chosen).
+    protected void MakeCommander(int slot, string name, params string[] more)
     {
         Do($"click customCoCtrl/customCommanderButtons[{slot}]", "click customCoCtrl/newButton", "click customCoCtrl/replacePortraitButton",
             $"click customCoCtrl/portraitsBack/customPortraitButton(Clone)[{slot + 1}]", "click customCoCtrl/choosePortraitOKButton",
             "click customCoCtrl/replaceFlagunitButton", $"click customCoCtrl/chooseUnitBack/customFlagunitButton(Clone)[{slot + 1}]",
-            "click customCoCtrl/chooseUnitOKButton", "type customCoCtrl/nameInputFiled " + name, "click customCoCtrl/editOKButton");
+            "click customCoCtrl/chooseUnitOKButton", "type customCoCtrl/nameInputFiled " + name);
+        Do(more);
+        Do("click customCoCtrl/editOKButton");
     }
 
     // Ada leads a new custom faction of that side button (the second: side 4) on the first free planet.
@@ -154,6 +173,24 @@ public abstract class Play
             $"click editSnrCtrl/sideButtons[{side}]", "click editSnrCtrl/editFlagButtons[3]", "click editSnrCtrl/goldButtons[2]",
             "click editSnrCtrl/changeLeaderButton", "click editSnrCtrl/leaderBack/selectLeaderLine(Clone)[0]", "click editSnrCtrl/leaderOKButton",
             "click editSnrCtrl/changePlanetButton", "click editSnrCtrl/planetButtonBack/customPlanetButton(Clone)[0]", "click editSnrCtrl/planetOKButton");
+    }
+
+    // A custom faction of that side button, led by Ada (adaMore: further clicks in her editor), made in the scenario
+    // editor and played up to the map.
+    protected void CustomCampaign(int side, params string[] adaMore)
+    {
+        FirstRun();
+        OpenScenarioEditor(adaMore);
+        MakeFaction(side);
+        Do("click editSnrCtrl/learningPointButtons[2]", "click editSnrCtrl/saveButton", "click editSnrCtrl/nextButton", "click selectCtrl/customFactionHeads[0]",
+            "click selectCtrl/startButton", "click campaignSetting/okButton", "wait 10");
+        string screen = "";
+        for (int i = 0; i < 8 && !screen.Contains("gameGoalCtrl/okText"); i++)
+            screen = Do("key MouseLeftButton", "wait 2", "show");
+        Do("click gameGoalCtrl/okButton");
+        for (int i = 0; i < 20 && Shown("dialogueCtrl/talkUI"); i++) Do("wait 1", "key MouseLeftButton");
+        Do("wait 1");
+        Assert.IsType<StrategyMainState>(CurrentState("StrategyController"));
     }
 
     // A new process starts with the game's static fields as their initializers set them: the first

@@ -17,21 +17,6 @@ public class PolicyDiplomacyTests : Play
     static Faction F(int id) => Informations.Instance.GetFaction(id);
 
     // Waits for the question to be written out, then answers it with that dialogue button.
-    void Answer(string button)
-    {
-        for (int i = 0; i < 10 && !Shown("dialogueCtrl/" + button); i++) Do("wait 1");
-        Assert.True(Shown("dialogueCtrl/" + button), Do("show"));
-        Do("click dialogueCtrl/" + button);
-    }
-
-    // Reads the lines that follow until the dialogue closes; returns what was shown.
-    string ReadOn()
-    {
-        string screen = "";
-        for (int i = 0; i < 20 && Shown("dialogueCtrl/talkUI"); i++) screen += Do("wait 1", "key MouseLeftButton");
-        return screen + Do("wait 1");
-    }
-
     // Opens diplomacy and selects that faction's flag.
     void Diplomacy(int faction)
     {

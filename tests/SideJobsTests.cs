@@ -25,37 +25,6 @@ public class SideJobsTests : Play
     }
 
     // Waits for the question to be written out, then answers it with that dialogue button.
-    void Answer(string button)
-    {
-        for (int i = 0; i < 10 && !Shown("dialogueCtrl/" + button); i++) Do("wait 1");
-        Assert.True(Shown("dialogueCtrl/" + button), Do("show"));
-        Do("click dialogueCtrl/" + button);
-    }
-
-    // Reads the lines that follow until the dialogue closes; returns what was shown.
-    string ReadOn()
-    {
-        string screen = "";
-        for (int i = 0; i < 20 && Shown("dialogueCtrl/talkUI"); i++) screen += Do("wait 1", "key MouseLeftButton");
-        return screen + Do("wait 1");
-    }
-
-    // A custom faction of that side button, made in the scenario editor and played up to the map.
-    void CustomCampaign(int side)
-    {
-        FirstRun();
-        OpenScenarioEditor();
-        MakeFaction(side);
-        Do("click editSnrCtrl/learningPointButtons[2]", "click editSnrCtrl/saveButton", "click editSnrCtrl/nextButton", "click selectCtrl/customFactionHeads[0]",
-            "click selectCtrl/startButton", "click campaignSetting/okButton", "wait 10");
-        string screen = "";
-        for (int i = 0; i < 8 && !screen.Contains("gameGoalCtrl/okText"); i++)
-            screen = Do("key MouseLeftButton", "wait 2", "show");
-        Do("click gameGoalCtrl/okButton");
-        ReadOn();
-        Assert.IsType<StrategyMainState>(Now);
-    }
-
     // Opens the commands of the player's first fleet without moving it.
     void CommandFirstFleet()
     {

@@ -8,7 +8,7 @@ public class WarTests2 : Play
     State Map => CurrentState("StrategyController");
 
     // Reads on (left clicks) until the map is the player's again.
-    string ReadOn()
+    string ReadUntilTheMap()
     {
         string seen = "";
         for (int i = 0; i < 10 && !(Map is StrategyMainState && Shown("mainCtrl/endMonthButton")); i++)
@@ -21,7 +21,7 @@ public class WarTests2 : Play
     {
         AttackOrison();
         Do("click dialogueCtrl/checkButton", "wait 4", "click dialogueCtrl/okButton", "wait 2");
-        ReadOn();
+        ReadUntilTheMap();
         EndMonth();
         Do("click mainCtrl/fleetListBack/fleetHeadButton(Clone)[1]");
         ClickTile(72, 44);
@@ -44,7 +44,7 @@ public class WarTests2 : Play
             }
             Assert.Equal(200 - 50 * month, orison.defense);   // no recovery while besieged
             screen += Do("click FleetMenuCtrl/normalCaptureButton", "wait 1", "click captureCtrl/bombingButton", "wait 3");
-            screen += ReadOn();
+            screen += ReadUntilTheMap();
         }
         Assert.Contains("Orison was bombed. Value -50.", screen);   // the first bombing also razed a building
         Assert.Contains("Orison is ours now.", screen);
