@@ -1,10 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 // B17 the winning exit from a battle: Marcus Hale (Solar Concord) beats the lone flagship of a custom faction made in
-// the scenario editor on the wasteland next to him. T45/T11/T33: see the notes in the report.
+// the scenario editor on the wasteland next to him. T40: an AI fleet attacks the custom faction's lone flagship.
 public class CaptureTests : Play
 {
     static Faction F(int id) => Informations.Instance.GetFaction(id);
@@ -131,4 +132,79 @@ public class CaptureTests : Play
         NoErrors();
     }
 
+    // T40: the custom faction (side 3) at war with the Vex Directorate (faction 2); Ada's lone flagship (950) flies each
+    // month as near as she can to Unit Seven's fleet (commander 11, 2900): in the fifth month's AI turn it attacks her.
+    Fleet AttackedByUnitSeven()
+    {
+        CustomCampaign(5);
+        DeclareWar(2);
+        StrategyController map = Engine.Find("StrategyController").GetComponent<StrategyController>();
+        Fleet ada = F(Controller.playFaction).fleets[0];
+        for (int month = 0; month < 5; month++)
+        {
+            BiasPoint unitSeven = F(2).fleets[1].point;
+            List<BiasPoint> beside = map.GetCircle(unitSeven, 1, false);
+            BiasPoint to = map.GetMovePoints(ada, false).OrderBy(p => beside.Any(q => q.x == p.x && q.y == p.y) ? 0 : 1)
+                .ThenBy(p => Vector3.Distance(map.PointtoPos(p), map.PointtoPos(unitSeven))).First();
+            if (!Shown("mainCtrl/fleetListBack/fleetHeadButton(Clone)")) Do("click mainCtrl/fleetButton");
+            Do("click mainCtrl/fleetListBack/fleetHeadButton(Clone)[0]");
+            ClickTile(to.x, to.y);
+            Do("wait 2", "click FleetMenuCtrl/normalRestButton", "wait 1");
+            if (month < 4) EndMonth(false);
+        }
+        Assert.Equal((78, 35), (ada.point.x, ada.point.y));
+        Do("click mainCtrl/endMonthButton");
+        string screen = "";
+        for (int i = 0; i < 40 && !Shown("dialogueCtrl/checkButton"); i++)
+            screen = Shown("dialogueCtrl/okButton") ? Do("click dialogueCtrl/okButton") : Do("key MouseLeftButton", "wait 2");
+        Assert.Contains("talkText: Speaker, Vex Directorate under Unit Seven attacks our fleet!", Do("wait 2", "show"));
+        return ada;
+    }
+
+    // Reads on through the rest of that month's AI turn and report, until the map is the player's again.
+    string FinishMonth(int month)
+    {
+        string seen = "";
+        for (int i = 0; i < 100 && !(Controller.month > month && CurrentState("StrategyController") is StrategyMainState && Shown("mainCtrl/endMonthButton")); i++)
+        {
+            string screen = Do("show");
+            seen += "\n" + screen;
+            if (screen.Contains("reportCtrl/OKText")) Do("click reportCtrl/OKButton");
+            else if (screen.Contains("commanderLevelUpCtrl/commanderName")) Do("click commanderLevelUpCtrl/okButton");
+            else if (screen.Contains("hireCtrl/candidateHirText")) Do("click hireCtrl/refuseButton");
+            else if (Shown("dialogueCtrl/okButton")) Do("click dialogueCtrl/okButton");
+            else Do("key MouseLeftButton", "wait 2");
+        }
+        return seen;
+    }
+
+    [Fact]
+    public void T40_RefusingToFightAsksAboutRetreatAndNoGoesBackToTheQuestion()
+    {
+        AttackedByUnitSeven();
+        Do("click dialogueCtrl/cancelButton", "wait 3");
+        Assert.Contains("talkText: We will get them next time.", Do("show"));   // retreat? OK retreats, cancel asks again
+        Answer("cancelButton");
+        for (int i = 0; i < 10 && !Shown("dialogueCtrl/checkButton"); i++) Do("wait 1");
+        Assert.Contains("attacks our fleet!", Do("show"));
+        Assert.Equal(0, Informations.Instance.GetFaction(Controller.playFaction).fleets[0].lost);
+        NoErrors();
+    }
+
+    [Fact]
+    public void T40_AnAttackOnOurFleetAnsweredByAutoBattle()
+    {
+        Fleet ada = AttackedByUnitSeven();
+        Assert.Equal(950, ada.TotalPower);
+        Assert.Same(ada, BattleController.defenceFleet);
+        Assert.Equal(11, BattleController.attackFleet.commander);
+        int month = Controller.month;
+        Do("click dialogueCtrl/checkButton", "wait 3");
+        Answer("okButton");
+        string seen = FinishMonth(month);
+        Assert.Equal((2, -1), (ada.lost, ada.point.x));   // beaten: destroyed (lost 3), one month counted down since
+        Assert.Null(Informations.Instance.battleReport);
+        Assert.Equal(month + 1, Controller.month);
+        NoErrors();
+    }
 }

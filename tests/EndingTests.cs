@@ -1,7 +1,6 @@
 using Xunit;
 
-// T41 the AI's envoys at the end of a month. T42 (victory/defeat), T31 (the Ark) and B17's winning exit are not reached
-// here: see the notes in the report.
+// T41: the AI's envoys at the end of a month.
 public class EndingTests : Play
 {
     static Faction F(int id) => Informations.Instance.GetFaction(id);

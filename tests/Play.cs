@@ -165,23 +165,26 @@ public abstract class Play
         Do("click customCoCtrl/editOKButton");
     }
 
-    // Ada leads a new custom faction of that side button (the second: side 4) on the first free planet.
-    protected void MakeFaction(int side = 1)
+    // Ada leads a new custom faction of that side button (the second: side 4) on that free planet (the first: Orison).
+    protected void MakeFaction(int side = 1, int planet = 0)
     {
         Do("click editSnrCtrl/activeButton", "click editSnrCtrl/selectAllButton", "click editSnrCtrl/activeApplyButton",
             "click editSnrCtrl/newFactionButton", "type editSnrCtrl/nameInputField Free Worlds", "type editSnrCtrl/leaderTitleInputField Speaker",
             $"click editSnrCtrl/sideButtons[{side}]", "click editSnrCtrl/editFlagButtons[3]", "click editSnrCtrl/goldButtons[2]",
             "click editSnrCtrl/changeLeaderButton", "click editSnrCtrl/leaderBack/selectLeaderLine(Clone)[0]", "click editSnrCtrl/leaderOKButton",
-            "click editSnrCtrl/changePlanetButton", "click editSnrCtrl/planetButtonBack/customPlanetButton(Clone)[0]", "click editSnrCtrl/planetOKButton");
+            "click editSnrCtrl/changePlanetButton", $"click editSnrCtrl/planetButtonBack/customPlanetButton(Clone)[{planet}]", "click editSnrCtrl/planetOKButton");
     }
 
     // A custom faction of that side button, led by Ada (adaMore: further clicks in her editor), made in the scenario
     // editor and played up to the map.
-    protected void CustomCampaign(int side, params string[] adaMore)
+    protected void CustomCampaign(int side, params string[] adaMore) => CustomCampaignOn(0, side, adaMore);
+
+    // CustomCampaign on that free planet button (0 Orison, 1 planet 8, 2 planet 9).
+    protected void CustomCampaignOn(int planet, int side, params string[] adaMore)
     {
         FirstRun();
         OpenScenarioEditor(adaMore);
-        MakeFaction(side);
+        MakeFaction(side, planet);
         Do("click editSnrCtrl/learningPointButtons[2]", "click editSnrCtrl/saveButton", "click editSnrCtrl/nextButton", "click selectCtrl/customFactionHeads[0]",
             "click selectCtrl/startButton", "click campaignSetting/okButton", "wait 10");
         string screen = "";

@@ -1,12 +1,6 @@
 using Xunit;
 
-// T13 a commander strategy. T08 (prisoners) and T40 (an AI attack) are not reached yet: see the report. Found so far:
-// a custom faction made in the scenario editor (MakeFaction) sits on Orison (planet 7, faction 38, Ada's fleet 950 power);
-// war declared in diplomacy, Marcus Hale (3400) beats Ada alone by auto battle, and 8 monthly bombings (defence 363) take
-// Orison: the faction falls, but a leader is never a prisoner, so the deal needs a second commander (Bo joined to faction
-// 38 with placeButton/joinButton) — then Marcus's auto battle against Ada with Bo beside her is lost. The AI attacks an
-// adjacent fleet only when its power >= 0.7 x (target + the strongest player fleet within 4), so Ada (950) never attacks
-// Marcus (even disbanded down to his 900 flagship).
+// T13 a commander strategy.
 public class WarTests3 : Play
 {
     string Wait(string button)
