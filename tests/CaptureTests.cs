@@ -6,6 +6,7 @@ using Xunit;
 
 // B17 the winning exit from a battle: Marcus Hale (Solar Concord) beats the lone flagship of a custom faction made in
 // the scenario editor on the wasteland next to him. T40: an AI fleet attacks the custom faction's lone flagship.
+// T45: the custom faction (side 3) holds against an attack and keeps a ship it took.
 public class CaptureTests : Play
 {
     static Faction F(int id) => Informations.Instance.GetFaction(id);
@@ -205,6 +206,65 @@ public class CaptureTests : Play
         Assert.Equal((2, -1), (ada.lost, ada.point.x));   // beaten: destroyed (lost 3), one month counted down since
         Assert.Null(Informations.Instance.battleReport);
         Assert.Equal(month + 1, Controller.month);
+        NoErrors();
+    }
+
+    // T45: Ada builds a shipyard and an arms factory on Orison and fills her fleet in three months (3500, 8 escorts); at
+    // war with the Solar Concord she waits at (68,42): Marcus Hale attacks her there, the auto battle holds, and one of
+    // his destroyed ships is taken. Ends at the captured ships' panel.
+    Fleet CaptureFromMarcus()
+    {
+        CustomCampaign(5);
+        DeclareWar(1);
+        Do("click mainCtrl/planetButton", "click mainCtrl/planetListBack/plaentListButton(Clone)[0]",
+            "click planetCtrl/orbitBack/surfaceBuildingIconBack(Clone)[0]", "click planetCtrl/buildNewButton", "wait 3", "key MouseLeftButton", "wait 1",
+            "click planetCtrl/orbitBack/surfaceBuildingIconBack(Clone)[1]", "click planetCtrl/buyListBack/buildingBuyButton(Clone)[0]",
+            "click planetCtrl/buildNewButton", "wait 3", "key MouseLeftButton", "wait 1", "click planetCtrl/backButton");
+        Fleet ada = F(Controller.playFaction).fleets[0];
+        foreach (int[] units in new[] { new[] { 0, 0, 2 }, new[] { 0, 0, 2 }, new[] { 0, 2 } })   // frigates and walkers
+        {
+            if (!Shown("mainCtrl/fleetListBack/fleetHeadButton(Clone)")) Do("click mainCtrl/fleetButton");
+            Do("click mainCtrl/fleetListBack/fleetHeadButton(Clone)[0]", "click mainCtrl/fleetListBack/fleetHeadButton(Clone)[0]", "click FleetMenuCtrl/normalRecruitButton");
+            foreach (int unit in units) Do($"click fleetFromationCtrl/recruitBack/unitRecruitButton(Clone)[{unit}]", "click fleetFromationCtrl/recruitButton");
+            Do("click fleetFromationCtrl/backButton", "wait 1");
+            EndMonth(false);
+        }
+        Assert.Equal((3500, 9), (ada.TotalPower, ada.units.Count));
+        Do("click mainCtrl/fleetListBack/fleetHeadButton(Clone)[0]");
+        ClickTile(68, 42);
+        Do("wait 2", "click FleetMenuCtrl/normalRestButton", "wait 1", "click mainCtrl/endMonthButton");
+        for (int i = 0; i < 60 && !Shown("capturedUnitDealCtrl/leftUnitSolts[0]/capturedUnitButton(Clone)"); i++)
+        {
+            if (Shown("dialogueCtrl/checkButton"))
+            {
+                Assert.Contains("Solar Concord under Marcus Hale attacks our fleet!", Do("show"));
+                Do("click dialogueCtrl/checkButton", "wait 3");
+                Answer("okButton");
+            }
+            else if (Shown("dialogueCtrl/okButton")) Do("click dialogueCtrl/okButton");
+            else Do("key MouseLeftButton", "wait 2");
+        }
+        return ada;
+    }
+
+    [Fact]
+    public void T45_AShipTakenInAWonDefenceIsKeptInTheGarage()
+    {
+        CaptureFromMarcus();
+        Faction player = F(Controller.playFaction);
+        string screen = Do("wait 1", "show");
+        Assert.Contains("tipText: Move the ships to keep into the garage; the rest are recycled for supplies.", screen);
+        Assert.Contains("garageLimitCount: 0 / 5", screen);
+        CapturedUnit taken = Assert.Single(player.capturedUnitsTemp);
+        Assert.Contains($"recycleCount: {taken.GetSupply()}", screen);
+        Do("click capturedUnitDealCtrl/leftUnitSolts[0]/capturedUnitButton(Clone)", "click capturedUnitDealCtrl/transferButtonToRight");
+        screen = Do("show");
+        Assert.Contains("garageLimitCount: 1 / 5", screen);
+        Assert.Contains("recycleCount: 0", screen);
+        Assert.Contains("The chosen ships are in the garage; the rest were recycled.", Do("click capturedUnitDealCtrl/actButton", "wait 4", "show"));
+        ReadOn();
+        Assert.Same(taken, Assert.Single(player.capturedUnits));
+        Assert.Empty(player.capturedUnitsTemp);
         NoErrors();
     }
 }
