@@ -7,6 +7,7 @@ using Xunit;
 // B17 the winning exit from a battle: Marcus Hale (Solar Concord) beats the lone flagship of a custom faction made in
 // the scenario editor on the wasteland next to him. T40: an AI fleet attacks the custom faction's lone flagship.
 // T45: the custom faction (side 3) holds against an attack and keeps a ship it took.
+// T11: that ship is moved from the garage into her fleet.
 public class CaptureTests : Play
 {
     static Faction F(int id) => Informations.Instance.GetFaction(id);
@@ -265,6 +266,51 @@ public class CaptureTests : Play
         ReadOn();
         Assert.Same(taken, Assert.Single(player.capturedUnits));
         Assert.Empty(player.capturedUnitsTemp);
+        NoErrors();
+    }
+
+    // T11: after T45 Ada flies home to Orison (72,44) the next month: the garage is open to a side-3 faction's fleet on
+    // its own planet only (elsewhere the button is shown disabled). The kept ship moves into her fleet (command 42 -> 47
+    // of 63), an escort is disbanded for supplies (the flagship cannot be), and back ends her month.
+    [Fact]
+    public void T11_AKeptShipMovesFromTheGarageIntoTheFleet()
+    {
+        Fleet ada = CaptureFromMarcus();
+        Faction player = F(Controller.playFaction);
+        Do("click capturedUnitDealCtrl/leftUnitSolts[0]/capturedUnitButton(Clone)", "click capturedUnitDealCtrl/transferButtonToRight",
+            "click capturedUnitDealCtrl/actButton", "wait 4");
+        ReadOn();
+        FinishMonth(Controller.month - 1);   // the new month has begun: read its opening lines
+        CapturedUnit kept = Assert.Single(player.capturedUnits);
+        int count = ada.units.Count;
+        Do("click mainCtrl/fleetListBack/fleetHeadButton(Clone)[0]");
+        ClickTile(68, 42);   // where she stands: the garage button does nothing
+        Do("wait 2", "click FleetMenuCtrl/normalGarageButton", "wait 1");
+        Assert.IsType<StrategyFleetMainState>(CurrentState("StrategyController"));
+        Do("key MouseRightButton", "wait 1");
+        ClickTile(72, 44);
+        string screen = Do("wait 2", "click FleetMenuCtrl/normalGarageButton", "wait 1", "show");
+        Assert.IsType<StrategyFleetGarageState>(CurrentState("StrategyController"));
+        Assert.Contains("keeingUnitsCount: 1 / 5", screen);
+        Assert.Contains("leadCount: 42 / 63", screen);
+
+        screen = Do("click fleetGarageCtrl/unitPanel/capturedUnitSolt(Clone)[0]/capturedUnitButton(Clone)", "click fleetGarageCtrl/moveButton", "wait 1", "show");
+        Assert.Contains("keeingUnitsCount: 0 / 5", screen);
+        Assert.Contains("leadCount: 47 / 63", screen);
+        Assert.Empty(player.capturedUnits);
+        Assert.Equal((count + 1, kept.id), (ada.units.Count, ada.units[count].Mold));
+
+        Do("click fleetGarageCtrl/fleetUnitSolts[0]/unitButton(Clone)", "click fleetGarageCtrl/disbandButton", "wait 1");
+        Assert.Equal(count + 1, ada.units.Count);   // the flagship has no disband value
+        Unit escort = ada.units[1];
+        int supply = player.supply;
+        Do("click fleetGarageCtrl/fleetUnitSolts[1]/unitButton(Clone)", "click fleetGarageCtrl/disbandButton", "wait 1");
+        Assert.Equal((count, supply + escort.Disband), (ada.units.Count, player.supply));
+        Assert.DoesNotContain(escort, ada.units);
+
+        Do("click fleetGarageCtrl/backButton", "wait 1");
+        Assert.IsType<StrategyMainState>(CurrentState("StrategyController"));
+        Assert.True(ada.actOver);
         NoErrors();
     }
 }
