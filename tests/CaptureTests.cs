@@ -31,16 +31,6 @@ public class CaptureTests : Play
         Assert.IsType<StrategyMainState>(CurrentState("StrategyController"));
     }
 
-    void DeclareWar(int faction)
-    {
-        Do("click mainCtrl/diplomacyButton");
-        int order = Get<DiplomacyUIController>("diplomacyCtrl").GetDiplomacyFactionList().IndexOf(faction);
-        Do($"click diplomacyCtrl/flagBack/diplomacyFlagButton(Clone)[{order}]", "click diplomacyCtrl/declareWarButton");
-        Answer("okButton");
-        ReadOn();
-        Do("click diplomacyCtrl/backButton", "wait 1");
-    }
-
     State Now => CurrentState("Board");
 
     // Ends the turn (answering the question about troops that have not acted) and plays the other side's turn,

@@ -144,6 +144,17 @@ public abstract class Play
     protected void SaveTo(int slot) =>
         Do("click mainCtrl/saveButton", $"click saveLoadCtrl/slots[{slot}]", "click saveLoadCtrl/saveLoadButton", "wait 1", "click saveLoadCtrl/backButton");
 
+    // Declares war on that faction in diplomacy and goes back to the map.
+    protected void DeclareWar(int faction)
+    {
+        Do("click mainCtrl/diplomacyButton");
+        int order = Get<DiplomacyUIController>("diplomacyCtrl").GetDiplomacyFactionList().IndexOf(faction);
+        Do($"click diplomacyCtrl/flagBack/diplomacyFlagButton(Clone)[{order}]", "click diplomacyCtrl/declareWarButton");
+        Answer("okButton");
+        ReadOn();
+        Do("click diplomacyCtrl/backButton", "wait 1");
+    }
+
     // Two custom commanders made in the custom commander editor (S06), then the scenario editor opened.
     protected void OpenScenarioEditor(params string[] adaMore)
     {
