@@ -33,59 +33,6 @@ public class CaptureTests : Play
 
     State Now => CurrentState("Board");
 
-    // Ends the turn (answering the question about troops that have not acted) and plays the other side's turn,
-    // dodging each attack, until the player's next turn or the end of the battle.
-    void EndTurn()
-    {
-        Do("click mainUICtrl/endTurnButton", "wait 3");
-        if (Shown("dialogueCtrl/okButton")) Do("click dialogueCtrl/okButton");
-        for (int i = 0; i < 40 && !(Now is BattlePlayerTurnState || Now is BattleEndingState); i++)
-        {
-            if (Now is BattleOtherTurnState && Shown("fightCheckCtrl/dodgeButton")) Do("click fightCheckCtrl/dodgeButton", "click fightCheckCtrl/fightButton");
-            else Do("wait 1");
-        }
-    }
-
-    int Reaching(Troop troop, Troop target) => Array.FindIndex(troop.Weapons.ToArray(),
-        x => x != null && troop.currentEnergy >= x.Energy && Board.GetWeaponRange(troop, x.ability, true).Contains(target.point));
-
-    // Each of our troops fires its first weapon that reaches the target, after flying as close to it as it can (a
-    // troop of type 4 fires only where it stands, else it flies and rests).
-    void Close(Troop target)
-    {
-        foreach (Troop troop in Board.playerTroops.ToList())
-        {
-            if (troop.isDestory || troop.isRetreat || target.isDestory || target.isRetreat || !(Now is BattlePlayerTurnState)) continue;
-            Point to = troop.point;
-            if (troop.unit.Type != 4 || Reaching(troop, target) < 0)
-                to = Board.GetMoveArea(troop).Keys.Where(p => Board.GetTile(p).troop == null || p.Equals(troop.point))
-                    .OrderBy(p => p.Distance(target.point)).First();
-            ClickCell(troop.point.x, troop.point.y);
-            ClickCell(to.x, to.y);
-            Do("wait 2");
-            int w = Shown("troopActCtrl/weaponButtons[0]") ? Reaching(troop, target) : -1;
-            if (w >= 0)
-            {
-                Do($"click troopActCtrl/weaponButtons[{w}]");
-                ClickCell(target.point.x, target.point.y);
-                Do("click fightCheckCtrl/fightButton");
-                for (int i = 0; i < 20 && !(Now is BattlePlayerTurnState || Now is BattleEndingState); i++) Do("key MouseLeftButton", "wait 1");
-            }
-            else Do("click troopActCtrl/restButton", "key MouseLeftButton");
-        }
-    }
-
-    // Ends the turn and fights on, closing in on the target, until the battle is over.
-    void FightOn(Troop target)
-    {
-        for (int turn = 0; turn < 9 && !(Now is BattleEndingState); turn++)
-        {
-            Close(target);
-            if (Now is BattlePlayerTurnState) EndTurn();
-        }
-        Assert.IsType<BattleEndingState>(Now);
-    }
-
     // Marcus Hale (Solar Concord) flies beside the wasteland and attacks the fleet on it: the battle at our first turn.
     void AttackAshfall()
     {

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -143,6 +144,65 @@ public abstract class Play
 
     protected void SaveTo(int slot) =>
         Do("click mainCtrl/saveButton", $"click saveLoadCtrl/slots[{slot}]", "click saveLoadCtrl/saveLoadButton", "wait 1", "click saveLoadCtrl/backButton");
+
+    BattleController BattleBoard => Engine.Find("Board").GetComponent<BattleController>();
+
+    State BattleNow => CurrentState("Board");
+
+    // Ends the turn (answering the question about troops that have not acted) and plays the other side's turn,
+    // dodging each attack, until the player's next turn or the end of the battle.
+    void EndTurn()
+    {
+        Do("click mainUICtrl/endTurnButton", "wait 3");
+        if (Shown("dialogueCtrl/okButton")) Do("click dialogueCtrl/okButton");
+        for (int i = 0; i < 100 && !(BattleNow is BattlePlayerTurnState || BattleNow is BattleEndingState); i++)
+        {
+            if (BattleNow is BattleOtherTurnState && Shown("fightCheckCtrl/dodgeButton")) Do("click fightCheckCtrl/dodgeButton", "click fightCheckCtrl/fightButton");
+            else if (Shown("dialogueCtrl/talkUI")) Do("key MouseLeftButton", "wait 1");
+            else Do("wait 1");
+        }
+    }
+
+    int Reaching(Troop troop, Troop target) => Array.FindIndex(troop.Weapons.ToArray(),
+        x => x != null && troop.currentEnergy >= x.Energy && BattleBoard.GetWeaponRange(troop, x.ability, true).Contains(target.point));
+
+    // Each of our troops fires its first weapon that reaches the target, after flying as close to it as it can (a
+    // troop of type 4 fires only where it stands, else it flies and rests).
+    void Close(Troop target)
+    {
+        foreach (Troop troop in BattleBoard.playerTroops.ToList())
+        {
+            if (troop.isDestory || troop.isRetreat || target.isDestory || target.isRetreat || !(BattleNow is BattlePlayerTurnState)) continue;
+            Point to = troop.point;
+            if (troop.unit.Type != 4 || Reaching(troop, target) < 0)
+                to = BattleBoard.GetMoveArea(troop).Keys.Where(p => BattleBoard.GetTile(p).troop == null).Append(troop.point)
+                    .OrderBy(p => p.Distance(target.point)).First();
+            ClickCell(troop.point.x, troop.point.y);
+            ClickCell(to.x, to.y);
+            Do("wait 2");
+            int w = Shown("troopActCtrl/weaponButtons[0]") ? Reaching(troop, target) : -1;
+            if (w >= 0)
+            {
+                Do($"click troopActCtrl/weaponButtons[{w}]");
+                ClickCell(target.point.x, target.point.y);
+                Do("click fightCheckCtrl/fightButton");
+                for (int i = 0; i < 20 && !(BattleNow is BattlePlayerTurnState || BattleNow is BattleEndingState); i++) Do("key MouseLeftButton", "wait 1");
+            }
+            else Do("click troopActCtrl/restButton", "key MouseLeftButton");
+        }
+    }
+
+    // Ends the turn and fights on, closing in on the target (once it is gone, on the first enemy left), until the battle
+    // is over.
+    protected void FightOn(Troop target)
+    {
+        for (int turn = 0; turn < 9 && !(BattleNow is BattleEndingState); turn++)
+        {
+            Close(target.isDestory || target.isRetreat ? BattleBoard.enemyTroops.First(t => !t.isDestory && !t.isRetreat) : target);
+            if (BattleNow is BattlePlayerTurnState) EndTurn();
+        }
+        Assert.IsType<BattleEndingState>(BattleNow);
+    }
 
     // Declares war on that faction in diplomacy and goes back to the map.
     protected void DeclareWar(int faction)

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// T12 fleet info and skill chips, T14 transfer between fleets, T32 hive mind, T35 faction garage. The side-3 and side-10
+// T12 fleet info and skill chips, T14 transfer between fleets, T32 hive mind, T33 decoding, T35 faction garage. The side-3 and side-10
 // factions are custom factions made in the scenario editor (custom sides 6 and 8).
 public class SideJobsTests : Play
 {
@@ -133,6 +133,75 @@ public class SideJobsTests : Play
         Assert.False(Enabled("CommanderSkillChipCtrl/removeButton"));   // removing costs 100 learning points
         Do("click CommanderSkillChipCtrl/backButton", "wait 1");
         Assert.IsNotType<StrategyFleetSkillState>(Now);
+        NoErrors();
+    }
+
+    // T33: a side-6 custom faction (Ada, on Orison) builds a shipyard and an arms factory and fills her fleet in three
+    // months (2450, five frigates), rests at (68,42) in peace, then declares war on the Solar Concord, flies beside Marcus
+    // Hale at (66,40) and attacks him on the battle map. Her ships fire at his rank-2 walker (unit 4) and destroy it
+    // (the battle ends a draw): leaving it, 10% of the walker's blueprint is known.
+    [Fact]
+    public void T33_AWalkerShotDownIsDecodedIntoABuildableUnit()
+    {
+        CustomCampaign(6);
+        Assert.Equal(6, Player.factionSide);
+        Do("click mainCtrl/planetButton", "click mainCtrl/planetListBack/plaentListButton(Clone)[0]",
+            "click planetCtrl/orbitBack/surfaceBuildingIconBack(Clone)[0]", "click planetCtrl/buildNewButton", "wait 3", "key MouseLeftButton", "wait 1",
+            "click planetCtrl/orbitBack/surfaceBuildingIconBack(Clone)[1]", "click planetCtrl/buyListBack/buildingBuyButton(Clone)[0]",
+            "click planetCtrl/buildNewButton", "wait 3", "key MouseLeftButton", "wait 1", "click planetCtrl/backButton");
+        foreach (int frigates in new[] { 2, 2, 1 })
+        {
+            if (!Shown("mainCtrl/fleetListBack/fleetHeadButton(Clone)")) Do("click mainCtrl/fleetButton");
+            Do("click mainCtrl/fleetListBack/fleetHeadButton(Clone)[0]", "click mainCtrl/fleetListBack/fleetHeadButton(Clone)[0]", "click FleetMenuCtrl/normalRecruitButton");
+            for (int n = 0; n < frigates; n++) Do("click fleetFromationCtrl/recruitBack/unitRecruitButton(Clone)[0]", "click fleetFromationCtrl/recruitButton");
+            Do("click fleetFromationCtrl/backButton", "wait 1");
+            EndMonth(false);
+        }
+        Assert.Equal(2450, Player.fleets[0].TotalPower);
+        Do("click mainCtrl/fleetListBack/fleetHeadButton(Clone)[0]");
+        ClickTile(68, 42);
+        Do("wait 2", "click FleetMenuCtrl/normalRestButton", "wait 1");
+        EndMonth(false);
+        DeclareWar(1);
+        if (!Shown("mainCtrl/fleetListBack/fleetHeadButton(Clone)")) Do("click mainCtrl/fleetButton");
+        Do("click mainCtrl/fleetListBack/fleetHeadButton(Clone)[0]");
+        ClickTile(67, 40);
+        Do("wait 2", "click FleetMenuCtrl/normalAttackButton");
+        ClickTile(66, 40);
+        Do("wait 4", "click dialogueCtrl/okButton", "wait 2");
+        for (int i = 0; i < 20 && !(Engine.CurrentScene == "Battle" && CurrentState("Board") is BattlePlayerTurnState); i++)
+            Do("key MouseLeftButton", "wait 1");
+        Troop walker = Engine.Find("Board").GetComponent<BattleController>().enemyTroops.First(t => t.unit.Mold == 4);
+        FightOn(walker);
+        Assert.True(walker.isDestory);
+        for (int i = 0; i < 10 && Shown("dialogueCtrl/talkUI"); i++) Do("key MouseLeftButton", "wait 1");
+        Assert.Contains("battleEndCtrl/battleResult: Draw", Do("wait 3", "show"));
+        Do("click battleEndCtrl/retreatButton", "wait 4");
+        for (int i = 0; i < 10 && Informations.Instance.battleReport != null; i++) Do("key MouseLeftButton", "wait 2");
+        Assert.Equal(10, Player.decodingUnits[4]);
+
+        int lp = Player.learningPoint, need = Player.GetLPneedForDecoding(4);
+        Assert.Contains("decodingUnitButton(Clone)/percent: 10%", Do("click mainCtrl/decodingButton", "wait 1", "show"));
+        Assert.IsType<StrategyDecodingState>(Now);
+        Do("click decodingCtrl/unitPanel/decodingUnitButton(Clone)", "wait 1");
+        Assert.False(Enabled("decodingCtrl/decodeButton"));   // not till the whole blueprint is known
+        Do("click decodingCtrl/maxButton");
+        Answer("cancelButton");
+        Assert.Equal((10, lp), (Player.decodingUnits[4], Player.learningPoint));
+        Do("wait 1", "click decodingCtrl/maxButton");
+        for (int i = 0; i < 10 && !Shown("dialogueCtrl/okButton"); i++) Do("wait 1");
+        Assert.Contains($"talkText: Speaker, decode Assault Walker? It needs {need} learning points.", Do("show"));
+        Answer("okButton");
+        Do("wait 1");
+        Assert.Equal((100, lp - need), (Player.decodingUnits[4], Player.learningPoint));
+        Do("click decodingCtrl/unitPanel/decodingUnitButton(Clone)", "wait 1");
+        Assert.True(Enabled("decodingCtrl/decodeButton"));
+        Assert.Contains("we can now build Assault Walker", Do("click decodingCtrl/decodeButton", "wait 3", "show"));
+        for (int i = 0; i < 10 && Shown("dialogueCtrl/talkUI"); i++) Do("key MouseLeftButton", "wait 1");
+        Assert.Contains(4, Player.buildableUnits);
+        Assert.False(Player.decodingUnits.ContainsKey(4));
+        Do("click decodingCtrl/backButton", "wait 1");
+        Assert.IsType<StrategyMainState>(Now);
         NoErrors();
     }
 }
