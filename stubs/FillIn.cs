@@ -16,7 +16,7 @@ namespace UnityEngine
     internal static class FillIn
     {
         internal const int ArrayCount = 24;
-        internal const int AssetArrayCount = 64;
+        internal const int AssetArrayCount = 128;   // a fleet's 4 facings in each of the data's 32 colour styles (FleetModelController)
         internal const int MaxDepth = 4;
 
         internal static readonly List<Component> shared = new List<Component>();

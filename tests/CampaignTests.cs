@@ -151,7 +151,7 @@ public class CampaignTests : Play
         MakeFaction();
         Do("click editSnrCtrl/saveButton");
         CustomFaction made = Informations.Instance.customFactions[0];
-        Assert.Equal(("Free Worlds", "Speaker", 0, 2, 4, 2), (made.name, made.leaderTitle, made.leader, made.side, made.flag, made.gold));
+        Assert.Equal(("Free Worlds", "Speaker", 0, 2, 6, 2), (made.name, made.leaderTitle, made.leader, made.side, made.flag, made.gold));
         Assert.Equal(38, Active(0).status);
 
         Assert.Contains("selectCtrl/factionName: Free Worlds", Do("click editSnrCtrl/nextButton", "click selectCtrl/customFactionHeads[0]"));

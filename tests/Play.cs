@@ -241,7 +241,7 @@ public abstract class Play
     {
         Do("click editSnrCtrl/activeButton", "click editSnrCtrl/selectAllButton", "click editSnrCtrl/activeApplyButton",
             "click editSnrCtrl/newFactionButton", "type editSnrCtrl/nameInputField Free Worlds", "type editSnrCtrl/leaderTitleInputField Speaker",
-            $"click editSnrCtrl/sideButtons[{side}]", "click editSnrCtrl/editFlagButtons[3]", "click editSnrCtrl/goldButtons[2]",
+            $"click editSnrCtrl/sideButtons[{side}]", "click editSnrCtrl/editFlagButtons[5]", "click editSnrCtrl/goldButtons[2]",
             "click editSnrCtrl/changeLeaderButton", "click editSnrCtrl/leaderBack/selectLeaderLine(Clone)[0]", "click editSnrCtrl/leaderOKButton",
             "click editSnrCtrl/changePlanetButton", $"click editSnrCtrl/planetButtonBack/customPlanetButton(Clone)[{planet}]", "click editSnrCtrl/planetOKButton");
     }
