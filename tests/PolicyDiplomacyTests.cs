@@ -264,7 +264,7 @@ public class PolicyDiplomacyTests : Play
         Diplomacy(4);
         Do("click diplomacyCtrl/offerPlanetButton");
         ReadOn();
-        Do(Target + "[0]", Target + "[1]", "click diplomacyCtrl/offerButton");   // both planets: not offered
+        Do("click diplomacyCtrl/offerButton", Target + "[0]", Target + "[1]", "click diplomacyCtrl/offerButton");   // none, then both planets: not offered
         Assert.False(Shown("dialogueCtrl/okButton"));
         int planet = F(1).planets[0];
         Do(Target + "[1]", "click diplomacyCtrl/offerButton");

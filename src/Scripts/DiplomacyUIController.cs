@@ -1228,6 +1228,7 @@ public class DiplomacyUIController : MonoBehaviour
             CheckTargetBackSize();
 
             offerButton.gameObject.SetActive(true);
+            offerButton.GetComponent<CommonButton>().Enable(false);
             yield return new WaitForSeconds(0.2f);
         }
     }
