@@ -28,6 +28,39 @@ public class WarTests : Play
         NoErrors();
     }
 
+    // War on the Vex Directorate; Marcus Hale flies two months east and attacks Unit Seven, whose neighbour Director Kael
+    // comes to its aid: a space battle with an aid fleet, on a map of its own, the Bombard Gun reaching 2 to 5 cells.
+    [Fact]
+    public void B01_ASpaceBattleWithAnAidFleetBuildsItsBoard()
+    {
+        NewCampaign();
+        DeclareWar(2);
+        Do("click mainCtrl/fleetButton");
+        foreach ((int x, int y) in new[] { (70, 38), (74, 36) })
+        {
+            Do("click mainCtrl/fleetListBack/fleetHeadButton(Clone)[1]");
+            ClickTile(x, y);
+            Do("click FleetMenuCtrl/normalRestButton", "wait 1");
+            EndMonth();
+        }
+        Do("click mainCtrl/fleetListBack/fleetHeadButton(Clone)[1]");
+        ClickTile(76, 35);
+        Do("click FleetMenuCtrl/normalAttackButton");
+        ClickTile(77, 34);
+        Answer("okButton");
+        Do("wait 2");
+        for (int i = 0; i < 20 && !(Engine.CurrentScene == "Battle" && CurrentState("Board") is BattlePlayerTurnState); i++)
+            Do("key MouseLeftButton", "wait 1");
+
+        Assert.Equal((11, 4), (BattleController.defenceFleet.commander, BattleController.defenceAidFleet.commander));
+        Assert.Equal(18 * 18, Board.tiles.Count);
+        Assert.Equal(BattleController.defenceAidFleet.units.Count, Board.enemyAidTroops.Count);
+        Troop bombard = Board.playerTroops.First(t => t.unit.Mold == 3);
+        Assert.Equal(new[] { 2, 3, 4, 5 }, Board.GetWeaponRange(bombard, bombard.Weapons[1].ability, true).Select(p => p.Distance(bombard.point)).Distinct().OrderBy(d => d));
+        Assert.IsType<BattlePlayerTurnState>(CurrentState("Board"));
+        NoErrors();
+    }
+
     [Fact]
     public void T06_BackReturnsToTheTargetsAndRightMouseToTheCommands()
     {
