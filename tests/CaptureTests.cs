@@ -72,10 +72,12 @@ public class CaptureTests : Play
     }
 
     // T40: the custom faction (side 3) at war with the Vex Directorate (faction 2); Ada's lone flagship (950) flies each
-    // month as near as she can to Unit Seven's fleet (commander 11, 2900): in the fifth month's AI turn it attacks her.
+    // month as near as she can to Unit Seven's fleet (commander 11, 2900), out of the reach (4) of the Vex commanders'
+    // strategies until the fifth month, when she holds her ground beside it (strategy 20): in that month's AI turn it attacks her.
     Fleet AttackedByUnitSeven()
     {
-        CustomCampaign(5);
+        CustomCampaign(5, "click customCoCtrl/replaceStrategyButton", "click customCoCtrl/chooseSkillBack/skillLineButton(Clone)[19]",
+            "click customCoCtrl/chooseSkillOKButton");
         DeclareWar(2);
         StrategyController map = Engine.Find("StrategyController").GetComponent<StrategyController>();
         Fleet ada = F(Controller.playFaction).fleets[0];
@@ -83,14 +85,17 @@ public class CaptureTests : Play
         {
             BiasPoint unitSeven = F(2).fleets[1].point;
             List<BiasPoint> beside = map.GetCircle(unitSeven, 1, false);
-            BiasPoint to = map.GetMovePoints(ada, false).OrderBy(p => beside.Any(q => q.x == p.x && q.y == p.y) ? 0 : 1)
+            List<BiasPoint> reach = month < 4 ? F(2).fleets.SelectMany(f => map.GetCircle(f.point, 4, true)).ToList() : new List<BiasPoint>();
+            BiasPoint to = map.GetMovePoints(ada, false).Where(p => !reach.Any(q => q.x == p.x && q.y == p.y)).OrderBy(p => beside.Any(q => q.x == p.x && q.y == p.y) ? 0 : 1)
                 .ThenBy(p => Vector3.Distance(map.PointtoPos(p), map.PointtoPos(unitSeven))).First();
             if (!Shown("mainCtrl/fleetListBack/fleetHeadButton(Clone)")) Do("click mainCtrl/fleetButton");
             Do("click mainCtrl/fleetListBack/fleetHeadButton(Clone)[0]");
             ClickTile(to.x, to.y);
-            Do("wait 2", "click FleetMenuCtrl/normalRestButton", "wait 1");
+            Do("wait 2", month < 4 ? "click FleetMenuCtrl/normalRestButton" : "click FleetMenuCtrl/strategyButton", "wait 1");
             if (month < 4) EndMonth(false);
         }
+        Answer("okButton");
+        ReadOn();
         Assert.Equal((78, 35), (ada.point.x, ada.point.y));
         Do("click mainCtrl/endMonthButton");
         string screen = "";
