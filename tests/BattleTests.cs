@@ -226,7 +226,7 @@ public class BattleTests : Play
     }
 
     [Fact]
-    public void B14_RetreatAsksFirstAndEndsTheAttackInADraw()
+    public void B14_RetreatAsksFirstAndEndsTheAttackInADefeat()
     {
         ReachBattle();
         Assert.Contains(LanguageCollect.Instance.GetMenuName(609), Do("click mainUICtrl/retreatButton", "wait 3"));
@@ -236,7 +236,7 @@ public class BattleTests : Play
         string screen = Retreat() + Do("show");
         Assert.IsType<BattleEndingState>(Now);
         Assert.Equal(2, Informations.Instance.battleReport.result);
-        Assert.Contains("battleEndCtrl/battleResult: Draw", screen);
+        Assert.Contains("battleEndCtrl/battleResult: Defeat", screen);
         NoErrors();
     }
 

@@ -126,8 +126,8 @@ public class CaptureTests : Play
     public void T40_RefusingToFightAsksAboutRetreatAndNoGoesBackToTheQuestion()
     {
         AttackedByUnitSeven();
-        Do("click dialogueCtrl/cancelButton", "wait 3");
-        Assert.Contains("talkText: We will get them next time.", Do("show"));   // retreat? OK retreats, cancel asks again
+        Do("click dialogueCtrl/cancelButton", "wait 5");
+        Assert.Contains("talkText: If we do not fight, our fleet will be lost. Is that your order?", Do("show"));   // retreat? OK retreats, cancel asks again
         Answer("cancelButton");
         for (int i = 0; i < 10 && !Shown("dialogueCtrl/checkButton"); i++) Do("wait 1");
         Assert.Contains("attacks our fleet!", Do("show"));

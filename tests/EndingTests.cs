@@ -13,7 +13,7 @@ public class EndingTests : Play
         Assert.DoesNotContain(4, F(1).enemies);
         string seen = EndMonth();
         Assert.Contains("talkText: First Consul, envoys from Frontier League have arrived.", seen);
-        Assert.Contains("talkText: First Consul, Frontier League declares war on us.", seen);
+        Assert.Contains("talkText: First Consul, Frontier League declares war on you.", seen);
         Assert.Contains("talkText: Frontier League declared war on us. Relations -50.", seen);
         Assert.Contains(4, F(1).enemies);
         Assert.Contains(1, F(4).enemies);

@@ -139,7 +139,7 @@ public class SideJobsTests : Play
     // T33: a side-6 custom faction (Ada, on Orison) builds a shipyard and an arms factory and fills her fleet in three
     // months (2450, five frigates), rests at (68,42) in peace, then declares war on the Solar Concord, flies beside Marcus
     // Hale at (66,40) and attacks him on the battle map. Her ships fire at his rank-2 walker (unit 4) and destroy it
-    // (the battle ends a draw): leaving it, 10% of the walker's blueprint is known.
+    // (the battle is lost): leaving it, 10% of the walker's blueprint is known.
     [Fact]
     public void T33_AWalkerShotDownIsDecodedIntoABuildableUnit()
     {
@@ -175,7 +175,7 @@ public class SideJobsTests : Play
         FightOn(walker);
         Assert.True(walker.isDestory);
         for (int i = 0; i < 10 && Shown("dialogueCtrl/talkUI"); i++) Do("key MouseLeftButton", "wait 1");
-        Assert.Contains("battleEndCtrl/battleResult: Draw", Do("wait 3", "show"));
+        Assert.Contains("battleEndCtrl/battleResult: Defeat", Do("wait 3", "show"));
         Do("click battleEndCtrl/retreatButton", "wait 4");
         for (int i = 0; i < 10 && Informations.Instance.battleReport != null; i++) Do("key MouseLeftButton", "wait 2");
         Assert.Equal(10, Player.decodingUnits[4]);

@@ -165,7 +165,7 @@ public class StrategyGarageState : StrategyState
 				owner.dialogueCtrl.okButton.GetComponent<CommonButton>().Enable(player.supply >= upgradeSupply);
 				if (player.supply < upgradeSupply)
 				{
-					owner.dialogueCtrl.okButton.GetComponent<HoverTipController>().SetData(TipType.Help, LanguageCollect.Instance.GetMenuName(3881));
+					owner.dialogueCtrl.okButton.GetComponent<HoverTipController>().SetData(TipType.Help, LanguageCollect.Instance.GetMenuName(5513));
 				}
 				else
 				{
