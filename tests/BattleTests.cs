@@ -12,8 +12,8 @@ public class BattleTests : Play
 
     Troop Fort => Board.forts[0];
 
-    // The first of our ships of that type: 1 frigate, 3 cruiser (supply and radar sweep).
-    Troop Ship(int mold) => Board.playerTroops.First(t => t.unit.Mold == mold);
+    // Our ship of that type nearest the fort: 1 frigate, 3 cruiser (supply and radar sweep).
+    Troop Ship(int mold) => Board.playerTroops.Where(t => t.unit.Mold == mold).OrderBy(t => t.point.Distance(Fort.point)).First();
 
     // Selects the troop, then its own cell: its orders without moving.
     void Orders(Troop troop)

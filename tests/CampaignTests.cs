@@ -190,7 +190,7 @@ public class CampaignTests : Play
 
         MakeFaction();
         Do("click editSnrCtrl/saveButton", "click editSnrCtrl/placeButton", "click editSnrCtrl/placerBack/placeCommanderLine(Clone)[1]",
-            "click editSnrCtrl/factionButton", "click editSnrCtrl/flagButtonBack/customFlagButton(Clone)[4]", "click editSnrCtrl/joinButton",
+            "click editSnrCtrl/factionButton", "click editSnrCtrl/flagButtonBack/customFlagButton(Clone)[12]", "click editSnrCtrl/joinButton",
             "click editSnrCtrl/endButton");
         Assert.Equal((38, 38), (Active(0).status, Active(1).status));
         Do("click editSnrCtrl/deleteFactionButton", "key MouseRightButton");

@@ -338,7 +338,7 @@ public class PolicyDiplomacyTests : Play
         Do("click editSnrCtrl/saveButton");
         if (officer)
             Do("click editSnrCtrl/placeButton", "click editSnrCtrl/placerBack/placeCommanderLine(Clone)[1]", "click editSnrCtrl/factionButton",
-                "click editSnrCtrl/flagButtonBack/customFlagButton(Clone)[4]", "click editSnrCtrl/joinButton", "click editSnrCtrl/endButton");
+                "click editSnrCtrl/flagButtonBack/customFlagButton(Clone)[12]", "click editSnrCtrl/joinButton", "click editSnrCtrl/endButton");
         Do("click editSnrCtrl/nextButton", "click selectCtrl/customFactionHeads[0]",
             "click selectCtrl/startButton", "click campaignSetting/okButton", "wait 10");
         string screen = "";

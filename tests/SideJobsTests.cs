@@ -3,8 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// T12 fleet info and skill chips, T14 transfer between fleets, T32 hive mind, T33 decoding, T35 faction garage. The side-3 and side-10
-// factions are custom factions made in the scenario editor (custom sides 6 and 8).
+// T12 fleet info and skill chips, T14 transfer between fleets, T32 hive mind and T10 breeding as the hive (faction 12), T33
+// decoding, T35 faction garage. The side-3 faction is a custom faction made in the scenario editor (custom side 6).
 public class SideJobsTests : Play
 {
     static Faction F(int id) => Informations.Instance.GetFaction(id);
@@ -15,12 +15,13 @@ public class SideJobsTests : Play
 
     bool Enabled(string path) => Get<UnityEngine.UI.Button>(path).enabled;
 
-    // A new campaign with the faction of that head on the selection screen, played up to the map.
-    void Campaign(int head)
+    // A new campaign with the faction of that head on the selection screen (and those campaign settings), played up to the map.
+    void Campaign(int head, params string[] settings)
     {
         FirstRun();
-        Do("click startButton", $"click selectCtrl/factionHeads[{head}]", "click selectCtrl/startButton", "click campaignSetting/okButton",
-            "wait 10", "click gameGoalCtrl/okButton", "wait 1");
+        Do("click startButton", $"click selectCtrl/factionHeads[{head}]", "click selectCtrl/startButton");
+        Do(settings);
+        Do("click campaignSetting/okButton", "wait 10", "click gameGoalCtrl/okButton", "wait 1");
         Assert.IsType<StrategyMainState>(Now);
     }
 
@@ -88,23 +89,56 @@ public class SideJobsTests : Play
         NoErrors();
     }
 
+    // T32 as the hive (faction 12), the aliens entering from the south: Apostle 1 beats Wren Halloway's fleet beside the
+    // entry in an auto battle for the hive's first essence, and the hive calls the dragon once, with 10 of its 11.
     [Fact]
-    public void T32_TheHiveCallsTheDragonOnce()
+    public void T32_TheHiveWinsEssenceAndCallsTheDragonOnce()
     {
-        CustomCampaign(7);
-        Assert.Equal(10, Player.factionSide);
-        Assert.Contains("hiveMindCtrl/essenceCount: 10", Do("click mainCtrl/hiveMindButton", "wait 1", "show"));
+        Campaign(11, "click campaignSetting/southButton");
+        Assert.Equal((12, 10, 10), (Player.id, Player.factionSide, Player.essence));
+        Do("click mainCtrl/fleetButton", "click mainCtrl/fleetListBack/fleetHeadButton(Clone)[0]");
+        ClickTile(70, 14);
+        Do("wait 2", "click FleetMenuCtrl/alienAttackButton");
+        ClickTile(71, 14);
+        Answer("checkButton");
+        Answer("okButton");
+        string seen = "";
+        for (int i = 0; i < 20 && !(Now is StrategyMainState && !Shown("dialogueCtrl/talkUI")); i++) seen += Do("wait 2") + Do("key MouseLeftButton");
+        Assert.Contains("talkText: We gained 1 essence.", seen);
+        Assert.Contains("hiveMindCtrl/essenceCount: 11", Do("click mainCtrl/hiveMindButton", "wait 1", "show"));
         Do("click hiveMindCtrl/callDragonButton", "wait 4");
         ReadOn();
-        Assert.Equal(0, Player.essence);
+        Assert.Equal(1, Player.essence);
         Assert.True(Controller.historyEvents[16]);
-        Assert.Contains(F(12).fleets, f => f.commander == 69);
+        Assert.Contains(Player.fleets, f => f.commander == 69);
         Assert.Contains(Informations.Instance.alienRogueList, r => r.id == 76);
         Assert.False(Shown("hiveMindCtrl/callDragonBack"));
         Do("click hiveMindCtrl/callDragonButton", "wait 2");   // called once
-        Assert.Equal(1, F(12).fleets.Count(f => f.commander == 69));
+        Assert.Equal(1, Player.fleets.Count(f => f.commander == 69));
         Assert.False(Enabled("hiveMindCtrl/apostles[6]/reshapeButton"));   // apostle 76 waits three months, and 5 essence
         Do("click hiveMindCtrl/backButton", "wait 1");
+        Assert.IsType<StrategyMainState>(Now);
+        NoErrors();
+    }
+
+    // T10 as the hive: Apostle 1's fleet is full; a Brood Ship disbanded gives back genes and command, and one is bred
+    // again from the life genes and the apostle's breeding (8 of 10).
+    [Fact]
+    public void T10_TheHiveBreedsAUnitFromItsGenes()
+    {
+        Campaign(11);
+        CommandFirstFleet();
+        Fleet apostle = Player.fleets[0];
+        int units = apostle.units.Count;
+        Assert.Contains("tipText: Breed units, or disband them.", Do("click FleetMenuCtrl/alienBreedButton", "show"));
+        Assert.IsType<StrategyFleetFormState>(Now);
+        Do("click fleetFromationCtrl/unitSolts[2]/unitButton(Clone)", "click fleetFromationCtrl/disbandButton");
+        Assert.Equal((units - 1, 524), (apostle.units.Count, Player.lifeGene));
+        Do("click fleetFromationCtrl/recruitBack/unitRecruitButton(Clone)[1]", "click fleetFromationCtrl/recruitButton");
+        Assert.Equal((units, 21, 8, 444), (apostle.units.Count, apostle.units[units - 1].Mold, apostle.breedingUsed, Player.lifeGene));
+        Do("click fleetFromationCtrl/recruitBack/unitRecruitButton(Clone)[1]");
+        Assert.False(Enabled("fleetFromationCtrl/recruitButton"));   // 2 breeding left, a Brood Ship needs 8
+        Do("click fleetFromationCtrl/backButton");
         Assert.IsType<StrategyMainState>(Now);
         NoErrors();
     }
