@@ -99,8 +99,8 @@ public class SideJobsTests : Play
         Do("click mainCtrl/fleetButton", "click mainCtrl/fleetListBack/fleetHeadButton(Clone)[0]");
         ClickTile(70, 14);
         Do("wait 2", "click FleetMenuCtrl/alienAttackButton");
-        ClickTile(71, 14);
-        Answer("checkButton");
+        ClickTile(71, 14);   // Wren Halloway's fleet on her planet
+        Answer("checkButton");   // auto battle, alone
         Answer("okButton");
         string seen = "";
         for (int i = 0; i < 20 && !(Now is StrategyMainState && !Shown("dialogueCtrl/talkUI")); i++) seen += Do("wait 2") + Do("key MouseLeftButton");
