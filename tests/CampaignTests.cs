@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// S03 new campaign, S04/S05 scenario editor, S09 tutorial start.
+// S03 new campaign, S04/S05 scenario editor, S09 tutorial.
 public class CampaignTests : Play
 {
     public CampaignTests()
@@ -59,8 +59,12 @@ public class CampaignTests : Play
         NoErrors();
     }
 
+    // Reads the dialogue on with the pointer on it, where a left click would not choose a tile of the tutorial's map.
+    string Read() => Do("click dialogueCtrl/talkText") + ReadOn();
+
+    // The whole tutorial: each step's tip, the step done as it asks, then the rebels' fleet beaten for its mission.
     [Fact]
-    public void S09_TutorialStartsTheGuidedCampaignAsFaction4()
+    public void S09_TheTutorialIsPlayedThroughToItsMission()
     {
         Do("click tutorialButton");
         Do("click startCheckCtrl/OKButton", "wait 5");
@@ -69,16 +73,57 @@ public class CampaignTests : Play
         Assert.Equal(2, Controller.playerEconomicsLevel);
         Assert.True(Controller.isAlienInvasion);
         Assert.DoesNotContain(Informations.Instance.GetFaction(4).fleets, f => f.commander == 23);
+        Read();
+        Answer("okButton");
+        Assert.Contains("tipText: Select the highlighted fleet.", Read());
+        Assert.Equal((1, false), (Controller.teachStep, Controller.teachStepSuccess));
 
-        string screen = Do("key MouseLeftButton", "wait 3");
-        Assert.Contains("dialogueCtrl/okButtonText", screen);
-        Do("click dialogueCtrl/okButton", "wait 3", "key MouseLeftButton", "wait 3");
-        screen = Do("key MouseLeftButton");
-        Assert.True(Controller.teaching);
-        Assert.Equal(1, Controller.teachStep);
-        Assert.False(Controller.teachStepSuccess);
-        Assert.Contains("mainCtrl/factionName: Frontier League", screen);
-        Assert.Contains("tipText: " + LanguageCollect.Instance.GetMenuName(3163), screen);
+        Fleet rhea = Informations.Instance.GetFaction(4).fleets[0];
+        int units = rhea.units.Count;
+        Assert.Contains("tipText: Recruit a unit.", Do("click mainCtrl/fleetListBack/fleetHeadButton(Clone)[0]", "click FleetMenuCtrl/normalRecruitButton"));
+        Read();
+        Do("click fleetFromationCtrl/recruitBack/unitRecruitButton(Clone)[0]", "click fleetFromationCtrl/recruitButton");
+        Assert.Equal(units + 1, rhea.units.Count);
+        Assert.Contains("tipText: Open Technology in the policy menu.", Do("click fleetFromationCtrl/backButton") + Read());
+        Assert.Equal((2, false), (Controller.teachStep, Controller.teachStepSuccess));
+
+        Assert.Contains("tipText: Apply the policy shown.", Do("click mainCtrl/policy2Button"));
+        Read();
+        Do("click policyCtrl/applyButton", "wait 1");
+        Assert.Equal(1, Informations.Instance.GetFaction(4).policyStatus[2].learned);
+        Assert.Contains("tipText: Select the highlighted planet.", Do("click policyCtrl/backButton") + Read());
+
+        Planet dustfall = Informations.Instance.GetPlanet(5);
+        int slot = System.Array.IndexOf(dustfall.surfaceBuilding, 0);
+        Assert.Contains("tipText: Build a new building.", Do("click mainCtrl/planetListBack/plaentListButton(Clone)[0]"));
+        Read();
+        Do($"click planetCtrl/surfaceBack/surfaceBuildingIconBack(Clone)[{slot + 1}]", "click planetCtrl/buildNewButton");
+        Read();
+        Assert.NotEqual(0, dustfall.surfaceBuilding[slot]);
+        Assert.Contains("tipText: End the month.", Do("click planetCtrl/backButton") + Read());
+        Assert.Equal(4, Controller.teachStep);
+
+        Do("click mainCtrl/endMonthButton");
+        for (int i = 0; i < 60 && !(CurrentState("StrategyController") is StrategyMissionUIState); i++)
+        {
+            string screen = Do("show");
+            if (screen.Contains("reportCtrl/OKText")) Do("click reportCtrl/OKButton");
+            else if (screen.Contains("hireCtrl/candidateHirText")) Do("click hireCtrl/candidateHireButton");
+            else if (Shown("dialogueCtrl/okButton")) Do("click dialogueCtrl/okButton");
+            else Do("key MouseLeftButton", "wait 2");
+        }
+        Assert.Contains("missionCtrl/missionDetail: Defeat the rebel fleet within two months.", Do("show"));
+        Assert.Equal(0, Controller.teachStep);
+
+        Do("click missionCtrl/backButton", "wait 1", "click mainCtrl/fleetButton", "click mainCtrl/fleetListBack/fleetHeadButton(Clone)[1]");
+        Fleet rebels = Assert.Single(Informations.Instance.GetFaction(30).fleets);
+        Assert.Equal(6, rebels.rebelPlanet);
+        ClickTile(rebels.point.x + 1, rebels.point.y);
+        Do("click FleetMenuCtrl/normalAttackButton");
+        ClickTile(rebels.point.x, rebels.point.y);
+        Answer("checkButton");
+        Answer("okButton");
+        Assert.Contains("Mission \"Crush the rebellion\" accomplished.", Read());
         NoErrors();
     }
 

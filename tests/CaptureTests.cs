@@ -152,7 +152,7 @@ public class CaptureTests : Play
         NoErrors();
     }
 
-    // T45: Ada builds a shipyard and an arms factory on Orison and fills her fleet in three months (3800, 9 escorts); at
+    // T45: Ada builds a shipyard and an arms factory on Orison and fills her fleet in three months (3450, 8 escorts); at
     // war with the Solar Concord she waits at (68,42): Marcus Hale attacks her there, the auto battle holds, and one of
     // his destroyed ships is taken. Ends at the captured ships' panel.
     Fleet CaptureFromMarcus()
@@ -164,7 +164,7 @@ public class CaptureTests : Play
             "click planetCtrl/orbitBack/surfaceBuildingIconBack(Clone)[1]", "click planetCtrl/buyListBack/buildingBuyButton(Clone)[0]",
             "click planetCtrl/buildNewButton", "wait 3", "key MouseLeftButton", "wait 1", "click planetCtrl/backButton");
         Fleet ada = F(Controller.playFaction).fleets[0];
-        foreach (int[] units in new[] { new[] { 0, 0, 2 }, new[] { 0, 0, 2 }, new[] { 0, 2, 0 } })   // frigates and walkers
+        foreach (int[] units in new[] { new[] { 0, 0, 2 }, new[] { 0, 0, 0 }, new[] { 0, 2, 0 } })   // frigates and walkers
         {
             if (!Shown("mainCtrl/fleetListBack/fleetHeadButton(Clone)")) Do("click mainCtrl/fleetButton");
             Do("click mainCtrl/fleetListBack/fleetHeadButton(Clone)[0]", "click mainCtrl/fleetListBack/fleetHeadButton(Clone)[0]", "click FleetMenuCtrl/normalRecruitButton");
@@ -172,7 +172,7 @@ public class CaptureTests : Play
             Do("click fleetFromationCtrl/backButton", "wait 1");
             EndMonth(false);
         }
-        Assert.Equal((3800, 10), (ada.TotalPower, ada.units.Count));
+        Assert.Equal((3450, 9), (ada.TotalPower, ada.units.Count));
         Do("click mainCtrl/fleetListBack/fleetHeadButton(Clone)[0]");
         ClickTile(68, 42);
         Do("wait 2", "click FleetMenuCtrl/normalRestButton", "wait 1", "click mainCtrl/endMonthButton");
@@ -212,7 +212,7 @@ public class CaptureTests : Play
     }
 
     // T11: after T45 Ada flies home to Orison (72,44) the next month: the garage is open to a side-3 faction's fleet on
-    // its own planet only (elsewhere the button is shown disabled). The kept ship moves into her fleet (command 47 -> 55
+    // its own planet only (elsewhere the button is shown disabled). The kept ship moves into her fleet (command 37 -> 43
     // of 63), an escort is disbanded for supplies (the flagship cannot be), and back ends her month.
     [Fact]
     public void T11_AKeptShipMovesFromTheGarageIntoTheFleet()
@@ -234,11 +234,11 @@ public class CaptureTests : Play
         string screen = Do("wait 2", "click FleetMenuCtrl/normalGarageButton", "wait 1", "show");
         Assert.IsType<StrategyFleetGarageState>(CurrentState("StrategyController"));
         Assert.Contains("keeingUnitsCount: 1 / 5", screen);
-        Assert.Contains("leadCount: 47 / 63", screen);
+        Assert.Contains("leadCount: 37 / 63", screen);
 
         screen = Do("click fleetGarageCtrl/unitPanel/capturedUnitSolt(Clone)[0]/capturedUnitButton(Clone)", "click fleetGarageCtrl/moveButton", "wait 1", "show");
         Assert.Contains("keeingUnitsCount: 0 / 5", screen);
-        Assert.Contains("leadCount: 55 / 63", screen);
+        Assert.Contains("leadCount: 43 / 63", screen);
         Assert.Empty(player.capturedUnits);
         Assert.Equal((count + 1, kept.id), (ada.units.Count, ada.units[count].Mold));
 

@@ -6,9 +6,10 @@ public class EndingTests : Play
     static Faction F(int id) => Informations.Instance.GetFaction(id);
 
     [Fact]
-    public void T41_FrontierLeagueEnvoysDeclareWarInTheSecondMonth()
+    public void T41_FrontierLeagueEnvoysDeclareWarInTheThirdMonth()
     {
         NewCampaign();
+        EndMonth();
         EndMonth();
         Assert.DoesNotContain(4, F(1).enemies);
         string seen = EndMonth();

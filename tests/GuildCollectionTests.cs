@@ -87,7 +87,9 @@ public class GuildCollectionTests : Play
     void DemoTask()
     {
         FirstRun();
-        Do("click tutorialButton", "click startCheckCtrl/OKButton", "wait 5", "key MouseLeftButton", "wait 3", "click dialogueCtrl/cancelButton");
+        Do("click tutorialButton", "click startCheckCtrl/OKButton", "wait 5");
+        ReadOn();
+        Answer("cancelButton");
         for (int i = 0; i < 10 && !(CurrentState("StrategyController") is StrategyMissionUIState); i++) Do("wait 3", "key MouseLeftButton");
     }
 

@@ -244,8 +244,10 @@ public class OptionsTests : Play
     public void S13_S14_S15_MapOptionsChangeTheSameSettings()
     {
         // Tutorial without the guided steps: the quickest way onto the strategy map.
-        Do(Title, "click tutorialButton", "click startCheckCtrl/OKButton", "wait 3", "key MouseLeftButton", "key MouseLeftButton", "wait 1",
-           "click dialogueCtrl/cancelButton", "wait 2");
+        Do(Title, "click tutorialButton", "click startCheckCtrl/OKButton", "wait 5");
+        ReadOn();
+        Answer("cancelButton");
+        Do("wait 2");
         for (int i = 0; i < 4; i++) Do("key MouseLeftButton", "wait 1");
         Do("click missionCtrl/backButton", "wait 1");
         Assert.IsType<StrategyMainState>(CurrentState("StrategyController"));

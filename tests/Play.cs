@@ -51,11 +51,14 @@ public abstract class Play
 
     protected void FirstRun() => Do("click languageSetting/languageButton[0]", "click languageSetting/backButton");
 
-    // A new campaign with the first faction on offer, on the map after the campaign goals.
-    protected void NewCampaign()
+    // A new campaign with the first faction on offer (settings: clicks in the campaign settings), on the map after the
+    // campaign goals.
+    protected void NewCampaign(params string[] settings)
     {
         FirstRun();
-        Do("click startButton", "click selectCtrl/startButton", "click campaignSetting/okButton", "wait 10", "click gameGoalCtrl/okButton", "wait 1");
+        Do("click startButton", "click selectCtrl/startButton");
+        Do(settings);
+        Do("click campaignSetting/okButton", "wait 10", "click gameGoalCtrl/okButton", "wait 1");
     }
 
     // Ends the month as a player would: answers the counsellor, reads every line, hires whoever offers to join
@@ -163,11 +166,11 @@ public abstract class Play
         }
     }
 
-    int Reaching(Troop troop, Troop target) => Array.FindIndex(troop.Weapons.ToArray(),
+    int Reaching(Troop troop, Troop target) => !BattleBoard.GetTile(target.point).discover ? -1 : Array.FindIndex(troop.Weapons.ToArray(),
         x => x != null && troop.currentEnergy >= x.Energy && BattleBoard.GetWeaponRange(troop, x.ability, true).Contains(target.point));
 
-    // Each of our troops fires its first weapon that reaches the target, after flying as close to it as it can (a
-    // troop of type 4 fires only where it stands, else it flies and rests).
+    // Each of our troops fires its first weapon that reaches the target out of the fog, after flying as close to it as it
+    // can (a troop of type 4 fires only where it stands, else it flies and rests).
     void Close(Troop target)
     {
         foreach (Troop troop in BattleBoard.playerTroops.ToList())

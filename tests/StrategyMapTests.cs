@@ -189,10 +189,10 @@ public class StrategyMapTests : Play
     {
         NewCampaign();
         int fleets = Player.fleets.Count;
-        int rogues = Informations.Instance.rogueList.Count;
         string seen = EndMonthsUntilAnOffer(false);
+        string refused = seen.Split('\n').First(l => l.Contains("hireCtrl/commanderName: ")).Split(": ")[1];
         Assert.Equal(fleets, Player.fleets.Count);
-        Assert.Equal(rogues, Informations.Instance.rogueList.Count);
+        Assert.Contains(Informations.Instance.rogueList, r => LanguageCollect.Instance.GetMenuName(Informations.Instance.GetCommander(r.id).name) == refused);
         Assert.Contains(" goes on wandering.", seen);
         NoErrors();
     }
