@@ -1,16 +1,13 @@
 // Stand-in for Unity's asset types: Material, Sprite, Texture, Texture2D, AudioClip, TextAsset.
 // The art and sound are missing: these are blank placeholders; TextAsset carries the text of a data file.
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public class Material : Object
     {
-        internal readonly Dictionary<string, object> properties = new Dictionary<string, object>();
-
-        public void SetColor(string name, Color value) { properties[name] = value; }
-        public void SetFloat(string name, float value) { properties[name] = value; }
-        public void SetTexture(string name, Texture value) { properties[name] = value; }
+        public void SetColor(string name, Color value) { }
+        public void SetFloat(string name, float value) { }
+        public void SetTexture(string name, Texture value) { }
     }
 
     public class Sprite : Object { }

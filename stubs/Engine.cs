@@ -53,11 +53,6 @@ namespace UnityEngine
             Input.nextButtons.Add(name);
         }
 
-        public static void SetAxis(string name, float v)
-        {
-            Input.nextAxes[name] = v;
-        }
-
         // Moves the pointer (screen pixels, origin bottom left) off any clicked object, and sends the
         // message SetMousePosition(Vector2) to the active scripts that have it, as the input module would
         // (also sent once when a scene has been built; the pointer starts at the centre of the screen).

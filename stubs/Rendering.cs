@@ -45,12 +45,7 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        internal string state;
-
-        public void Play(string stateName)
-        {
-            state = stateName;
-        }
+        public void Play(string stateName) { }
     }
 
     public class Renderer : Component

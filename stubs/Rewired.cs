@@ -1,5 +1,5 @@
 // Stand-in for Rewired (the input library): ReInput.players.GetPlayer(0) reads the per-frame buttons and
-// axes that the host or a test sets through Engine.PressButton / Engine.SetAxis; a press lasts one frame.
+// axes that the host or a test sets through Engine.PressButton / Engine.SetMouse; a press lasts one frame.
 using UnityEngine;
 
 namespace Rewired
