@@ -10,7 +10,7 @@ public class ArkEndingTests : Play
     // on a 50% roll a month; on this route it anchors at Castra (planet 2), the player's, in month 43.
     string WaitForTheArk()
     {
-        NewCampaign("click campaignSetting/playerEBButtons[2]");
+        NewCampaign(0, "click campaignSetting/playerEBButtons[2]");
         string seen = "";
         for (int i = 0; i < 60 && !F(1).planets.Contains(Controller.arkPlanet); i++) seen = EndMonth();
         Assert.Equal((43, 2, 46), (Controller.month, Controller.arkPlanet, Controller.arkLeavingMonth));

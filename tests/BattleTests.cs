@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 // B06-B18: the player's orders in the battle against Orison's fort (ReachBattle), the AI's turn, the end of the
-// battle; B19 the auto battle on the map.
+// battle; B19 the auto battle on the map, T46 its result there.
 public class BattleTests : Play
 {
     BattleController Board => Engine.Find("Board").GetComponent<BattleController>();
@@ -21,22 +21,6 @@ public class BattleTests : Play
         ClickCell(troop.point.x, troop.point.y);
         ClickCell(troop.point.x, troop.point.y);
         Assert.IsType<BattlePlayerTroopControlState>(Now);
-    }
-
-    // Ends the turn (answering the question about troops that have not acted) and plays the AI's turn: each attack
-    // on our troops is answered with the response button given and fought. Returns what the screen showed.
-    string EndTurn(string response = "dodgeButton")
-    {
-        string seen = Do("click mainUICtrl/endTurnButton", "wait 3");
-        if (Shown("dialogueCtrl/okButton")) seen += Do("click dialogueCtrl/okButton");
-        for (int i = 0; i < 40 && !(Now is BattlePlayerTurnState); i++)
-        {
-            if (Now is BattleOtherTurnState && Do("show").Contains("fightCheckCtrl/leftTroopName"))
-                seen += Do("show") + Do("click fightCheckCtrl/" + response, "click fightCheckCtrl/fightButton");
-            else seen += Do("wait 1");
-        }
-        Assert.IsType<BattlePlayerTurnState>(Now);
-        return seen;
     }
 
     // The frigate flies towards the fort in two turns, resting after each move, and ends two cells off the fort,
@@ -321,7 +305,7 @@ public class BattleTests : Play
     }
 
     [Fact]
-    public void B19_AutoBattleAsksFirstThenReportsWithoutTheBattleScene()
+    public void B19_T46_AutoBattleAsksFirstThenReportsWithoutTheBattleSceneAndTheMapClearsTheFort()
     {
         AttackOrison();
         string leader = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetFaction(Controller.playFaction).leaderTitle);
@@ -334,6 +318,12 @@ public class BattleTests : Play
         Assert.Contains(LanguageCollect.Instance.GetMenuName(191, leader), screen);
         Assert.Equal("Strategy", Engine.CurrentScene);
         Assert.Equal(1, Informations.Instance.planetWarCount[6]);
+
+        ReadUntilTheMap();
+        Assert.Null(Informations.Instance.battleReport);
+        Assert.Null(BattleController.attackFleet);
+        Assert.False(Informations.Instance.GetPlanet(7).HasFort());
+        Assert.Equal(0, Informations.Instance.GetPlanet(7).faction);
         NoErrors();
     }
 }

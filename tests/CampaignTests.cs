@@ -11,7 +11,7 @@ public class CampaignTests : Play
     }
 
     [Fact]
-    public void S03_NewCampaignWithTheChosenFactionAndSettingsOpensTheStrategyMap()
+    public void S03_NewCampaignWithTheChosenFactionAndSettingsStartsTheOpening()
     {
         Do("click startButton", "click selectCtrl/factionHeads[1]", "click selectCtrl/startButton",
             "click campaignSetting/invasionButtons[1]", "click campaignSetting/playerEBButtons[2]",
@@ -27,11 +27,6 @@ public class CampaignTests : Play
         Assert.True(Informations.Instance.GetFaction(7).alienUnlocked);
         Assert.True(Controller.unitCollections[0] && Controller.unitCollections[1]);
         Assert.True(File.Exists(Path.Combine(dataPath, "config.cg2")));
-
-        string screen = Do("wait 10", "click gameGoalCtrl/okButton");
-        Assert.Equal("Strategy", Engine.CurrentScene);
-        Assert.Contains("mainCtrl/factionName: Vex Directorate", screen);
-        Assert.False(Controller.isBeginning);
         NoErrors();
     }
 
@@ -209,11 +204,7 @@ public class CampaignTests : Play
         Assert.Equal(38, Informations.Instance.GetPlanet(Assert.Single(faction.planets)).faction);
         Assert.True(faction.relationTable.ContainsKey(1));
 
-        Do("wait 10");
-        string screen = "";
-        for (int i = 0; i < 8 && !screen.Contains("gameGoalCtrl/okText"); i++)
-            screen = Do("key MouseLeftButton", "wait 2", "show");
-        Assert.Contains("mainCtrl/factionName: Free Worlds", Do("click gameGoalCtrl/okButton"));
+        Assert.Contains("mainCtrl/factionName: Free Worlds", CloseTheGoals());
         NoErrors();
     }
 

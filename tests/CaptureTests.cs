@@ -24,9 +24,9 @@ public class CaptureTests : Play
         Do("click editSnrCtrl/changePlanetButton", "click editSnrCtrl/planetButtonBack/customPlanetButton(Clone)[2]", "click editSnrCtrl/planetOKButton",
             "click editSnrCtrl/saveButton", "click editSnrCtrl/nextButton");
         if (!concord) Do("click selectCtrl/customFactionHeads[0]");
-        Do("click selectCtrl/startButton", "click campaignSetting/okButton", "wait 10");
-        for (int i = 0; i < 8 && !Do("show").Contains("gameGoalCtrl/okText"); i++) Do("key MouseLeftButton", "wait 2");
-        Do("click gameGoalCtrl/okButton", "wait 1");
+        Do("click selectCtrl/startButton", "click campaignSetting/okButton");
+        CloseTheGoals();
+        Do("wait 1");
         if (!concord) ReadOn();
         Assert.IsType<StrategyMainState>(CurrentState("StrategyController"));
     }
@@ -105,23 +105,6 @@ public class CaptureTests : Play
         return ada;
     }
 
-    // Reads on through the rest of that month's AI turn and report, until the map is the player's again.
-    string FinishMonth(int month)
-    {
-        string seen = "";
-        for (int i = 0; i < 100 && !(Controller.month > month && CurrentState("StrategyController") is StrategyMainState && Shown("mainCtrl/endMonthButton")); i++)
-        {
-            string screen = Do("show");
-            seen += "\n" + screen;
-            if (screen.Contains("reportCtrl/OKText")) Do("click reportCtrl/OKButton");
-            else if (screen.Contains("commanderLevelUpCtrl/commanderName")) Do("click commanderLevelUpCtrl/okButton");
-            else if (screen.Contains("hireCtrl/candidateHirText")) Do("click hireCtrl/refuseButton");
-            else if (Shown("dialogueCtrl/okButton")) Do("click dialogueCtrl/okButton");
-            else Do("key MouseLeftButton", "wait 2");
-        }
-        return seen;
-    }
-
     [Fact]
     public void T40_RefusingToFightAsksAboutRetreatAndNoGoesBackToTheQuestion()
     {
@@ -145,7 +128,7 @@ public class CaptureTests : Play
         int month = Controller.month;
         Do("click dialogueCtrl/checkButton", "wait 3");
         Answer("okButton");
-        string seen = FinishMonth(month);
+        string seen = FinishMonth(month, false);
         Assert.Equal((2, -1), (ada.lost, ada.point.x));   // beaten: destroyed (lost 3), one month counted down since
         Assert.Null(Informations.Instance.battleReport);
         Assert.Equal(month + 1, Controller.month);
@@ -159,10 +142,7 @@ public class CaptureTests : Play
     {
         CustomCampaign(5);
         DeclareWar(1);
-        Do("click mainCtrl/planetButton", "click mainCtrl/planetListBack/plaentListButton(Clone)[0]",
-            "click planetCtrl/orbitBack/surfaceBuildingIconBack(Clone)[0]", "click planetCtrl/buildNewButton", "wait 3", "key MouseLeftButton", "wait 1",
-            "click planetCtrl/orbitBack/surfaceBuildingIconBack(Clone)[1]", "click planetCtrl/buyListBack/buildingBuyButton(Clone)[0]",
-            "click planetCtrl/buildNewButton", "wait 3", "key MouseLeftButton", "wait 1", "click planetCtrl/backButton");
+        BuildShipyardAndArmsFactory();
         Fleet ada = F(Controller.playFaction).fleets[0];
         foreach (int[] units in new[] { new[] { 0, 0, 2 }, new[] { 0, 0, 0 }, new[] { 0, 2, 0 } })   // frigates and walkers
         {
@@ -222,7 +202,7 @@ public class CaptureTests : Play
         Do("click capturedUnitDealCtrl/leftUnitSolts[0]/capturedUnitButton(Clone)", "click capturedUnitDealCtrl/transferButtonToRight",
             "click capturedUnitDealCtrl/actButton", "wait 4");
         ReadOn();
-        FinishMonth(Controller.month - 1);   // the new month has begun: read its opening lines
+        FinishMonth(Controller.month - 1, false);   // the new month has begun: read its opening lines
         CapturedUnit kept = Assert.Single(player.capturedUnits);
         int count = ada.units.Count;
         Do("click mainCtrl/fleetListBack/fleetHeadButton(Clone)[0]");

@@ -5,14 +5,6 @@ using Xunit;
 // T28 strategic mission, T29 mercenary guild, T30 assassin guild, T34 revolution, C01/C02 collection.
 public class GuildCollectionTests : Play
 {
-    // A new campaign as the faction on offer at that place (1 mercenaries, 2 assassins, 3 revolutionaries).
-    void Campaign(int head)
-    {
-        FirstRun();
-        Do("click startButton", $"click selectCtrl/factionHeads[{head}]", "click selectCtrl/startButton",
-            "click campaignSetting/okButton", "wait 10", "click gameGoalCtrl/okButton", "wait 1");
-    }
-
     // Lets a spoken line type out and closes it.
     string Read()
     {
@@ -26,7 +18,7 @@ public class GuildCollectionTests : Play
     [Fact]
     public void T29_MercenariesOpenTheGuildAndHearWhenNoContractIsOffered()
     {
-        Campaign(1);
+        NewCampaign(1);
         Assert.Contains("mercenaryCtrl/reputationCount: 0", Do("click mainCtrl/mercenaryButton"));
         Do("click mercenaryCtrl/checkButton");
         Assert.Contains("no one has offered us a contract.", Read());
@@ -39,7 +31,7 @@ public class GuildCollectionTests : Play
     [Fact]
     public void T29_T30_UpgradesAreIgnoredWithoutReputation()
     {
-        Campaign(1);
+        NewCampaign(1);
         Do("click mainCtrl/mercenaryButton", "click mercenaryCtrl/powerUpButton", "click mercenaryCtrl/energyUpButton", "click mercenaryCtrl/aglityUpButton");
         Assert.Equal(new[] { 0, 0, 0 }, Player.mercenaryBonus);
         Do("key MouseRightButton");
@@ -50,7 +42,7 @@ public class GuildCollectionTests : Play
     [Fact]
     public void T30_AssassinsOpenTheGuildAndHearWhenNoContractIsOffered()
     {
-        Campaign(2);
+        NewCampaign(2);
         Do("click mainCtrl/assassinButton", "click assassinCtrl/stragetyUpButton", "click assassinCtrl/instakillUpButton",
             "click assassinCtrl/temptUpButton");   // no reputation yet: every raise is short
         Assert.Equal(new[] { 0, 0, 0 }, Player.assassinBonus);
@@ -66,7 +58,7 @@ public class GuildCollectionTests : Play
     [Fact]
     public void T34_AgentsArePlacedOnANeighbourPlanetOnceAMonth()
     {
-        Campaign(3);
+        NewCampaign(3);
         Do("click mainCtrl/revolutionButton", "click revolutionCtrl/actionBack/planetActionButton(Clone)[0]");
         int planet = Get<SelecPlanetActionButton>("revolutionCtrl/actionBack/planetActionButton(Clone)[0]").planetId;
         Do("click revolutionCtrl/agentButton", "wait 8", "click dialogueCtrl/cancelButton");

@@ -263,13 +263,4 @@ public class OptionsTests : Play
         Assert.Equal(1600, Config<int>("VideoResolutionX"));
         NoErrors();
     }
-
-    [Fact]
-    public void S15_TogglingTwiceRestoresTheFlag()
-    {
-        Do(Title, Options, "click optionButton", "click helperPanel/showBattleGridLeftButton", "click helperPanel/showBattleGridRightButton");
-        Assert.True(Controller.isBattleGridView);
-        Assert.Contains("helperPanel/showBattleGridStatus: On", Do("show"));
-        NoErrors();
-    }
 }

@@ -51,23 +51,41 @@ public abstract class Play
 
     protected void FirstRun() => Do("click languageSetting/languageButton[0]", "click languageSetting/backButton");
 
-    // A new campaign with the first faction on offer (settings: clicks in the campaign settings), on the map after the
-    // campaign goals.
-    protected void NewCampaign(params string[] settings)
+    // A new campaign with the faction of that head on the selection screen (settings: clicks in the campaign settings), on
+    // the map after the campaign goals.
+    protected void NewCampaign(int head = 0, params string[] settings)
     {
         FirstRun();
-        Do("click startButton", "click selectCtrl/startButton");
+        Do("click startButton", $"click selectCtrl/factionHeads[{head}]", "click selectCtrl/startButton");
         Do(settings);
-        Do("click campaignSetting/okButton", "wait 10", "click gameGoalCtrl/okButton", "wait 1");
+        Do("click campaignSetting/okButton");
+        CloseTheGoals();
+        Do("wait 1");
+        Assert.IsType<StrategyMainState>(CurrentState("StrategyController"));
     }
 
-    // Ends the month as a player would: answers the counsellor, reads every line, hires whoever offers to join
-    // (or refuses, when hire is false), closes the monthly report and the level-ups, until the map is the
-    // player's again. Returns every screen seen on the way.
+    // After the campaign settings: the opening is read on until the campaign goals show, then they are closed. Returns the
+    // screen that closing them shows.
+    protected string CloseTheGoals()
+    {
+        Do("wait 10");
+        for (int i = 0; i < 8 && !Do("show").Contains("gameGoalCtrl/okText"); i++) Do("key MouseLeftButton", "wait 2");
+        return Do("click gameGoalCtrl/okButton");
+    }
+
+    // Ends the month as a player would, then FinishMonth. Returns every screen seen on the way.
     protected string EndMonth(bool hire = true)
     {
         int month = Controller.month;
-        string seen = Do("click mainCtrl/endMonthButton");
+        return Do("click mainCtrl/endMonthButton") + FinishMonth(month, hire);
+    }
+
+    // Reads on through the rest of the month that began after that month: answers the counsellor, reads every line, hires
+    // whoever offers to join (or refuses, when hire is false), closes the monthly report and the level-ups, until the map is
+    // the player's again. Returns every screen seen on the way.
+    protected string FinishMonth(int month, bool hire = true)
+    {
+        string seen = "";
         for (int i = 0; i < 100 && !(Controller.month > month && CurrentState("StrategyController") is StrategyMainState && Shown("mainCtrl/endMonthButton")); i++)
         {
             string screen = Do("show");
@@ -82,15 +100,21 @@ public abstract class Play
     }
 
     // Clicks the strategy map's tile (x, y) where the camera shows it on the screen, a pixel above its centre (the
-    // map reads the exact centre of a cell as its neighbour's).
+    // map reads the exact centre of a cell as its neighbour's); a tile off the screen is first brought in by holding
+    // the mouse at the screen's edge.
     protected string ClickTile(int x, int y)
     {
         Vector3 world = Engine.Find("StrategyController").GetComponent<StrategyController>().PointtoPos(new BiasPoint(x, y));
-        Camera cam = Camera.main;
-        float perPixel = 2f * cam.orthographicSize / Screen.height;
-        float px = Screen.width / 2f + (world.x - cam.transform.position.x) / perPixel;
-        float py = Screen.height / 2f + (world.y - cam.transform.position.y) / perPixel + 1;
-        return Do(FormattableString.Invariant($"mouse {px} {py}"), "key MouseLeftButton");
+        for (int i = 0; ; i++)
+        {
+            Camera cam = Camera.main;
+            float perPixel = 2f * cam.orthographicSize / Screen.height;
+            float px = Screen.width / 2f + (world.x - cam.transform.position.x) / perPixel;
+            float py = Screen.height / 2f + (world.y - cam.transform.position.y) / perPixel + 1;
+            if (px > 100 && px < Screen.width - 100 && py > 100 && py < Screen.height - 100 || i == 50)
+                return Do(FormattableString.Invariant($"mouse {px} {py}"), "key MouseLeftButton");
+            Do(FormattableString.Invariant($"mouse {Mathf.Clamp(px, 0, Screen.width)} {Mathf.Clamp(py, 0, Screen.height)}"));
+        }
     }
 
     // Clicks the battle map's cell (x, y) where the camera shows it on the screen.
@@ -118,6 +142,23 @@ public abstract class Play
         Do("click FleetMenuCtrl/normalAttackButton");
         ClickTile(72, 44);
         Do("wait 4");
+    }
+
+    // AttackOrison won by the auto battle (Orison's fort is gone), read on until the map is the player's again.
+    protected void WinAtOrison()
+    {
+        AttackOrison();
+        Do("click dialogueCtrl/checkButton", "wait 4", "click dialogueCtrl/okButton", "wait 2");
+        ReadUntilTheMap();
+    }
+
+    // Reads on (left clicks) until the map is the player's again, with no battle report left. Returns what was shown.
+    protected string ReadUntilTheMap()
+    {
+        string seen = "";
+        for (int i = 0; i < 10 && !(CurrentState("StrategyController") is StrategyMainState && Informations.Instance.battleReport == null && Shown("mainCtrl/endMonthButton")); i++)
+            seen += Do("key MouseLeftButton", "wait 2");
+        return seen;
     }
 
     // AttackOrison, then the battle: the scene "Battle" at the player's first turn.
@@ -152,18 +193,22 @@ public abstract class Play
 
     State BattleNow => CurrentState("Board");
 
-    // Ends the turn (answering the question about troops that have not acted) and plays the other side's turn,
-    // dodging each attack, until the player's next turn or the end of the battle.
-    void EndTurn()
+    // Ends the turn (answering the question about troops that have not acted) and plays the other side's turn: each attack
+    // on our troops is answered with the response button given and fought, until the player's next turn or the end of the
+    // battle. Returns what the screen showed.
+    protected string EndTurn(string response = "dodgeButton")
     {
-        Do("click mainUICtrl/endTurnButton", "wait 3");
-        if (Shown("dialogueCtrl/okButton")) Do("click dialogueCtrl/okButton");
+        string seen = Do("click mainUICtrl/endTurnButton", "wait 3");
+        if (Shown("dialogueCtrl/okButton")) seen += Do("click dialogueCtrl/okButton");
         for (int i = 0; i < 100 && !(BattleNow is BattlePlayerTurnState || BattleNow is BattleEndingState); i++)
         {
-            if (BattleNow is BattleOtherTurnState && Shown("fightCheckCtrl/dodgeButton")) Do("click fightCheckCtrl/dodgeButton", "click fightCheckCtrl/fightButton");
-            else if (Shown("dialogueCtrl/talkUI")) Do("key MouseLeftButton", "wait 1");
-            else Do("wait 1");
+            string screen = Do("show");
+            if (BattleNow is BattleOtherTurnState && screen.Contains("fightCheckCtrl/leftTroopName"))
+                seen += screen + Do("click fightCheckCtrl/" + response, "click fightCheckCtrl/fightButton");
+            else if (Shown("dialogueCtrl/talkUI")) seen += Do("key MouseLeftButton", "wait 1");
+            else seen += Do("wait 1");
         }
+        return seen;
     }
 
     int Reaching(Troop troop, Troop target) => !BattleBoard.GetTile(target.point).discover ? -1 : Array.FindIndex(troop.Weapons.ToArray(),
@@ -260,15 +305,19 @@ public abstract class Play
         OpenScenarioEditor(adaMore);
         MakeFaction(side, planet);
         Do("click editSnrCtrl/learningPointButtons[2]", "click editSnrCtrl/saveButton", "click editSnrCtrl/nextButton", "click selectCtrl/customFactionHeads[0]",
-            "click selectCtrl/startButton", "click campaignSetting/okButton", "wait 10");
-        string screen = "";
-        for (int i = 0; i < 8 && !screen.Contains("gameGoalCtrl/okText"); i++)
-            screen = Do("key MouseLeftButton", "wait 2", "show");
-        Do("click gameGoalCtrl/okButton");
+            "click selectCtrl/startButton", "click campaignSetting/okButton");
+        CloseTheGoals();
         for (int i = 0; i < 20 && Shown("dialogueCtrl/talkUI"); i++) Do("wait 1", "key MouseLeftButton");
         Do("wait 1");
         Assert.IsType<StrategyMainState>(CurrentState("StrategyController"));
     }
+
+    // A shipyard and an arms factory built in the orbit of the player's first planet.
+    protected void BuildShipyardAndArmsFactory() =>
+        Do("click mainCtrl/planetButton", "click mainCtrl/planetListBack/plaentListButton(Clone)[0]",
+            "click planetCtrl/orbitBack/surfaceBuildingIconBack(Clone)[0]", "click planetCtrl/buildNewButton", "wait 3", "key MouseLeftButton", "wait 1",
+            "click planetCtrl/orbitBack/surfaceBuildingIconBack(Clone)[1]", "click planetCtrl/buyListBack/buildingBuyButton(Clone)[0]",
+            "click planetCtrl/buildNewButton", "wait 3", "key MouseLeftButton", "wait 1", "click planetCtrl/backButton");
 
     // A new process starts with the game's static fields as their initializers set them: the first
     // test takes them as they are, before any game code ran, and every test starts from a copy.

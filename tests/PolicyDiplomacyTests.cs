@@ -5,18 +5,8 @@ using Xunit;
 // T18 policy, T19 alien technology, T20-T23 diplomacy, T24/T25 trading, T26 personnel, T27 imperial rank.
 public class PolicyDiplomacyTests : Play
 {
-    // A new campaign with the faction of that head on the selection screen, played up to the map.
-    void NewCampaign(int head)
-    {
-        FirstRun();
-        Do("click startButton", $"click selectCtrl/factionHeads[{head}]", "click selectCtrl/startButton", "click campaignSetting/okButton",
-            "wait 10", "click gameGoalCtrl/okButton", "wait 1");
-        Assert.IsType<StrategyMainState>(CurrentState("StrategyController"));
-    }
-
     static Faction F(int id) => Informations.Instance.GetFaction(id);
 
-    // Waits for the question to be written out, then answers it with that dialogue button.
     // Opens diplomacy and selects that faction's flag.
     void Diplomacy(int faction)
     {
@@ -63,12 +53,8 @@ public class PolicyDiplomacyTests : Play
     // beside a Typhoeus fleet, and attacks it with the auto battle; the wreckage opens alien technology.
     void MeetTheAliens()
     {
-        FirstRun();
-        Do("click startButton", "click selectCtrl/factionHeads[3]", "click selectCtrl/startButton", "click campaignSetting/westButton",
-            "click campaignSetting/okButton", "wait 10");
-        string screen = "";
-        for (int i = 0; i < 8 && !screen.Contains("gameGoalCtrl/okText"); i++) screen = Do("key MouseLeftButton", "wait 2", "show");
-        Do("click gameGoalCtrl/okButton", "wait 1", "click mainCtrl/fleetButton");
+        NewCampaign(3, "click campaignSetting/westButton");
+        Do("click mainCtrl/fleetButton");
         foreach (int x in new[] { 46, 42, 38 })
         {
             Do("click mainCtrl/fleetListBack/fleetHeadButton(Clone)[1]");
@@ -340,11 +326,8 @@ public class PolicyDiplomacyTests : Play
             Do("click editSnrCtrl/placeButton", "click editSnrCtrl/placerBack/placeCommanderLine(Clone)[1]", "click editSnrCtrl/factionButton",
                 "click editSnrCtrl/flagButtonBack/customFlagButton(Clone)[12]", "click editSnrCtrl/joinButton", "click editSnrCtrl/endButton");
         Do("click editSnrCtrl/nextButton", "click selectCtrl/customFactionHeads[0]",
-            "click selectCtrl/startButton", "click campaignSetting/okButton", "wait 10");
-        string screen = "";
-        for (int i = 0; i < 8 && !screen.Contains("gameGoalCtrl/okText"); i++)
-            screen = Do("key MouseLeftButton", "wait 2", "show");
-        Do("click gameGoalCtrl/okButton");
+            "click selectCtrl/startButton", "click campaignSetting/okButton");
+        CloseTheGoals();
         ReadOn();
         Assert.Equal(2, F(38).factionSide);
     }

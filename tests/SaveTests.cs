@@ -5,27 +5,17 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// S06 custom commander editor, S07 loading a saved game, S08 the quick-save slot, and the save round trip of issue 3.
+// S06 custom commander editor, S07 saving and loading a game, S08 the quick-save slot.
 public class SaveTests : Play
 {
     CustomCommander Slot(int i) => Informations.Instance.customCommanderTable[i];
-
-    // A new commander in the selected slot, still in the editor: the second original portrait, the second flagship on offer and a name.
-    void MakeCommander(string name)
-    {
-        Do("click customCoCtrl/newButton", "click customCoCtrl/replacePortraitButton",
-            "click customCoCtrl/portraitsBack/customPortraitButton(Clone)[1]", "click customCoCtrl/choosePortraitOKButton",
-            "click customCoCtrl/replaceFlagunitButton", "click customCoCtrl/chooseUnitBack/customFlagunitButton(Clone)[1]",
-            "click customCoCtrl/chooseUnitOKButton", "type customCoCtrl/nameInputFiled " + name);
-    }
 
     [Fact]
     public void S06_CustomCommanderIsWrittenAndReadBackAtTheNextStart()
     {
         FirstRun();
         Do("click customButton");
-        MakeCommander("Orla Venn");
-        Do("click customCoCtrl/editTensUpButton", "click customCoCtrl/editOKButton");
+        MakeCommander(0, "Orla Venn", "click customCoCtrl/editTensUpButton");
         Assert.IsType<StartCustomCoMainState>(CurrentState("StartGame"));
         Assert.True(File.Exists(Path.Combine(dataPath, "customCommander.cg2")));
 
@@ -52,8 +42,8 @@ public class SaveTests : Play
     {
         FirstRun();
         Do("click customButton");
-        MakeCommander("Orla Venn");
-        Do("click customCoCtrl/editOKButton", "click customCoCtrl/customCommanderButtons[1]", "click customCoCtrl/newButton", "click customCoCtrl/replacePortraitButton");
+        MakeCommander(0, "Orla Venn");
+        Do("click customCoCtrl/customCommanderButtons[1]", "click customCoCtrl/newButton", "click customCoCtrl/replacePortraitButton");
         Assert.Contains("customPortraitButton(Clone)/inUseText: In use", Do("show"));
         Do("click customCoCtrl/portraitsBack/customPortraitButton(Clone)[1]", "click customCoCtrl/choosePortraitOKButton");
         Assert.IsType<StartCustomChoosePortraitState>(CurrentState("StartGame"));
@@ -83,8 +73,8 @@ public class SaveTests : Play
     {
         FirstRun();
         Do("click customButton");
-        MakeCommander("Orla Venn");
-        Do("click customCoCtrl/editOKButton", "click customCoCtrl/editButton", "click customCoCtrl/editOnesUpButton", "click customCoCtrl/editBackButton", "click startCheckCtrl/cancelButton");
+        MakeCommander(0, "Orla Venn");
+        Do("click customCoCtrl/editButton", "click customCoCtrl/editOnesUpButton", "click customCoCtrl/editBackButton", "click startCheckCtrl/cancelButton");
         Assert.Equal(51, Slot(0).personality);
         Do("click customCoCtrl/editBackButton", "click startCheckCtrl/OKButton");
         Assert.Equal(50, Slot(0).personality);
@@ -94,24 +84,6 @@ public class SaveTests : Play
         Do("click customCoCtrl/deleteButton", "click startCheckCtrl/OKButton");
         Restart();
         Assert.Equal(0, Slot(0).figure);
-        NoErrors();
-    }
-
-    [Fact]
-    public void S07_ContinueLoadsAGameSavedOnTheMapIntoTheStrategyScene()
-    {
-        NewCampaign();
-        int faction = Controller.playFaction;
-        int planets = Informations.Instance.GetFaction(faction).planets.Count;
-        SaveTo(1);
-
-        Restart();
-        Assert.Contains("slots[1]/factionName: Solar Concord", Do("click continueButton"));
-        Do("click loadCtrl/slots[1]", "click loadCtrl/saveLoadButton", "wait 5");
-        Assert.Equal("Strategy", Engine.CurrentScene);
-        Assert.IsType<StrategyMainState>(CurrentState("StrategyController"));
-        Assert.Equal(faction, Controller.playFaction);
-        Assert.Equal(planets, Informations.Instance.GetFaction(faction).planets.Count);
         NoErrors();
     }
 
@@ -159,9 +131,10 @@ public class SaveTests : Play
         NoErrors();
     }
 
-    // Issue 3: what RecordController.SaveGame writes, LoadGame restores after a fresh start.
+    // S07 and the save round trip: what RecordController.SaveGame writes, Continue loads after a fresh start, into the
+    // strategy scene.
     [Fact]
-    public void SavedGameRestoresFactionsPlanetsCommandersAndFleets()
+    public void S07_ContinueLoadsASavedGameWithItsFactionsPlanetsCommandersAndFleets()
     {
         NewCampaign();
         int fleets = Informations.Instance.GetFaction(Controller.playFaction).fleets.Count;
@@ -173,7 +146,10 @@ public class SaveTests : Play
         List<string> saved = World();
 
         Restart();
-        Do("click continueButton", "click loadCtrl/slots[2]", "click loadCtrl/saveLoadButton", "wait 5");
+        Assert.Contains("slots[2]/factionName: Solar Concord", Do("click continueButton"));
+        Do("click loadCtrl/slots[2]", "click loadCtrl/saveLoadButton", "wait 5");
+        Assert.Equal("Strategy", Engine.CurrentScene);
+        Assert.IsType<StrategyMainState>(CurrentState("StrategyController"));
         Assert.Equal(26, Controller.month);
         Assert.Equal(saved, World());
         NoErrors();

@@ -15,17 +15,6 @@ public class SideJobsTests : Play
 
     bool Enabled(string path) => Get<UnityEngine.UI.Button>(path).enabled;
 
-    // A new campaign with the faction of that head on the selection screen (and those campaign settings), played up to the map.
-    void Campaign(int head, params string[] settings)
-    {
-        FirstRun();
-        Do("click startButton", $"click selectCtrl/factionHeads[{head}]", "click selectCtrl/startButton");
-        Do(settings);
-        Do("click campaignSetting/okButton", "wait 10", "click gameGoalCtrl/okButton", "wait 1");
-        Assert.IsType<StrategyMainState>(Now);
-    }
-
-    // Waits for the question to be written out, then answers it with that dialogue button.
     // Opens the commands of the player's first fleet without moving it.
     void CommandFirstFleet()
     {
@@ -36,7 +25,7 @@ public class SideJobsTests : Play
     [Fact]
     public void T14_UnitsAreSwappedWithTheNeighbouringFleet()
     {
-        Campaign(2);   // the Free Traders' Guild: Dara Quell at (70,28), Tobin Marsh at (72,30)
+        NewCampaign(2);   // the Free Traders' Guild: Dara Quell at (70,28), Tobin Marsh at (72,30)
         Fleet dara = Player.fleets[0], tobin = Player.fleets[1];
         Do("click mainCtrl/fleetButton", "click mainCtrl/fleetListBack/fleetHeadButton(Clone)[1]");
         ClickTile(71, 28);   // Tobin moves beside Dara
@@ -94,7 +83,7 @@ public class SideJobsTests : Play
     [Fact]
     public void T32_TheHiveWinsEssenceAndCallsTheDragonOnce()
     {
-        Campaign(11, "click campaignSetting/southButton");
+        NewCampaign(11, "click campaignSetting/southButton");
         Assert.Equal((12, 10, 10), (Player.id, Player.factionSide, Player.essence));
         Do("click mainCtrl/fleetButton", "click mainCtrl/fleetListBack/fleetHeadButton(Clone)[0]");
         ClickTile(70, 14);
@@ -126,7 +115,7 @@ public class SideJobsTests : Play
     [Fact]
     public void T10_TheHiveBreedsAUnitFromItsGenes()
     {
-        Campaign(11);
+        NewCampaign(11);
         CommandFirstFleet();
         Fleet apostle = Player.fleets[0];
         int units = apostle.units.Count;
@@ -179,10 +168,7 @@ public class SideJobsTests : Play
     {
         CustomCampaign(6);
         Assert.Equal(6, Player.factionSide);
-        Do("click mainCtrl/planetButton", "click mainCtrl/planetListBack/plaentListButton(Clone)[0]",
-            "click planetCtrl/orbitBack/surfaceBuildingIconBack(Clone)[0]", "click planetCtrl/buildNewButton", "wait 3", "key MouseLeftButton", "wait 1",
-            "click planetCtrl/orbitBack/surfaceBuildingIconBack(Clone)[1]", "click planetCtrl/buyListBack/buildingBuyButton(Clone)[0]",
-            "click planetCtrl/buildNewButton", "wait 3", "key MouseLeftButton", "wait 1", "click planetCtrl/backButton");
+        BuildShipyardAndArmsFactory();
         foreach (int frigates in new[] { 2, 2, 1 })
         {
             if (!Shown("mainCtrl/fleetListBack/fleetHeadButton(Clone)")) Do("click mainCtrl/fleetButton");

@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -14,23 +13,7 @@ public class StrategyMapTests : Play
 
     Faction Player => Informations.Instance.GetFaction(Controller.playFaction);
 
-    // Points the mouse at a tile of the map, through the camera as a player's eye would, and clicks it; a tile off the
-    // screen is first brought in by holding the mouse at the screen's edge.
-    string ClickTile(BiasPoint point)
-    {
-        Vector3 world = Map.PointtoPos(point);
-        for (int i = 0; ; i++)
-        {
-            Camera cam = Camera.main;
-            float pixels = Screen.height / (2f * cam.orthographicSize);
-            float x = Screen.width / 2f + (world.x - cam.transform.position.x) * pixels;
-            float y = Screen.height / 2f + (world.y - cam.transform.position.y) * pixels;
-            bool inside = x > 100 && x < Screen.width - 100 && y > 100 && y < Screen.height - 100;
-            if (inside || i == 50)
-                return Do(string.Format(CultureInfo.InvariantCulture, "mouse {0:F1} {1:F1}", x, y), "key MouseLeftButton", "wait 1");
-            Do(string.Format(CultureInfo.InvariantCulture, "mouse {0:F1} {1:F1}", Mathf.Clamp(x, 0, Screen.width), Mathf.Clamp(y, 0, Screen.height)));
-        }
-    }
+    string ClickTile(BiasPoint point) => ClickTile(point.x, point.y) + Do("wait 1");
 
     [Fact]
     public void T01_NewCampaignOpensTheMapOnTheCapitalAfterTheGoals()

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// T06 attack with a fleet, T46 a battle result on the map, T07 capture; B01-B05 the battle's start and the player's turn.
+// T06 attack with a fleet, T07 capture; B01-B05 the battle's start and the player's turn.
 public class WarTests : Play
 {
     BattleController Board => Engine.Find("Board").GetComponent<BattleController>();
@@ -76,22 +76,6 @@ public class WarTests : Play
     }
 
     [Fact]
-    public void T46_AutoBattleWonClearsTheFortAndTheReport()
-    {
-        AttackOrison();
-        Do("click dialogueCtrl/checkButton", "wait 4", "click dialogueCtrl/okButton", "wait 2");
-        for (int i = 0; i < 10 && !(Map is StrategyMainState && Informations.Instance.battleReport == null); i++)
-            Do("key MouseLeftButton", "wait 2");
-        Assert.Null(Informations.Instance.battleReport);
-        Assert.Null(BattleController.attackFleet);
-        Planet orison = Informations.Instance.GetPlanet(7);
-        Assert.False(orison.HasFort());
-        Assert.Equal(0, orison.faction);
-        Assert.Equal("Strategy", Engine.CurrentScene);
-        NoErrors();
-    }
-
-    [Fact]
     public void B02_B03_EndingTheTurnAsksFirstThenTheFortActsAndTheNextTurnAddsTP()
     {
         ReachBattle();
@@ -138,10 +122,7 @@ public class WarTests : Play
     [Fact]
     public void T07_AssaultWearsDownTheDefenceOfAPlanetWithoutFort()
     {
-        AttackOrison();
-        Do("click dialogueCtrl/checkButton", "wait 4", "click dialogueCtrl/okButton", "wait 2");
-        for (int i = 0; i < 10 && !(Map is StrategyMainState && Informations.Instance.battleReport == null); i++)
-            Do("key MouseLeftButton", "wait 2");
+        WinAtOrison();
         EndMonth();
         Do("click mainCtrl/fleetListBack/fleetHeadButton(Clone)[1]");
         ClickTile(72, 44);   // onto Orison, its fort gone

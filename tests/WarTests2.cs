@@ -5,23 +5,10 @@ using Xunit;
 // T07 a siege carried to the end.
 public class WarTests2 : Play
 {
-    State Map => CurrentState("StrategyController");
-
-    // Reads on (left clicks) until the map is the player's again.
-    string ReadUntilTheMap()
-    {
-        string seen = "";
-        for (int i = 0; i < 10 && !(Map is StrategyMainState && Shown("mainCtrl/endMonthButton")); i++)
-            seen += Do("key MouseLeftButton", "wait 2");
-        return seen;
-    }
-
-    // AttackOrison won by the auto battle (its fort is gone), then the fleet flies onto Orison the next month.
+    // WinAtOrison, then the fleet flies onto Orison the next month.
     void OntoOrison()
     {
-        AttackOrison();
-        Do("click dialogueCtrl/checkButton", "wait 4", "click dialogueCtrl/okButton", "wait 2");
-        ReadUntilTheMap();
+        WinAtOrison();
         EndMonth();
         Do("click mainCtrl/fleetListBack/fleetHeadButton(Clone)[1]");
         ClickTile(72, 44);

@@ -3,16 +3,8 @@ using Xunit;
 // T13 a commander strategy.
 public class WarTests3 : Play
 {
-    string Wait(string button)
-    {
-        string screen = "";
-        for (int i = 0; i < 10 && !Shown("dialogueCtrl/" + button); i++) screen += Do("wait 1");
-        return screen;
-    }
-
     State Map => CurrentState("StrategyController");
 
-    // Waits for the question to be written out, then answers it with that dialogue button.
     // Ada Stern, given that strategy (17: raise a planet's defence) in the commander editor, leads the player's custom
     // faction from Orison; her fleet waits there until her strategy points are full.
     Fleet AdaReady(int strategy = 17)
