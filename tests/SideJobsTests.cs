@@ -22,6 +22,26 @@ public class SideJobsTests : Play
         Assert.IsType<StrategyFleetMainState>(Now);
     }
 
+    // The hive's fleet of that commander flies to (x, y) and attacks the tile (tx, ty): an auto battle read to its end, or
+    // (map) the battle map; without a target, it rests there.
+    void Fly(int commander, int x, int y, int tx = -1, int ty = -1, bool map = false)
+    {
+        if (!Shown("mainCtrl/fleetListBack/fleetHeadButton(Clone)")) Do("click mainCtrl/fleetButton");
+        Do($"click mainCtrl/fleetListBack/fleetHeadButton(Clone)[{Player.fleets.FindIndex(f => f.commander == commander)}]");
+        ClickTile(x, y);
+        if (tx < 0)
+        {
+            Do("wait 2", "click FleetMenuCtrl/alienRestButton", "wait 1");
+            return;
+        }
+        Do("wait 2", "click FleetMenuCtrl/alienAttackButton");
+        ClickTile(tx, ty);
+        Answer(map ? "okButton" : "checkButton");
+        if (map) return;
+        Answer("okButton");
+        ReadUntilTheMap();
+    }
+
     [Fact]
     public void T14_UnitsAreSwappedWithTheNeighbouringFleet()
     {
@@ -79,7 +99,8 @@ public class SideJobsTests : Play
     }
 
     // T32 as the hive (faction 12), the aliens entering from the south: Apostle 1 beats Wren Halloway's fleet beside the
-    // entry in an auto battle for the hive's first essence, and the hive calls the dragon once, with 10 of its 11.
+    // entry in an auto battle for the hive's first essence, and the hive calls the dragon once, with 10 of its 11. Six
+    // auto battles in nine months win 9 more; the dragon retreats from a battle, its fleet is destroyed, and 10 revive it.
     [Fact]
     public void T32_TheHiveWinsEssenceAndCallsTheDragonOnce()
     {
@@ -105,6 +126,38 @@ public class SideJobsTests : Play
         Do("click hiveMindCtrl/callDragonButton", "wait 2");   // called once
         Assert.Equal(1, Player.fleets.Count(f => f.commander == 69));
         Assert.False(Enabled("hiveMindCtrl/apostles[6]/reshapeButton"));   // apostle 76 waits three months, and 5 essence
+        Do("click hiveMindCtrl/backButton", "wait 1");
+        Assert.IsType<StrategyMainState>(Now);
+
+        // The Rustline Syndicate's beaten fleets come back after three months, to (58,8) and to Wren's planet: one essence
+        // a fleet beaten, two with the fleet that comes to its aid.
+        Fly(69, 62, 12); EndMonth(false);
+        Fly(69, 58, 10); Fly(70, 67, 12); EndMonth(false);
+        Fly(69, 60, 10, 61, 9); EndMonth(false);
+        Fly(70, 70, 14, 71, 14); EndMonth(false); EndMonth(false);
+        Fly(69, 60, 9, 59, 8); EndMonth(false);
+        Fly(69, 59, 8, 58, 8); EndMonth(false); EndMonth(false);
+        Fly(70, 71, 14, 72, 15); EndMonth(false);
+        Fly(70, 72, 15, 71, 14);
+        Assert.Equal((34, 10), (Controller.month, Player.essence));
+        // The dragon attacks the unclaimed fort at (63,9) on the battle map and retreats: its fleet is destroyed.
+        Fly(69, 62, 10, 63, 9, map: true);
+        for (int i = 0; i < 20 && !(Engine.CurrentScene == "Battle" && CurrentState("Board") is BattlePlayerTurnState); i++) Do("key MouseLeftButton", "wait 1");
+        Do("click mainUICtrl/retreatButton", "wait 3", "click dialogueCtrl/okButton", "wait 4", "key MouseLeftButton", "wait 2", "click battleEndCtrl/retreatButton", "wait 4");
+        Assert.Contains("talkText: The Black Wyrm has been defeated.", ReadUntilTheMap());
+        Assert.True(Controller.blackDragonDead);
+        Assert.DoesNotContain(Player.fleets, f => f.commander == 69);
+        Fleet apostle1 = Player.fleets.First(f => f.commander == 70);
+        BiasPoint at = apostle1.point;
+        Do("click mainCtrl/hiveMindButton", "wait 1");
+        Assert.True(Enabled("hiveMindCtrl/apostles[0]/reviveDragonButton"));
+        Do("click hiveMindCtrl/apostles[0]/reviveDragonButton", "wait 4");   // revived through Apostle 1, who takes his rest
+        ReadOn();
+        Fleet dragon = Player.fleets.Single(f => f.commander == 69);
+        Assert.Equal((at.x, at.y, 0), (dragon.point.x, dragon.point.y, Player.essence));
+        Assert.False(Controller.blackDragonDead);
+        Assert.DoesNotContain(apostle1, Player.fleets);
+        Assert.Contains(Informations.Instance.alienRogueList, r => r.id == 70);
         Do("click hiveMindCtrl/backButton", "wait 1");
         Assert.IsType<StrategyMainState>(Now);
         NoErrors();
