@@ -102,7 +102,7 @@ public class SideJobsTests : Play
     // entry in an auto battle for the hive's first essence, and the hive calls the dragon once, with 10 of its 11. Six
     // auto battles in nine months win 9 more; the dragon retreats from a battle, its fleet is destroyed, and 10 revive it.
     [Fact]
-    public void T32_TheHiveWinsEssenceAndCallsTheDragonOnce()
+    public void T32_TheHiveWinsEssenceCallsTheDragonOnceAndRevivesIt()
     {
         NewCampaign(11, "click campaignSetting/southButton");
         Assert.Equal((12, 10, 10), (Player.id, Player.factionSide, Player.essence));
