@@ -212,10 +212,10 @@ public abstract class Play
     }
 
     int Reaching(Troop troop, Troop target) => !BattleBoard.GetTile(target.point).discover ? -1 : Array.FindIndex(troop.Weapons.ToArray(),
-        x => x != null && troop.currentEnergy >= x.Energy && BattleBoard.GetWeaponRange(troop, x.ability, true).Contains(target.point));
+        x => x != null && x.ability.target != 3 && troop.currentEnergy >= x.Energy && BattleBoard.GetWeaponRange(troop, x.ability, true).Contains(target.point));
 
-    // Each of our troops fires its first weapon that reaches the target out of the fog, after flying as close to it as it
-    // can (a troop of type 4 fires only where it stands, else it flies and rests).
+    // Each of our troops fires its first weapon aimed at a troop or a cell that reaches the target out of the fog, after
+    // flying as close to it as it can (a troop of type 4 fires only where it stands, else it flies and rests).
     void Close(Troop target)
     {
         foreach (Troop troop in BattleBoard.playerTroops.ToList())
@@ -228,12 +228,14 @@ public abstract class Play
             ClickCell(troop.point.x, troop.point.y);
             ClickCell(to.x, to.y);
             Do("wait 2");
+            if (BattleNow is BattlePlayerTroopMoveState) { Do("key MouseRightButton", "wait 1"); continue; }   // a mine on the way stopped it
             int w = Shown("troopActCtrl/weaponButtons[0]") ? Reaching(troop, target) : -1;
             if (w >= 0)
             {
                 Do($"click troopActCtrl/weaponButtons[{w}]");
                 ClickCell(target.point.x, target.point.y);
-                Do("click fightCheckCtrl/fightButton");
+                if (Shown("fightCheckCtrl/fightButton")) Do("click fightCheckCtrl/fightButton");
+                else Answer("okButton");   // a shot at a cell, or a ram, is asked first
                 for (int i = 0; i < 20 && !(BattleNow is BattlePlayerTurnState || BattleNow is BattleEndingState); i++) Do("key MouseLeftButton", "wait 1");
             }
             else Do("click troopActCtrl/restButton", "key MouseLeftButton");

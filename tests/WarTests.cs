@@ -61,6 +61,37 @@ public class WarTests : Play
         NoErrors();
     }
 
+    // War on the Free Traders' Guild; Director Kael flies two months west and attacks Tobin Marsh: in the Guild's turns
+    // its flagship fires the Singularity Cannon (weapon 4) at a cell, hitting the circle around it, and the battle is
+    // fought to its end.
+    [Fact]
+    public void B15_TheGuildFlagshipFiresAtACellAndTheBattleIsFoughtToItsEnd()
+    {
+        NewCampaign(1);
+        DeclareWar(3);
+        Do("click mainCtrl/fleetButton", "click mainCtrl/fleetListBack/fleetHeadButton(Clone)[0]");
+        ClickTile(76, 32);
+        Do("click FleetMenuCtrl/normalRestButton", "wait 1");
+        EndMonth();
+        Do("click mainCtrl/fleetListBack/fleetHeadButton(Clone)[0]");
+        ClickTile(73, 30);
+        Do("click FleetMenuCtrl/normalAttackButton");
+        ClickTile(72, 30);
+        Answer("okButton");
+        Do("wait 2");
+        for (int i = 0; i < 20 && !(Engine.CurrentScene == "Battle" && CurrentState("Board") is BattlePlayerTurnState); i++)
+            Do("key MouseLeftButton", "wait 1");
+
+        Assert.Equal((4, 17), (BattleController.attackFleet.commander, BattleController.defenceFleet.commander));
+        Troop guild = Board.enemyTroops.First(t => t.unit.Mold == 12);
+        Assert.Equal(4, guild.Weapons[0].ability.id);
+        string seen = "";
+        for (int i = 0; i < 4 && !seen.Contains("ablityName: Singularity Cannon ×2"); i++) seen += EndTurn();
+        Assert.Contains("ablityName: Singularity Cannon ×2", seen);
+        FightOn(guild);
+        NoErrors();
+    }
+
     [Fact]
     public void T06_BackReturnsToTheTargetsAndRightMouseToTheCommands()
     {
