@@ -6,14 +6,14 @@ public class ArkEndingTests : Play
 {
     static Faction F(int id) => Informations.Instance.GetFaction(id);
 
-    // A new campaign, the player's economy abundant, played month by month (18 months): the Ark comes only after month 36,
-    // on a 50% roll a month; on this route it anchors at Helion (planet 1), the player's, in month 43.
+    // A new campaign, the player's economy abundant, played month by month (38 months): the Ark comes only after month 36,
+    // on a 50% roll a month; on this route it anchors at Castra (planet 2), the player's, in month 63.
     string WaitForTheArk()
     {
         NewCampaign(0, "click campaignSetting/playerEBButtons[2]");
         string seen = "";
         for (int i = 0; i < 60 && !F(1).planets.Contains(Controller.arkPlanet); i++) seen = EndMonth();
-        Assert.Equal((43, 1, 46), (Controller.month, Controller.arkPlanet, Controller.arkLeavingMonth));
+        Assert.Equal((63, 2, 66), (Controller.month, Controller.arkPlanet, Controller.arkLeavingMonth));
         return seen;
     }
 
@@ -21,8 +21,8 @@ public class ArkEndingTests : Play
     public void T31_TheArkAnchorsAtOurPlanetAndSellsKnowledgeABlueprintAndAChip()
     {
         string seen = WaitForTheArk();
-        Assert.Contains("talkText: First Consul, a vast ship has come out of warp beside Helion.", seen);
-        Assert.Contains("talkText: We shall anchor at Helion for three months.", seen);
+        Assert.Contains("talkText: First Consul, a vast ship has come out of warp beside Castra.", seen);
+        Assert.Contains("talkText: We shall anchor at Castra for three months.", seen);
         Assert.True(Controller.historyEvents[42]);
         Assert.Equal(55, F(15).fleets[0].commander);
         Faction player = F(1);
@@ -32,7 +32,7 @@ public class ArkEndingTests : Play
         Assert.IsType<StrategyArkState>(CurrentState("StrategyController"));
         Assert.Contains("arkCtrl/knowledgeCost: 2000", screen);   // 200 points for 10 supply each
         Assert.Contains("arkCtrl/blueprintCost: 5000", screen);  // a rank-2 unit, the only one the Ark has that we lack
-        Assert.Contains("arkCtrl/chipCost: 1000", screen);
+        Assert.Contains("arkCtrl/chipCost: 3000", screen);
 
         Do("click arkCtrl/knowledgeBuyButton", "wait 1");
         Assert.Equal((supply - 2000, lp + 200), (player.supply, player.learningPoint));
@@ -42,9 +42,9 @@ public class ArkEndingTests : Play
         Assert.Contains(14, player.buildableUnits);
         Do("click arkCtrl/skillchipBuyButton", "wait 1");
         Assert.Equal(1, player.chips[Controller.arkSkillchip - 1]);
-        Assert.Equal(gold - 6000, player.gold);
+        Assert.Equal(gold - 8000, player.gold);
         Assert.True(Controller.isArkKnowledgeSellOut && Controller.isArkBlueprintSellOut && Controller.isArkSkillchipSellOut);
-        Assert.Equal(2 + 5 + 1, player.arkRelationship);   // a point for each 1000 spent: far from the 100 that offers the keeper's hire
+        Assert.Equal(2 + 5 + 3, player.arkRelationship);   // a point for each 1000 spent: far from the 100 that offers the keeper's hire
         Assert.False(Shown("dialogueCtrl/okButton"));
 
         Do("click arkCtrl/backButton", "wait 1");

@@ -173,10 +173,10 @@ public class FleetPlanetTests : Play
     public void T16_BuildUpgradeAndPullDownBuildings()
     {
         Planet helion = OpenHelion();
-        Assert.Contains("planetCtrl/buyCost: Build: 600 gold", Do(Surface + "[3]", "show"));   // an empty slot: the buy list
+        Assert.Contains("planetCtrl/buyCost: Build: 600 gold", Do(Surface + "[3]", "click planetCtrl/buyListBack/buildingBuyButton(Clone)[2]", "show"));   // an empty slot: the buy list, its Trade Hub
         Assert.Contains("talkText: First Consul, Trade Hub is done on Helion.", Do("click planetCtrl/buildNewButton", "wait 3"));
         Do("key MouseLeftButton", "wait 1");
-        Assert.Equal((5, 1, 2400), (helion.surfaceBuilding[2], helion.surfaceBuildingLevel[2], Player.gold));
+        Assert.Equal((9, 1, 2400), (helion.surfaceBuilding[2], helion.surfaceBuildingLevel[2], Player.gold));
 
         Assert.Contains("planetCtrl/upgradeCost: Upgrade: 40 labour", Do(Surface + "[0]", "show"));   // headquarters, level 2
         Do("click planetCtrl/upgradeButton", "wait 5", "key MouseLeftButton", "wait 1");
@@ -198,7 +198,7 @@ public class FleetPlanetTests : Play
         Do("click planetCtrl/orbitBack/surfaceBuildingIconBack(Clone)[0]");   // pulling it down takes 160 labour, Helion has 100
         Assert.False(Enabled("planetCtrl/removeButton"));
         Do(Surface + "[1]", "click planetCtrl/removeButton", "wait 3", "click dialogueCtrl/cancelButton", "wait 1");
-        Assert.Equal((5, 100), (helion.surfaceBuilding[0], helion.labourPoint));
+        Assert.Equal((9, 100), (helion.surfaceBuilding[0], helion.labourPoint));
 
         Do("click planetCtrl/backButton");
         ClickMap(72, 44);   // Orison, nobody's planet

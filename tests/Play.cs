@@ -230,12 +230,17 @@ public abstract class Play
             Do("wait 2");
             if (BattleNow is BattlePlayerTroopMoveState) { Do("key MouseRightButton", "wait 1"); continue; }   // a mine on the way stopped it
             int w = Shown("troopActCtrl/weaponButtons[0]") ? Reaching(troop, target) : -1;
+            if (w >= 0 && !Get<UnityEngine.UI.Button>($"troopActCtrl/weaponButtons[{w}]").enabled) w = -1;   // an effect holds it
             if (w >= 0)
             {
                 Do($"click troopActCtrl/weaponButtons[{w}]");
                 ClickCell(target.point.x, target.point.y);
                 if (Shown("fightCheckCtrl/fightButton")) Do("click fightCheckCtrl/fightButton");
-                else Answer("okButton");   // a shot at a cell, or a ram, is asked first
+                else   // a shot at a cell, or a ram, is asked first: answered once the question is written
+                {
+                    Do("wait 4");
+                    Answer("okButton");
+                }
                 for (int i = 0; i < 20 && !(BattleNow is BattlePlayerTurnState || BattleNow is BattleEndingState); i++) Do("key MouseLeftButton", "wait 1");
             }
             else Do("click troopActCtrl/restButton", "key MouseLeftButton");

@@ -185,16 +185,31 @@ public class SideJobsTests : Play
         NoErrors();
     }
 
-    [Fact]
-    public void T12_ASkillChipIsMadeAndImplanted()
+    // The fleet's skill chip screen, all its lines.
+    string OpenSkillChips()
     {
-        CustomCampaign(5);   // 300 learning points, one research centre
         CommandFirstFleet();
-        Commander ada = Informations.Instance.GetCommander(Player.fleets[0].commander);
         Do("click FleetMenuCtrl/normalInfoButton", "wait 1");
         Assert.IsType<StrategyFleetInfoState>(Now);
         Do("click fleetInfoCtrl/skillchipButton", "wait 1");
         Assert.IsType<StrategyFleetSkillState>(Now);
+        return Do("show");
+    }
+
+    // T12: the research centre built on Orison lets one chip be made in the month.
+    [Fact]
+    public void T12_ASkillChipIsMadeAndImplanted()
+    {
+        CustomCampaign(5);   // 300 learning points, no research centre on Orison
+        Commander ada = Informations.Instance.GetCommander(Player.fleets[0].commander);
+        Assert.Contains("CommanderSkillChipCtrl/researchCenterCount: 0", OpenSkillChips());
+        Assert.False(Enabled("CommanderSkillChipCtrl/makeSkillChipButton"));
+        Do("click CommanderSkillChipCtrl/backButton", "wait 1", "key MouseRightButton", "key MouseRightButton", "wait 1",
+            "click mainCtrl/planetButton", "click mainCtrl/planetListBack/plaentListButton(Clone)[0]",
+            "click planetCtrl/surfaceBack/surfaceBuildingIconBack(Clone)[2]", "click planetCtrl/buyListBack/buildingBuyButton(Clone)[4]");
+        Assert.Contains("talkText: Speaker, Research Center is done on Orison.", Do("click planetCtrl/buildNewButton", "wait 3"));
+        Do("key MouseLeftButton", "wait 1", "click planetCtrl/backButton", "wait 1");
+        Assert.Contains("CommanderSkillChipCtrl/researchCenterCount: 1", OpenSkillChips());
         Do("click CommanderSkillChipCtrl/makeSkillChipButton", "wait 1");
         int chip = Array.FindIndex(Player.chips, n => n == 1) + 1;
         Assert.True(chip > 0);
