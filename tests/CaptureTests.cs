@@ -184,7 +184,7 @@ public class CaptureTests : Play
         screen = Do("show");
         Assert.Contains("garageLimitCount: 1 / 5", screen);
         Assert.Contains("recycleCount: 0", screen);
-        Assert.Contains("The chosen ships are in the garage; the rest were recycled.", Do("click capturedUnitDealCtrl/actButton", "wait 4", "show"));
+        Assert.Contains("Ships moved to the garage are kept; the others are recycled.", Do("click capturedUnitDealCtrl/actButton", "wait 4", "show"));
         ReadOn();
         Assert.Same(taken, Assert.Single(player.capturedUnits));
         Assert.Empty(player.capturedUnitsTemp);

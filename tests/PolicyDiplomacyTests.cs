@@ -28,7 +28,7 @@ public class PolicyDiplomacyTests : Play
         NewCampaign(0);
         Do("click mainCtrl/policyButton", "click mainCtrl/policy2Button", Policy + "[1]");
         string screen = Do("click policyCtrl/applyButton");
-        Assert.Contains("policyCtrl/statusText: Learning: 1 months left", screen);
+        Assert.Contains("policyCtrl/statusText: Learning, months left: 1", screen);
         Faction player = F(1);
         Assert.Equal(1, player.policyStatus[1].learned);
         Assert.Equal(1, player.policyStatus[1].learningTime);

@@ -163,11 +163,12 @@ public class WarTests : Play
         Assert.IsType<StrategyFleetCaptureState>(Map);
         Assert.False(Shown("captureCtrl/nuclearButton") || Shown("captureCtrl/plagueButton"));   // the fleet has neither
 
-        Assert.Contains("Assault Orison?", Do("click captureCtrl/assaultButton", "wait 3"));
+        string said = Do("click captureCtrl/assaultButton", "wait 3");
         for (int i = 0; i < 5 && Map is StrategyFleetCaptureState; i++)
             Do("key MouseLeftButton", "wait 2");
         Assert.IsType<StrategyMainState>(Map);
         Assert.True(orison.defense < defense && orison.defense > 0);
+        Assert.Contains($"Orison was assaulted. Defence -{defense - orison.defense}.", said);
         Assert.Equal(0, orison.faction);
         NoErrors();
     }

@@ -33,7 +33,7 @@ public class WarTests2 : Play
             screen += Do("click FleetMenuCtrl/normalCaptureButton", "wait 1", "click captureCtrl/bombingButton", "wait 3");
             screen += ReadUntilTheMap();
         }
-        Assert.Contains("Orison was bombed. Value -50.", screen);   // the first bombing also razed a building
+        Assert.Contains("Orison was bombed. Defence -50. Destroyed on Orison:", screen);   // the first bombing also razed a building
         Assert.Contains("Orison is ours now.", screen);
         Assert.Equal((0, 1, 1), (orison.defense, orison.faction, orison.HQlevel));
         Assert.Contains(7, player.planets);
