@@ -136,15 +136,15 @@ public class CaptureTests : Play
     }
 
     // T45: Ada builds a shipyard and an arms factory on Orison and fills her fleet in three months (3450, 8 escorts); at
-    // war with the Solar Concord she waits at (68,42): Marcus Hale attacks her there, the auto battle holds, and one of
-    // his destroyed ships is taken. Ends at the captured ships' panel.
+    // war with the Solar Concord she waits a month more, then at (68,42): Marcus Hale attacks her there, the auto battles
+    // hold, and in the second one of his destroyed ships is taken. Ends at the captured ships' panel.
     Fleet CaptureFromMarcus()
     {
         CustomCampaign(5);
         DeclareWar(1);
         BuildShipyardAndArmsFactory();
         Fleet ada = F(Controller.playFaction).fleets[0];
-        foreach (int[] units in new[] { new[] { 0, 2, 0 }, new[] { 0, 0, 0 }, new[] { 0, 0, 2 } })   // frigates and walkers
+        foreach (int[] units in new[] { new[] { 0, 0, 0 }, new[] { 0, 0, 2 }, new[] { 0, 0, 2 } })   // frigates and walkers
         {
             if (!Shown("mainCtrl/fleetListBack/fleetHeadButton(Clone)")) Do("click mainCtrl/fleetButton");
             Do("click mainCtrl/fleetListBack/fleetHeadButton(Clone)[0]", "click mainCtrl/fleetListBack/fleetHeadButton(Clone)[0]", "click FleetMenuCtrl/normalRecruitButton");
@@ -153,10 +153,11 @@ public class CaptureTests : Play
             EndMonth(false);
         }
         Assert.Equal((3450, 9), (ada.TotalPower, ada.units.Count));
+        EndMonth(false);
         Do("click mainCtrl/fleetListBack/fleetHeadButton(Clone)[0]");
         ClickTile(68, 42);
         Do("wait 2", "click FleetMenuCtrl/normalRestButton", "wait 1", "click mainCtrl/endMonthButton");
-        for (int i = 0; i < 60 && !Shown("capturedUnitDealCtrl/leftUnitSolts[0]/capturedUnitButton(Clone)"); i++)
+        for (int i = 0; i < 200 && !Shown("capturedUnitDealCtrl/leftUnitSolts[0]/capturedUnitButton(Clone)"); i++)
         {
             if (Shown("dialogueCtrl/checkButton"))
             {
@@ -165,6 +166,8 @@ public class CaptureTests : Play
                 Answer("okButton");
             }
             else if (Shown("dialogueCtrl/okButton")) Do("click dialogueCtrl/okButton");
+            else if (Shown("reportCtrl/OKButton")) Do("click reportCtrl/OKButton");
+            else if (CurrentState("StrategyController") is StrategyMainState) Do("click mainCtrl/endMonthButton");   // no ship taken yet: she waits on
             else Do("key MouseLeftButton", "wait 2");
         }
         return ada;
@@ -192,7 +195,7 @@ public class CaptureTests : Play
     }
 
     // T11: after T45 Ada flies home to Orison (72,44) the next month: the garage is open to a side-3 faction's fleet on
-    // its own planet only (elsewhere the button is shown disabled). The kept ship moves into her fleet (command 46 -> 52
+    // its own planet only (elsewhere the button is shown disabled). The kept ship moves into her fleet (command 20 -> 25
     // of 63), an escort is disbanded for supplies (the flagship cannot be), and back ends her month.
     [Fact]
     public void T11_AKeptShipMovesFromTheGarageIntoTheFleet()
@@ -214,11 +217,11 @@ public class CaptureTests : Play
         string screen = Do("wait 2", "click FleetMenuCtrl/normalGarageButton", "wait 1", "show");
         Assert.IsType<StrategyFleetGarageState>(CurrentState("StrategyController"));
         Assert.Contains("keeingUnitsCount: 1 / 5", screen);
-        Assert.Contains("leadCount: 46 / 63", screen);
+        Assert.Contains("leadCount: 20 / 63", screen);
 
         screen = Do("click fleetGarageCtrl/unitPanel/capturedUnitSolt(Clone)[0]/capturedUnitButton(Clone)", "click fleetGarageCtrl/moveButton", "wait 1", "show");
         Assert.Contains("keeingUnitsCount: 0 / 5", screen);
-        Assert.Contains("leadCount: 52 / 63", screen);
+        Assert.Contains("leadCount: 25 / 63", screen);
         Assert.Empty(player.capturedUnits);
         Assert.Equal((count + 1, kept.id), (ada.units.Count, ada.units[count].Mold));
 

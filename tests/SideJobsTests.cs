@@ -3,8 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// T12 fleet info and skill chips, T14 transfer between fleets, T32 hive mind and T10 breeding as the hive (faction 12), T33
-// decoding, T35 faction garage. The side-3 faction is a custom faction made in the scenario editor (custom side 6).
+// T12 fleet info and skill chips, T14 transfer between fleets, T32 hive mind, T10 breeding and T07 wiping a planet as the hive
+// (faction 12), T33 decoding, T35 faction garage. The side-3 faction is a custom faction made in the scenario editor (custom side 6).
 public class SideJobsTests : Play
 {
     static Faction F(int id) => Informations.Instance.GetFaction(id);
@@ -185,6 +185,37 @@ public class SideJobsTests : Play
         NoErrors();
     }
 
+    // T07 as the hive: Apostle 1 beats Wren Halloway's fleet and stays on her planet Morrowgate (71,14); two assaults in
+    // the next months bring its defence to 0, and the hive wipes it to a wasteland for a fifth of its value and 300 genes
+    // a planet type.
+    [Fact]
+    public void T07_TheHiveWipesAPlanetForGenes()
+    {
+        NewCampaign(11, "click campaignSetting/southButton");
+        Fly(70, 70, 14, 71, 14);
+        Fleet apostle1 = Player.fleets.First(f => f.commander == 70);
+        Planet morrowgate = Informations.Instance.GetPlanet(13);
+        Assert.Equal((71, 14, 6), (apostle1.point.x, apostle1.point.y, morrowgate.faction));
+        string seen = "";
+        int genes = 0, reward = 0;
+        for (int month = 0; month < 2; month++)
+        {
+            EndMonth(false);
+            (genes, reward) = (Player.lifeGene, (int)(morrowgate.Value * 0.2) + morrowgate.planetType * 300);
+            if (!Shown("mainCtrl/fleetListBack/fleetHeadButton(Clone)")) Do("click mainCtrl/fleetButton");
+            string head = $"click mainCtrl/fleetListBack/fleetHeadButton(Clone)[{Player.fleets.IndexOf(apostle1)}]";
+            Do(head, head, "click FleetMenuCtrl/alienCaptureButton", "wait 1");
+            seen = Do("show") + Do("click captureCtrl/assaultButton", "wait 3");
+            for (int i = 0; i < 8 && !(Now is StrategyMainState); i++) seen += Do("key MouseLeftButton", "wait 2");
+            if (month == 0) Assert.Equal(80, morrowgate.defense);
+        }
+        Assert.Contains("captureCtrl/assaultTipResult: Planet defence -120", seen);   // 140 less 20 against its defence post
+        Assert.Contains("talkText: We took Morrowgate and gained 334 gene", seen);
+        Assert.Equal((true, 0, genes + reward), (morrowgate.isWasteland, morrowgate.faction, Player.lifeGene));
+        Assert.DoesNotContain(13, F(6).planets);
+        NoErrors();
+    }
+
     // The fleet's skill chip screen, all its lines.
     string OpenSkillChips()
     {
@@ -228,8 +259,8 @@ public class SideJobsTests : Play
     }
 
     // T33: a side-6 custom faction (Ada, on Orison) builds a shipyard and an arms factory and fills her fleet in three
-    // months (2450, five frigates), rests at (68,42) in peace, then declares war on the Solar Concord, flies beside Marcus
-    // Hale at (66,40) and attacks him on the battle map. Her ships fire at his rank-2 walker (unit 4) and destroy it
+    // months (2450, five frigates), rests at (68,42) in peace, then declares war on the Solar Concord, flies to (65,40) beside
+    // Marcus Hale at (66,40) and attacks him on the battle map. Her ships fire at his rank-2 walker (unit 4) and destroy it
     // (the battle is lost): leaving it, 10% of the walker's blueprint is known.
     [Fact]
     public void T33_AWalkerShotDownIsDecodedIntoABuildableUnit()
@@ -253,7 +284,7 @@ public class SideJobsTests : Play
         DeclareWar(1);
         if (!Shown("mainCtrl/fleetListBack/fleetHeadButton(Clone)")) Do("click mainCtrl/fleetButton");
         Do("click mainCtrl/fleetListBack/fleetHeadButton(Clone)[0]");
-        ClickTile(67, 40);
+        ClickTile(65, 40);
         Do("wait 2", "click FleetMenuCtrl/normalAttackButton");
         ClickTile(66, 40);
         Do("wait 4", "click dialogueCtrl/okButton", "wait 2");
