@@ -166,6 +166,12 @@ public abstract class Play
     {
         AttackOrison();
         Do("click dialogueCtrl/okButton", "wait 2");
+        ReadOnToTheBattle();
+    }
+
+    // Reads on until the scene "Battle" is at the player's first turn.
+    protected void ReadOnToTheBattle()
+    {
         for (int i = 0; i < 20 && !(Engine.CurrentScene == "Battle" && CurrentState("Board") is BattlePlayerTurnState); i++)
             Do("key MouseLeftButton", "wait 1");
     }

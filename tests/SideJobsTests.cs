@@ -142,7 +142,7 @@ public class SideJobsTests : Play
         Assert.Equal((34, 10), (Controller.month, Player.essence));
         // The dragon attacks the unclaimed fort at (63,9) on the battle map and retreats: its fleet is destroyed.
         Fly(69, 62, 10, 63, 9, map: true);
-        for (int i = 0; i < 20 && !(Engine.CurrentScene == "Battle" && CurrentState("Board") is BattlePlayerTurnState); i++) Do("key MouseLeftButton", "wait 1");
+        ReadOnToTheBattle();
         Do("click mainUICtrl/retreatButton", "wait 3", "click dialogueCtrl/okButton", "wait 4", "key MouseLeftButton", "wait 2", "click battleEndCtrl/retreatButton", "wait 4");
         Assert.Contains("talkText: The Black Wyrm has been defeated.", ReadUntilTheMap());
         Assert.True(Controller.blackDragonDead);
@@ -288,8 +288,7 @@ public class SideJobsTests : Play
         Do("wait 2", "click FleetMenuCtrl/normalAttackButton");
         ClickTile(66, 40);
         Do("wait 4", "click dialogueCtrl/okButton", "wait 2");
-        for (int i = 0; i < 20 && !(Engine.CurrentScene == "Battle" && CurrentState("Board") is BattlePlayerTurnState); i++)
-            Do("key MouseLeftButton", "wait 1");
+        ReadOnToTheBattle();
         Troop walker = Engine.Find("Board").GetComponent<BattleController>().enemyTroops.First(t => t.unit.Mold == 4);
         FightOn(walker);
         Assert.True(walker.isDestory);

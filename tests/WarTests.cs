@@ -49,8 +49,7 @@ public class WarTests : Play
         ClickTile(77, 34);
         Answer("okButton");
         Do("wait 2");
-        for (int i = 0; i < 20 && !(Engine.CurrentScene == "Battle" && CurrentState("Board") is BattlePlayerTurnState); i++)
-            Do("key MouseLeftButton", "wait 1");
+        ReadOnToTheBattle();
 
         Assert.Equal((11, 4), (BattleController.defenceFleet.commander, BattleController.defenceAidFleet.commander));
         Assert.Equal(18 * 18, Board.tiles.Count);
@@ -79,8 +78,7 @@ public class WarTests : Play
         ClickTile(72, 30);
         Answer("okButton");
         Do("wait 2");
-        for (int i = 0; i < 20 && !(Engine.CurrentScene == "Battle" && CurrentState("Board") is BattlePlayerTurnState); i++)
-            Do("key MouseLeftButton", "wait 1");
+        ReadOnToTheBattle();
 
         Assert.Equal((4, 17), (BattleController.attackFleet.commander, BattleController.defenceFleet.commander));
         Troop guild = Board.enemyTroops.First(t => t.unit.Mold == 12);
