@@ -7,7 +7,7 @@ using Xunit;
 // B17 the winning exit from a battle: Marcus Hale (Solar Concord) beats the lone flagship of a custom faction made in
 // the scenario editor on the wasteland next to him. T40: an AI fleet attacks the custom faction's lone flagship.
 // T45: the custom faction (side 3) holds against an attack and keeps a ship it took.
-// T11: that ship is moved from the garage into her fleet.
+// T11: that ship is moved from the garage into her fleet. T08: a custom faction falls and its officer is our prisoner.
 public class CaptureTests : Play
 {
     static Faction F(int id) => Informations.Instance.GetFaction(id);
@@ -236,6 +236,94 @@ public class CaptureTests : Play
         Do("click fleetGarageCtrl/backButton", "wait 1");
         Assert.IsType<StrategyMainState>(CurrentState("StrategyController"));
         Assert.True(ada.actOver);
+        NoErrors();
+    }
+
+    void SelectFleet(int order)
+    {
+        if (!Shown("mainCtrl/fleetListBack/fleetHeadButton(Clone)")) Do("click mainCtrl/fleetButton");
+        Do($"click mainCtrl/fleetListBack/fleetHeadButton(Clone)[{order}]");
+    }
+
+    // Free Worlds (Ada, and Bo Lind as her officer) holds Orison; Cy Hart joins the Solar Concord with the Bastion (the
+    // fifth flagship on offer, which carries a nuclear strike) and Forced Defection. At war, Cy makes Ada's fleet desert
+    // once he has the strategy points (month 29), Marcus Hale beats Bo Lind on Orison by the auto battle (month 30), and
+    // Cy strikes Orison with nuclear fire (month 31): Free Worlds has no planet left and falls. Ends at the prisoner.
+    void FreeWorldsFall()
+    {
+        FirstRun();
+        Do("click customButton");
+        MakeCommander(0, "Ada Stern");
+        MakeCommander(1, "Bo Lind");
+        MakeCommander(3, "Cy Hart", "click customCoCtrl/replaceStrategyButton", "click customCoCtrl/chooseSkillBack/skillLineButton(Clone)[2]",
+            "click customCoCtrl/chooseSkillOKButton");
+        Do("click customCoCtrl/mainBackButton", "click startButton");
+        MakeFaction(1, 0);
+        Do("click editSnrCtrl/saveButton", "click editSnrCtrl/placeButton",
+            "click editSnrCtrl/placerBack/placeCommanderLine(Clone)[1]", "click editSnrCtrl/factionButton", "click editSnrCtrl/flagButtonBack/customFlagButton(Clone)[12]", "click editSnrCtrl/joinButton",
+            "click editSnrCtrl/placerBack/placeCommanderLine(Clone)[2]", "click editSnrCtrl/factionButton", "click editSnrCtrl/flagButtonBack/customFlagButton(Clone)[0]", "click editSnrCtrl/joinButton",
+            "click editSnrCtrl/endButton", "click editSnrCtrl/nextButton", "click selectCtrl/startButton", "click campaignSetting/okButton");
+        CloseTheGoals();
+        Do("wait 1");
+        DeclareWar(38);
+        Fleet cy = F(1).fleets[2];
+        Assert.True(cy.Nuclear);
+        SelectFleet(1);
+        ClickTile(70, 42);
+        Do("click FleetMenuCtrl/normalRestButton", "wait 1");
+        EndMonth();
+        SelectFleet(1);
+        ClickTile(71, 43);
+        Do("click FleetMenuCtrl/normalRestButton", "wait 1");
+        while (Controller.month < 29) EndMonth();
+
+        SelectFleet(2);
+        ClickTile(71, 42);
+        Do("wait 2", "click FleetMenuCtrl/strategyButton", "wait 1");
+        ClickTile(72, 44);
+        Answer("okButton");
+        Assert.Contains("The enemy fleet deserts", ReadOn());
+        Assert.Equal(3, F(38).fleets[0].lost);
+        EndMonth();
+
+        SelectFleet(1);
+        ClickTile(71, 43);
+        Do("click FleetMenuCtrl/normalAttackButton");
+        ClickTile(72, 44);
+        Answer("checkButton");
+        Do("wait 3");
+        Answer("okButton");
+        ReadUntilTheMap();
+        Assert.Equal((72, 44), (F(1).fleets[1].point.x, F(1).fleets[1].point.y));
+        EndMonth();
+
+        SelectFleet(1);
+        ClickTile(73, 44);
+        Do("click FleetMenuCtrl/normalRestButton", "wait 1");
+        SelectFleet(2);
+        ClickTile(72, 44);
+        string seen = Do("wait 2", "click FleetMenuCtrl/normalCaptureButton", "wait 1", "click captureCtrl/nuclearButton", "wait 3");
+        for (int i = 0; i < 40 && !seen.Contains("hireCtrl/tipText"); i++) seen += Do("key MouseLeftButton", "wait 1", "show");
+        Assert.Contains("Orison is ours now.", seen);
+        Assert.Contains("Free Worlds is gone.", seen);
+    }
+
+    [Fact]
+    public void T08_TheOfficerOfAFallenFactionIsTakenPrisonerAndReleased()
+    {
+        FreeWorldsFall();
+        Planet orison = Informations.Instance.GetPlanet(7);
+        Assert.Equal((1, 0), (orison.faction, orison.defense));
+        Assert.Equal(-1, F(38).factionStatus);
+        Assert.Equal(new List<int> { 221 }, F(1).prisoners);
+        string screen = Do("show");
+        Assert.Contains("hireCtrl/commanderName: Bo Lind", screen);
+        Assert.False(Get<UnityEngine.UI.Button>("hireCtrl/prisonerHireButton").enabled);   // prestige 280 below 10 x 10 + 308
+
+        Assert.Contains("Bo Lind has left us.", Do("click hireCtrl/releaseButton", "wait 2") + ReadOn());
+        Assert.Empty(F(1).prisoners);
+        Assert.Contains(Informations.Instance.rogueList, r => r.id == 221);
+        Assert.IsType<StrategyMainState>(CurrentState("StrategyController"));
         NoErrors();
     }
 }

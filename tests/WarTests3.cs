@@ -26,7 +26,7 @@ public class WarTests3 : Play
         Fleet ada = AdaReady();
         Commander co = Informations.Instance.GetCommander(ada.commander);
         int exp = co.exp;
-        Assert.Contains("strategyButton/nameText: Strategy 17", Do("show"));
+        Assert.Contains("strategyButton/nameText: Fortify", Do("show"));
         Do("click FleetMenuCtrl/strategyButton", "wait 1");
         Assert.IsType<StrategyFleetStrategyState>(Map);
         ClickTile(73, 44);   // empty space: not a planet of ours
@@ -38,7 +38,7 @@ public class WarTests3 : Play
 
         ClickTile(72, 44);
         for (int i = 0; i < 10 && !Shown("dialogueCtrl/okButton"); i++) Do("wait 1");
-        Assert.Contains("talkText: Use Strategy 17 on Orison? Chance of success: 100%.", Do("show"));
+        Assert.Contains("talkText: Use Fortify on Orison? Chance of success: 100%.", Do("show"));
         Do("click dialogueCtrl/okButton", "wait 3");
         string screen = "";
         for (int i = 0; i < 10 && !(Map is StrategyMainState); i++) screen += Do("key MouseLeftButton", "wait 2");
@@ -77,7 +77,7 @@ public class WarTests3 : Play
 
         ClickTile(66, 40);
         for (int i = 0; i < 10 && !Shown("dialogueCtrl/okButton"); i++) Do("wait 1");
-        Assert.Contains("talkText: Use Strategy 1 on Marcus Hale? Chance of success: 42%.", Do("show"));   // 15 + 52 - 50 / 2
+        Assert.Contains("talkText: Use Assassination on Marcus Hale? Chance of success: 42%.", Do("show"));   // 15 + 52 - 50 / 2
         Do("click dialogueCtrl/okButton", "wait 3");
         string screen = "";
         for (int i = 0; i < 10 && !(Map is StrategyMainState); i++)
