@@ -88,8 +88,7 @@ public class CaptureTests : Play
             List<BiasPoint> reach = month < 4 ? F(2).fleets.SelectMany(f => map.GetCircle(f.point, 4, true)).ToList() : new List<BiasPoint>();
             BiasPoint to = map.GetMovePoints(ada, false).Where(p => !reach.Any(q => q.x == p.x && q.y == p.y)).OrderBy(p => beside.Any(q => q.x == p.x && q.y == p.y) ? 0 : 1)
                 .ThenBy(p => Vector3.Distance(map.PointtoPos(p), map.PointtoPos(unitSeven))).First();
-            if (!Shown("mainCtrl/fleetListBack/fleetHeadButton(Clone)")) Do("click mainCtrl/fleetButton");
-            Do("click mainCtrl/fleetListBack/fleetHeadButton(Clone)[0]");
+            PickFleet(0);
             ClickTile(to.x, to.y);
             Do("wait 2", month < 4 ? "click FleetMenuCtrl/normalRestButton" : "click FleetMenuCtrl/strategyButton", "wait 1");
             if (month < 4) EndMonth(false);
@@ -239,12 +238,6 @@ public class CaptureTests : Play
         NoErrors();
     }
 
-    void SelectFleet(int order)
-    {
-        if (!Shown("mainCtrl/fleetListBack/fleetHeadButton(Clone)")) Do("click mainCtrl/fleetButton");
-        Do($"click mainCtrl/fleetListBack/fleetHeadButton(Clone)[{order}]");
-    }
-
     // Free Worlds (Ada, and Bo Lind as her officer) holds Orison; Cy Hart joins the Solar Concord with the Bastion (the
     // fifth flagship on offer, which carries a nuclear strike) and Forced Defection. At war, Cy makes Ada's fleet desert
     // once he has the strategy points (month 29), Marcus Hale beats Bo Lind on Orison by the auto battle (month 30), and
@@ -268,16 +261,16 @@ public class CaptureTests : Play
         DeclareWar(38);
         Fleet cy = F(1).fleets[2];
         Assert.True(cy.Nuclear);
-        SelectFleet(1);
+        PickFleet(1);
         ClickTile(70, 42);
         Do("click FleetMenuCtrl/normalRestButton", "wait 1");
         EndMonth();
-        SelectFleet(1);
+        PickFleet(1);
         ClickTile(71, 43);
         Do("click FleetMenuCtrl/normalRestButton", "wait 1");
         while (Controller.month < 29) EndMonth();
 
-        SelectFleet(2);
+        PickFleet(2);
         ClickTile(71, 42);
         Do("wait 2", "click FleetMenuCtrl/strategyButton", "wait 1");
         ClickTile(72, 44);
@@ -286,7 +279,7 @@ public class CaptureTests : Play
         Assert.Equal(3, F(38).fleets[0].lost);
         EndMonth();
 
-        SelectFleet(1);
+        PickFleet(1);
         ClickTile(71, 43);
         Do("click FleetMenuCtrl/normalAttackButton");
         ClickTile(72, 44);
@@ -297,10 +290,10 @@ public class CaptureTests : Play
         Assert.Equal((72, 44), (F(1).fleets[1].point.x, F(1).fleets[1].point.y));
         EndMonth();
 
-        SelectFleet(1);
+        PickFleet(1);
         ClickTile(73, 44);
         Do("click FleetMenuCtrl/normalRestButton", "wait 1");
-        SelectFleet(2);
+        PickFleet(2);
         ClickTile(72, 44);
         string seen = Do("wait 2", "click FleetMenuCtrl/normalCaptureButton", "wait 1", "click captureCtrl/nuclearButton", "wait 3");
         for (int i = 0; i < 40 && !seen.Contains("hireCtrl/tipText"); i++) seen += Do("key MouseLeftButton", "wait 1", "show");

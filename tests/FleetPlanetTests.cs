@@ -7,13 +7,6 @@ public class FleetPlanetTests : Play
 {
     public FleetPlanetTests() => NewCampaign();
 
-    // Picks the player's i-th fleet from the fleet list; a fleet that may still move waits for its move.
-    void PickFleet(int i)
-    {
-        if (!Shown("mainCtrl/fleetListBack/fleetHeadButton(Clone)")) Do("click mainCtrl/fleetButton");
-        Do($"click mainCtrl/fleetListBack/fleetHeadButton(Clone)[{i}]");
-    }
-
     // Left click on a map tile, then the fleet's move.
     void ClickMap(int x, int y)
     {

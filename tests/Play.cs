@@ -99,6 +99,13 @@ public abstract class Play
         return seen + "\n" + Do("wait 2");
     }
 
+    // Picks the player's i-th fleet from the fleet list; a fleet that may still move waits for its move.
+    protected void PickFleet(int i)
+    {
+        if (!Shown("mainCtrl/fleetListBack/fleetHeadButton(Clone)")) Do("click mainCtrl/fleetButton");
+        Do($"click mainCtrl/fleetListBack/fleetHeadButton(Clone)[{i}]");
+    }
+
     // Clicks the strategy map's tile (x, y) where the camera shows it on the screen, a pixel above its centre (the
     // map reads the exact centre of a cell as its neighbour's); a tile off the screen is first brought in by holding
     // the mouse at the screen's edge.

@@ -26,8 +26,7 @@ public class SideJobsTests : Play
     // (map) the battle map; without a target, it rests there.
     void Fly(int commander, int x, int y, int tx = -1, int ty = -1, bool map = false)
     {
-        if (!Shown("mainCtrl/fleetListBack/fleetHeadButton(Clone)")) Do("click mainCtrl/fleetButton");
-        Do($"click mainCtrl/fleetListBack/fleetHeadButton(Clone)[{Player.fleets.FindIndex(f => f.commander == commander)}]");
+        PickFleet(Player.fleets.FindIndex(f => f.commander == commander));
         ClickTile(x, y);
         if (tx < 0)
         {
@@ -282,8 +281,7 @@ public class SideJobsTests : Play
         Do("wait 2", "click FleetMenuCtrl/normalRestButton", "wait 1");
         EndMonth(false);
         DeclareWar(1);
-        if (!Shown("mainCtrl/fleetListBack/fleetHeadButton(Clone)")) Do("click mainCtrl/fleetButton");
-        Do("click mainCtrl/fleetListBack/fleetHeadButton(Clone)[0]");
+        PickFleet(0);
         ClickTile(65, 40);
         Do("wait 2", "click FleetMenuCtrl/normalAttackButton");
         ClickTile(66, 40);
