@@ -7,13 +7,13 @@ public class ArkEndingTests : Play
     static Faction F(int id) => Informations.Instance.GetFaction(id);
 
     // A new campaign, the player's economy abundant, played month by month (22 months): the Ark comes only after month 36,
-    // on a 50% roll a month; on this route it anchors at Helion (planet 1), the player's, in month 47.
+    // on a 50% roll a month; on this route it anchors at Castra (planet 2), the player's, in month 47.
     string WaitForTheArk()
     {
         NewCampaign(0, "click campaignSetting/playerEBButtons[2]");
         string seen = "";
         for (int i = 0; i < 60 && !F(1).planets.Contains(Controller.arkPlanet); i++) seen = EndMonth();
-        Assert.Equal((47, 1, 50), (Controller.month, Controller.arkPlanet, Controller.arkLeavingMonth));
+        Assert.Equal((47, 2, 50), (Controller.month, Controller.arkPlanet, Controller.arkLeavingMonth));
         return seen;
     }
 
@@ -21,8 +21,8 @@ public class ArkEndingTests : Play
     public void T31_TheArkAnchorsAtOurPlanetAndSellsKnowledgeABlueprintAndAChip()
     {
         string seen = WaitForTheArk();
-        Assert.Contains("talkText: First Consul, a vast ship has come out of warp beside Helion.", seen);
-        Assert.Contains("talkText: We shall anchor at Helion for three months.", seen);
+        Assert.Contains("talkText: First Consul, a vast ship has come out of warp beside Castra.", seen);
+        Assert.Contains("talkText: We shall anchor at Castra for three months.", seen);
         Assert.True(Controller.historyEvents[42]);
         Assert.Equal(55, F(15).fleets[0].commander);
         Faction player = F(1);

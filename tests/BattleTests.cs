@@ -12,7 +12,7 @@ public class BattleTests : Play
 
     Troop Fort => Board.forts[0];
 
-    // Our ship of that type nearest the fort: 1 frigate, 3 cruiser (supply and radar sweep).
+    // Our ship of that type nearest the fort: 1 frigate, 3 cruiser (supply and radar sweep), 10 the flagship.
     Troop Ship(int mold) => Board.playerTroops.Where(t => t.unit.Mold == mold).OrderBy(t => t.point.Distance(Fort.point)).First();
 
     // Selects the troop, then its own cell: its orders without moving.
@@ -50,9 +50,9 @@ public class BattleTests : Play
         Troop frigate = Ship(1);
         Orders(frigate);
 
-        Do("click troopActCtrl/weaponButtons[0]");
+        Do("click troopActCtrl/weaponButtons[1]");
         Assert.IsType<BattlePlayerTroopActionState>(Now);
-        Assert.Equal(frigate.Weapons[0].Name, Board.actWeapon.Name);
+        Assert.Equal(frigate.Weapons[1].Name, Board.actWeapon.Name);
         ClickCell(frigate.point.x + 1, frigate.point.y);   // no target there: ignored
         Assert.IsType<BattlePlayerTroopActionState>(Now);
         ClickCell(Fort.point.x, Fort.point.y);
@@ -65,7 +65,7 @@ public class BattleTests : Play
         for (int i = 0; i < 10 && Now is BattlePlayerTroopActionState; i++) Do("wait 1");
         Assert.IsType<BattlePlayerTurnState>(Now);
         Assert.True(frigate.actionOver);
-        Assert.Equal(energy - frigate.Weapons[0].Energy, frigate.currentEnergy);
+        Assert.Equal(energy - frigate.Weapons[1].Energy, frigate.currentEnergy);
         Assert.True(Fort.currentPower < fortPower);
         Assert.True(frigate.currentPower < power);   // the fort fires back
         NoErrors();
@@ -78,14 +78,31 @@ public class BattleTests : Play
         FrigateInRange();
         Troop frigate = Ship(1);
         Orders(frigate);
-        Do("click troopActCtrl/weaponButtons[0]", "key MouseRightButton", "wait 1");
+        Do("click troopActCtrl/weaponButtons[1]", "key MouseRightButton", "wait 1");
         Assert.IsType<BattlePlayerTroopControlState>(Now);
 
-        Do("click troopActCtrl/weaponButtons[0]");
+        Do("click troopActCtrl/weaponButtons[1]");
         ClickCell(Fort.point.x, Fort.point.y);
         Do("click fightCheckCtrl/cancelButton", "wait 1");
         Assert.False(frigate.actionOver);
         Assert.Equal(Fort.MaxPower, Fort.currentPower);
+        NoErrors();
+    }
+
+    // The frigate's first weapon is its Torpedo Tube: asked first, then fired in the facing the mouse shows, for the tube's 2.
+    [Fact]
+    public void B06_FrigateLaunchesItsTorpedoInTheFacingChosenForTheTubesEnergy()
+    {
+        ReachBattle();
+        Troop frigate = Ship(1);
+        int energy = frigate.currentEnergy;
+        Orders(frigate);
+        Assert.Contains("Launch Torpedo Tube?", Do("click troopActCtrl/weaponButtons[0]", "wait 3"));
+        Do("key MouseLeftButton");
+        ClickCell(frigate.point.x, frigate.point.y + 1);
+        for (int i = 0; i < 10 && Now is BattlePlayerTroopActionState; i++) Do("wait 1");
+        Assert.IsType<BattlePlayerTurnState>(Now);
+        Assert.Equal((energy - 2, true), (frigate.currentEnergy, frigate.reload));
         NoErrors();
     }
 
@@ -134,6 +151,49 @@ public class BattleTests : Play
         Assert.IsType<BattlePlayerTurnState>(Now);
         Assert.True(cruiser.actionOver);
         Assert.Equal(energy - 2, cruiser.currentEnergy);
+        NoErrors();
+    }
+
+    // The flagship dives where it stands; in the next turn its button surfaces it, after asking.
+    [Fact]
+    public void B08_TheDivedFlagshipsButtonSurfacesIt()
+    {
+        ReachBattle();
+        Troop flagship = Ship(10);
+        Orders(flagship);
+        Do("click troopActCtrl/abilityButtons[1]", "wait 3");
+        Assert.True(flagship.EffectListContain(15));
+        EndTurn();
+        Orders(flagship);
+        Assert.Contains("troopActCtrl/abilityTexts[1]: Surface", Do("show"));
+        Assert.Contains("Surface this unit?", Do("click troopActCtrl/abilityButtons[1]", "wait 3"));
+        Do("click dialogueCtrl/okButton", "wait 3");
+        Assert.False(flagship.EffectListContain(15));
+        NoErrors();
+    }
+
+    // The flagship focuses on its way to the fort (2 energy); two turns on, beside it, its Lance is sure to hit: both shots.
+    [Fact]
+    public void B08_FocusMakesTheFlagshipsLanceSureToHit()
+    {
+        ReachBattle();
+        Troop flagship = Ship(10);
+        MoveAndRest(flagship, new Point(5, 4));
+        EndTurn();
+        ClickCell(5, 4);
+        ClickCell(6, 7);
+        Do("wait 2", "click troopActCtrl/abilityButtons[2]", "wait 3", "click dialogueCtrl/okButton", "wait 3");
+        Assert.Equal((38, true), (flagship.currentEnergy, flagship.EffectListContain(18)));
+        EndTurn();
+        MoveAndRest(flagship, new Point(6, 9));   // a flagship that has moved holds its fire
+        EndTurn();
+        Orders(flagship);
+        Do("click troopActCtrl/weaponButtons[1]");
+        Assert.Contains("fightCheckCtrl/rightHitRate: 100%", ClickCell(Fort.point.x, Fort.point.y));
+        int fortPower = Fort.currentPower;
+        Do("click fightCheckCtrl/fightButton");
+        for (int i = 0; i < 10 && Now is BattlePlayerTroopActionState; i++) Do("wait 1");
+        Assert.Equal(fortPower - 2 * 40, Fort.currentPower);
         NoErrors();
     }
 
@@ -229,7 +289,7 @@ public class BattleTests : Play
     {
         ReachBattle();
         int fortPower = Fort.currentPower;
-        string seen = FrigateInRange("countWeapon1Button");
+        string seen = FrigateInRange("countWeapon2Button");
         Assert.Contains("fightCheckCtrl/rightTroopName: Frigate", seen);
         Assert.Equal(3, Board.turnCount);
         Assert.True(Ship(1).currentPower < Ship(1).MaxPower);

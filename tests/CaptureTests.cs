@@ -143,7 +143,7 @@ public class CaptureTests : Play
         DeclareWar(1);
         BuildShipyardAndArmsFactory();
         Fleet ada = F(Controller.playFaction).fleets[0];
-        foreach (int[] units in new[] { new[] { 0, 0, 0 }, new[] { 0, 0, 2 }, new[] { 0, 0, 2 } })   // frigates and walkers
+        foreach (int[] units in new[] { new[] { 2, 0, 0 }, new[] { 2, 0, 0 }, new[] { 0, 0, 0 } })   // frigates and walkers
         {
             if (!Shown("mainCtrl/fleetListBack/fleetHeadButton(Clone)")) Do("click mainCtrl/fleetButton");
             Do("click mainCtrl/fleetListBack/fleetHeadButton(Clone)[0]", "click mainCtrl/fleetListBack/fleetHeadButton(Clone)[0]", "click FleetMenuCtrl/normalRecruitButton");
@@ -194,7 +194,7 @@ public class CaptureTests : Play
     }
 
     // T11: after T45 Ada flies home to Orison (72,44) the next month: the garage is open to a side-3 faction's fleet on
-    // its own planet only (elsewhere the button is shown disabled). The kept ship moves into her fleet (command 20 -> 25
+    // its own planet only (elsewhere the button is shown disabled). The kept ship moves into her fleet (command 21 -> 27
     // of 63), an escort is disbanded for supplies (the flagship cannot be), and back ends her month.
     [Fact]
     public void T11_AKeptShipMovesFromTheGarageIntoTheFleet()
@@ -216,11 +216,11 @@ public class CaptureTests : Play
         string screen = Do("wait 2", "click FleetMenuCtrl/normalGarageButton", "wait 1", "show");
         Assert.IsType<StrategyFleetGarageState>(CurrentState("StrategyController"));
         Assert.Contains("keeingUnitsCount: 1 / 5", screen);
-        Assert.Contains("leadCount: 20 / 63", screen);
+        Assert.Contains("leadCount: 21 / 63", screen);
 
         screen = Do("click fleetGarageCtrl/unitPanel/capturedUnitSolt(Clone)[0]/capturedUnitButton(Clone)", "click fleetGarageCtrl/moveButton", "wait 1", "show");
         Assert.Contains("keeingUnitsCount: 0 / 5", screen);
-        Assert.Contains("leadCount: 25 / 63", screen);
+        Assert.Contains("leadCount: 27 / 63", screen);
         Assert.Empty(player.capturedUnits);
         Assert.Equal((count + 1, kept.id), (ada.units.Count, ada.units[count].Mold));
 
@@ -262,11 +262,7 @@ public class CaptureTests : Play
         Fleet cy = F(1).fleets[2];
         Assert.True(cy.Nuclear);
         PickFleet(1);
-        ClickTile(70, 42);
-        Do("click FleetMenuCtrl/normalRestButton", "wait 1");
-        EndMonth();
-        PickFleet(1);
-        ClickTile(71, 43);
+        ClickTile(70, 42);   // he waits here, 5 cells from Bo Lind (73,44): out of the reach of his Assassination (disorder)
         Do("click FleetMenuCtrl/normalRestButton", "wait 1");
         while (Controller.month < 29) EndMonth();
 

@@ -258,24 +258,24 @@ public class SideJobsTests : Play
     }
 
     // T33: a side-6 custom faction (Ada, on Orison) builds a shipyard and an arms factory and fills her fleet in three
-    // months (2450, five frigates), rests at (68,42) in peace, then declares war on the Solar Concord, flies to (65,40) beside
-    // Marcus Hale at (66,40) and attacks him on the battle map. Her ships fire at his rank-2 walker (unit 4) and destroy it
-    // (the battle is lost): leaving it, 10% of the walker's blueprint is known.
+    // months (2300: a destroyer, then three frigates), rests at (68,42) in peace, then declares war on the Solar Concord,
+    // flies to (65,40) beside Marcus Hale at (66,40) and attacks him on the battle map. Her ships fire at his rank-2 walker
+    // (unit 4) and destroy it (the battle is lost): leaving it, 10% of the walker's blueprint is known.
     [Fact]
     public void T33_AWalkerShotDownIsDecodedIntoABuildableUnit()
     {
         CustomCampaign(6);
         Assert.Equal(6, Player.factionSide);
         BuildShipyardAndArmsFactory();
-        foreach (int frigates in new[] { 2, 2, 1 })
+        foreach (int[] units in new[] { new[] { 1 }, new[] { 0, 0 }, new[] { 0 } })   // recruit buttons: [0] frigate, [1] destroyer
         {
             if (!Shown("mainCtrl/fleetListBack/fleetHeadButton(Clone)")) Do("click mainCtrl/fleetButton");
             Do("click mainCtrl/fleetListBack/fleetHeadButton(Clone)[0]", "click mainCtrl/fleetListBack/fleetHeadButton(Clone)[0]", "click FleetMenuCtrl/normalRecruitButton");
-            for (int n = 0; n < frigates; n++) Do("click fleetFromationCtrl/recruitBack/unitRecruitButton(Clone)[0]", "click fleetFromationCtrl/recruitButton");
+            foreach (int unit in units) Do($"click fleetFromationCtrl/recruitBack/unitRecruitButton(Clone)[{unit}]", "click fleetFromationCtrl/recruitButton");
             Do("click fleetFromationCtrl/backButton", "wait 1");
             EndMonth(false);
         }
-        Assert.Equal(2450, Player.fleets[0].TotalPower);
+        Assert.Equal(2300, Player.fleets[0].TotalPower);
         Do("click mainCtrl/fleetListBack/fleetHeadButton(Clone)[0]");
         ClickTile(68, 42);
         Do("wait 2", "click FleetMenuCtrl/normalRestButton", "wait 1");

@@ -61,8 +61,8 @@ public class WarTests : Play
     }
 
     // War on the Free Traders' Guild; Director Kael flies two months west and attacks Tobin Marsh: in the Guild's turns
-    // its flagship fires the Singularity Cannon (weapon 4) at a cell, hitting the circle around it, and the battle is
-    // fought to its end.
+    // its frigates launch torpedoes (the tube's 2 energy, then a turn to reload) and its flagship fires the Singularity
+    // Cannon (weapon 4) at a cell, hitting the circle around it, and the battle is fought to its end.
     [Fact]
     public void B15_TheGuildFlagshipFiresAtACellAndTheBattleIsFoughtToItsEnd()
     {
@@ -86,6 +86,8 @@ public class WarTests : Play
         string seen = "";
         for (int i = 0; i < 4 && !seen.Contains("ablityName: Singularity Cannon ×2"); i++) seen += EndTurn();
         Assert.Contains("ablityName: Singularity Cannon ×2", seen);
+        Assert.Contains("troopStatusText(Clone): Torpedo Warhead", seen);
+        Assert.All(Board.enemyTroops.Where(t => t.unit.Mold == 1), t => Assert.Equal(18, t.currentEnergy));
         FightOn(guild);
         NoErrors();
     }
