@@ -145,8 +145,8 @@ public class CaptureTests : Play
         Fleet ada = F(Controller.playFaction).fleets[0];
         foreach (int[] units in new[] { new[] { 2, 0, 0 }, new[] { 2, 0, 0 }, new[] { 0, 0, 0 } })   // frigates and walkers
         {
-            if (!Shown("mainCtrl/fleetListBack/fleetHeadButton(Clone)")) Do("click mainCtrl/fleetButton");
-            Do("click mainCtrl/fleetListBack/fleetHeadButton(Clone)[0]", "click mainCtrl/fleetListBack/fleetHeadButton(Clone)[0]", "click FleetMenuCtrl/normalRecruitButton");
+            PickFleet(0);
+            Do("click mainCtrl/fleetListBack/fleetHeadButton(Clone)[0]", "click FleetMenuCtrl/normalRecruitButton");
             foreach (int unit in units) Do($"click fleetFromationCtrl/recruitBack/unitRecruitButton(Clone)[{unit}]", "click fleetFromationCtrl/recruitButton");
             Do("click fleetFromationCtrl/backButton", "wait 1");
             EndMonth(false);

@@ -201,9 +201,8 @@ public class SideJobsTests : Play
         {
             EndMonth(false);
             (genes, reward) = (Player.lifeGene, (int)(morrowgate.Value * 0.2) + morrowgate.planetType * 300);
-            if (!Shown("mainCtrl/fleetListBack/fleetHeadButton(Clone)")) Do("click mainCtrl/fleetButton");
-            string head = $"click mainCtrl/fleetListBack/fleetHeadButton(Clone)[{Player.fleets.IndexOf(apostle1)}]";
-            Do(head, head, "click FleetMenuCtrl/alienCaptureButton", "wait 1");
+            PickFleet(Player.fleets.IndexOf(apostle1));
+            Do($"click mainCtrl/fleetListBack/fleetHeadButton(Clone)[{Player.fleets.IndexOf(apostle1)}]", "click FleetMenuCtrl/alienCaptureButton", "wait 1");
             seen = Do("show") + Do("click captureCtrl/assaultButton", "wait 3");
             for (int i = 0; i < 8 && !(Now is StrategyMainState); i++) seen += Do("key MouseLeftButton", "wait 2");
             if (month == 0) Assert.Equal(80, morrowgate.defense);
@@ -269,8 +268,8 @@ public class SideJobsTests : Play
         BuildShipyardAndArmsFactory();
         foreach (int[] units in new[] { new[] { 1 }, new[] { 0, 0 }, new[] { 0 } })   // recruit buttons: [0] frigate, [1] destroyer
         {
-            if (!Shown("mainCtrl/fleetListBack/fleetHeadButton(Clone)")) Do("click mainCtrl/fleetButton");
-            Do("click mainCtrl/fleetListBack/fleetHeadButton(Clone)[0]", "click mainCtrl/fleetListBack/fleetHeadButton(Clone)[0]", "click FleetMenuCtrl/normalRecruitButton");
+            PickFleet(0);
+            Do("click mainCtrl/fleetListBack/fleetHeadButton(Clone)[0]", "click FleetMenuCtrl/normalRecruitButton");
             foreach (int unit in units) Do($"click fleetFromationCtrl/recruitBack/unitRecruitButton(Clone)[{unit}]", "click fleetFromationCtrl/recruitButton");
             Do("click fleetFromationCtrl/backButton", "wait 1");
             EndMonth(false);
