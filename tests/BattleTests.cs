@@ -172,7 +172,8 @@ public class BattleTests : Play
         NoErrors();
     }
 
-    // The flagship focuses on its way to the fort (2 energy); two turns on, beside it, its Lance is sure to hit: both shots.
+    // Beside the fort, the flagship's Lance shows its rolled rate; it focuses (2 energy, ending its action), and next turn the
+    // Lance is sure to hit: both shots.
     [Fact]
     public void B08_FocusMakesTheFlagshipsLanceSureToHit()
     {
@@ -180,12 +181,16 @@ public class BattleTests : Play
         Troop flagship = Ship(10);
         MoveAndRest(flagship, new Point(5, 4));
         EndTurn();
-        ClickCell(5, 4);
-        ClickCell(6, 7);
-        Do("wait 2", "click troopActCtrl/abilityButtons[2]", "wait 3", "click dialogueCtrl/okButton", "wait 3");
-        Assert.Equal((38, true), (flagship.currentEnergy, flagship.EffectListContain(18)));
+        MoveAndRest(flagship, new Point(6, 7));
         EndTurn();
         MoveAndRest(flagship, new Point(6, 9));   // a flagship that has moved holds its fire
+        EndTurn();
+        Orders(flagship);
+        Do("click troopActCtrl/weaponButtons[1]");
+        Assert.Matches(@"fightCheckCtrl/rightHitRate: \d\d?%", ClickCell(Fort.point.x, Fort.point.y));
+        Do("click fightCheckCtrl/cancelButton", "wait 1", "key MouseRightButton", "wait 1");
+        Do("click troopActCtrl/abilityButtons[2]", "wait 3", "click dialogueCtrl/okButton", "wait 3");
+        Assert.Equal((38, true), (flagship.currentEnergy, flagship.EffectListContain(18)));
         EndTurn();
         Orders(flagship);
         Do("click troopActCtrl/weaponButtons[1]");

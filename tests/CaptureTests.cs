@@ -135,15 +135,15 @@ public class CaptureTests : Play
     }
 
     // T45: Ada builds a shipyard and an arms factory on Orison and fills her fleet in three months (3450, 8 escorts); at
-    // war with the Solar Concord she waits a month more, then at (68,42): Marcus Hale attacks her there, the auto battles
-    // hold, and in the second one of his destroyed ships is taken. Ends at the captured ships' panel.
+    // war with the Solar Concord she waits four months more, then at (68,42): Marcus Hale attacks her there the next month,
+    // the auto battle holds, and one of his destroyed ships (a frigate) is taken. Ends at the captured ships' panel.
     Fleet CaptureFromMarcus()
     {
         CustomCampaign(5);
         DeclareWar(1);
         BuildShipyardAndArmsFactory();
         Fleet ada = F(Controller.playFaction).fleets[0];
-        foreach (int[] units in new[] { new[] { 2, 0, 0 }, new[] { 2, 0, 0 }, new[] { 0, 0, 0 } })   // frigates and walkers
+        foreach (int[] units in new[] { new[] { 0, 2, 0 }, new[] { 2, 0, 0 }, new[] { 0, 0, 0 } })   // frigates and walkers
         {
             PickFleet(0);
             Do("click mainCtrl/fleetListBack/fleetHeadButton(Clone)[0]", "click FleetMenuCtrl/normalRecruitButton");
@@ -152,7 +152,7 @@ public class CaptureTests : Play
             EndMonth(false);
         }
         Assert.Equal((3450, 9), (ada.TotalPower, ada.units.Count));
-        EndMonth(false);
+        for (int month = 0; month < 4; month++) EndMonth(false);
         Do("click mainCtrl/fleetListBack/fleetHeadButton(Clone)[0]");
         ClickTile(68, 42);
         Do("wait 2", "click FleetMenuCtrl/normalRestButton", "wait 1", "click mainCtrl/endMonthButton");
@@ -194,8 +194,8 @@ public class CaptureTests : Play
     }
 
     // T11: after T45 Ada flies home to Orison (72,44) the next month: the garage is open to a side-3 faction's fleet on
-    // its own planet only (elsewhere the button is shown disabled). The kept ship moves into her fleet (command 21 -> 27
-    // of 63), an escort is disbanded for supplies (the flagship cannot be), and back ends her month.
+    // its own planet only (elsewhere the button is shown disabled). The kept ship moves into her fleet (command 26 -> 31
+    // of 66), an escort is disbanded for supplies (the flagship cannot be), and back ends her month.
     [Fact]
     public void T11_AKeptShipMovesFromTheGarageIntoTheFleet()
     {
@@ -216,11 +216,11 @@ public class CaptureTests : Play
         string screen = Do("wait 2", "click FleetMenuCtrl/normalGarageButton", "wait 1", "show");
         Assert.IsType<StrategyFleetGarageState>(CurrentState("StrategyController"));
         Assert.Contains("keeingUnitsCount: 1 / 5", screen);
-        Assert.Contains("leadCount: 21 / 63", screen);
+        Assert.Contains("leadCount: 26 / 66", screen);
 
         screen = Do("click fleetGarageCtrl/unitPanel/capturedUnitSolt(Clone)[0]/capturedUnitButton(Clone)", "click fleetGarageCtrl/moveButton", "wait 1", "show");
         Assert.Contains("keeingUnitsCount: 0 / 5", screen);
-        Assert.Contains("leadCount: 27 / 63", screen);
+        Assert.Contains("leadCount: 31 / 66", screen);
         Assert.Empty(player.capturedUnits);
         Assert.Equal((count + 1, kept.id), (ada.units.Count, ada.units[count].Mold));
 
@@ -240,8 +240,9 @@ public class CaptureTests : Play
 
     // Free Worlds (Ada, and Bo Lind as her officer) holds Orison; Cy Hart joins the Solar Concord with the Bastion (the
     // fifth flagship on offer, which carries a nuclear strike) and Forced Defection. At war, Cy makes Ada's fleet desert
-    // once he has the strategy points (month 29), Marcus Hale beats Bo Lind on Orison by the auto battle (month 30), and
-    // Cy strikes Orison with nuclear fire (month 31): Free Worlds has no planet left and falls. Ends at the prisoner.
+    // in month 30 (a month earlier, Free Worlds' envoys come next with a peace that reading on accepts), Marcus Hale beats
+    // Bo Lind on Orison by the auto battle (month 31), and Cy strikes Orison with nuclear fire (month 32): Free Worlds has
+    // no planet left and falls. Ends at the prisoner.
     void FreeWorldsFall()
     {
         FirstRun();
@@ -264,7 +265,7 @@ public class CaptureTests : Play
         PickFleet(1);
         ClickTile(70, 42);   // he waits here, 5 cells from Bo Lind (73,44): out of the reach of his Assassination (disorder)
         Do("click FleetMenuCtrl/normalRestButton", "wait 1");
-        while (Controller.month < 29) EndMonth();
+        while (Controller.month < 30) EndMonth();
 
         PickFleet(2);
         ClickTile(71, 42);
