@@ -1,6 +1,6 @@
 // The start: does Unity's part and no more. Registers the scenes, loads "StartGame", runs frames
 // and reads typed commands, one a line, printing what the screen shows after each:
-//   click PATH | key NAME | mouse X Y | type PATH TEXT | wait SECONDS | show | quit
+//   click PATH | hover PATH | key NAME | mouse X Y | type PATH TEXT | wait SECONDS | show | quit
 // After an input it runs half a second of frames, a player's pace; it prints the screen's lines that
 // are new since the last command, and the whole screen for `show`.
 using System;
@@ -34,10 +34,12 @@ public static class Host
         switch (words[0])
         {
             case "click":
+            case "hover":
             case "type":
                 GameObject target = words.Length > 1 ? Engine.Find(words[1]) : null;
                 if (target == null) return "no active object: " + (words.Length > 1 ? words[1] : "");
                 if (words[0] == "click") Engine.Click(target);
+                else if (words[0] == "hover") Engine.Hover(target);
                 else Engine.Type(target, words.Length > 2 ? words[2] : "");
                 Engine.Wait(0.5f);
                 break;
@@ -55,7 +57,7 @@ public static class Host
             case "show":
                 return ScreenLines(true);
             default:
-                return "commands: click PATH | key NAME | mouse X Y | type PATH TEXT | wait SECONDS | show | quit";
+                return "commands: click PATH | hover PATH | key NAME | mouse X Y | type PATH TEXT | wait SECONDS | show | quit";
         }
         return ScreenLines(false);
     }

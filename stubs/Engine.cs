@@ -129,6 +129,14 @@ namespace UnityEngine
             Frame();
         }
 
+        // Pointer onto the object without a click (its pointer enter, the old one's exit), as the mouse over a
+        // UI object; the next pointer move leaves it. Then one frame.
+        public static void Hover(GameObject go)
+        {
+            Point(go);
+            Frame();
+        }
+
         // The text typed into the InputField as a whole, then its onValueChanged.
         public static void Type(GameObject go, string text)
         {

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.EventSystems: the EventSystem that delivers the host's clicks as pointer
 // events, PointerEventData, RaycastResult and the pointer handler interfaces. The object "under the
-// pointer" is the one the host last clicked (Engine.Click); Engine.SetMouse moves the pointer off it.
+// pointer" is the one the host last clicked or hovered (Engine.Click, Engine.Hover); Engine.SetMouse moves
+// the pointer off it.
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems

@@ -6,6 +6,8 @@
 // fits one of them gets that same instance. A scene controller type is never made by filling (it exists
 // only as its own scene's root). Components made by filling are filled in turn, down to MaxDepth.
 // Instantiate copies the serialized fields the same way Unity does.
+// A prefab asked for a missing game component of a base type holds the subclass named after the prefab, less
+// "(Clone)" and "Panel", plus "Tip" (textListPanel holds a TextListTip); without one, the type itself.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -24,6 +26,7 @@ namespace UnityEngine
         private static readonly Assembly engine = typeof(Object).Assembly;
         private static readonly Dictionary<Type, FieldInfo[]> fillable = new Dictionary<Type, FieldInfo[]>();
         private static readonly Dictionary<Type, FieldInfo[]> allFields = new Dictionary<Type, FieldInfo[]>();
+        private static readonly Dictionary<Type, Type[]> subclasses = new Dictionary<Type, Type[]>();
 
         internal static void BuildScene(GameObject root, Type controllerType)
         {
@@ -135,6 +138,15 @@ namespace UnityEngine
             foreach (Component s in shared)
                 if (!s.destroyed && t.IsInstanceOfType(s)) return s;
             return null;
+        }
+
+        internal static Type PrefabClass(GameObject go, Type t)
+        {
+            if (!IsGameComponent(t)) return t;
+            if (!subclasses.TryGetValue(t, out Type[] subs))
+                subclasses[t] = subs = Array.FindAll(t.Assembly.GetTypes(), s => s.IsSubclassOf(t));
+            string name = go.name.Replace("(Clone)", "").Replace("Panel", "") + "Tip";
+            return Array.Find(subs, s => string.Equals(s.Name, name, StringComparison.OrdinalIgnoreCase)) ?? t;
         }
 
         private static bool IsGameComponent(Type t)

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.GameObject: a named node with a Transform, components and an active flag.
 // GetComponent of a missing non-abstract component adds one (the prefab that would have held it is missing);
-// on the scene controller's object it first gives the shared component of that type (see FillIn).
+// on the scene controller's object it first gives the shared component of that type; a prefab's is the
+// class it holds (see FillIn).
 using System;
 using System.Collections.Generic;
 
@@ -71,7 +72,7 @@ namespace UnityEngine
             if (found != null || destroyed) return found;
             found = FillIn.SharedOnController(this, type);
             if (found != null || !Runtime.CanAdd(type)) return found;
-            return Runtime.AddComponent(this, type, true);
+            return Runtime.AddComponent(this, FillIn.PrefabClass(this, type), true);
         }
 
         public T GetComponentInChildren<T>()

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Resources. Prefab paths give a blank template GameObject (not in the scene)
-// named after the last path segment; sprites, clips, materials and textures are blank placeholders;
+// named after the last path segment (a hover tip's has the tag "tip", by which HoverTipController removes it);
+// sprites, clips, materials and textures are blank placeholders;
 // TextAsset reads <AppContext.BaseDirectory>/Resources/<path>.txt|.csv|.bytes, null when there is none.
 using System;
 using System.Collections.Generic;
@@ -44,7 +45,8 @@ namespace UnityEngine
         private static Object Make(string path, Type type)
         {
             string last = path.Substring(path.LastIndexOf('/') + 1);
-            if (type == typeof(GameObject) || type == typeof(Object)) return new GameObject(last, true);
+            if (type == typeof(GameObject) || type == typeof(Object))
+                return new GameObject(last, true) { tag = path.Contains("/HoverTips/") ? "tip" : "Untagged" };
             if (type == typeof(TextAsset))
             {
                 foreach (string ext in new[] { ".txt", ".csv", ".bytes" })

@@ -195,6 +195,7 @@ public class BattleTests : Play
         Orders(flagship);
         Do("click troopActCtrl/weaponButtons[1]");
         Assert.Contains("fightCheckCtrl/rightHitRate: 100%", ClickCell(Fort.point.x, Fort.point.y));
+        Assert.Contains("tipData(Clone)/title: " + LanguageCollect.Instance.GetMenuName(Informations.Instance.GetUnitEffect(18).name), Do("hover fightCheckCtrl/rightHitRate"));
         int fortPower = Fort.currentPower;
         Do("click fightCheckCtrl/fightButton");
         for (int i = 0; i < 10 && Now is BattlePlayerTroopActionState; i++) Do("wait 1");

@@ -13,7 +13,11 @@ public class UnitAblityTip : BaseHoveTip
     private Canvas canvas;
     public override void Show(Unit unit, int count, int dir)
     {
-        UnitAbility uAblity = unit.Ablitys[count];
+        Show(unit.Ablitys[count], dir);
+    }
+
+    protected void Show(UnitAbility uAblity, int dir)
+    {
         nameText.text = LanguageCollect.Instance.GetMenuName(uAblity.name);
         switch (dir)
         {

@@ -14,6 +14,12 @@ public class BaseHoveTip : MonoBehaviour
 	public virtual void Show(string text, int dir)
 	{
 		helpText.text = text;
+		Place(helpBack, dir, new Vector2(180, helpText.preferredHeight + 20));
+	}
+
+	// Opens the back at that size towards dir, above the other UI.
+	protected void Place(RectTransform back, int dir, Vector2 size)
+	{
 		if (!canvas)
 		{
 			canvas = gameObject.AddComponent<Canvas>();
@@ -23,24 +29,24 @@ public class BaseHoveTip : MonoBehaviour
 		switch (dir)
 		{
 			case 0:
-				helpBack.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Right, 0, 0.5f);
-				helpBack.pivot = new Vector2(0, 0.5f);
+				back.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Right, 0, 0.5f);
+				back.pivot = new Vector2(0, 0.5f);
 				break;
 			case 1:
-				helpBack.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Left, 0, 0.5f);
-				helpBack.pivot = new Vector2(1f, 0.5f);
+				back.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Left, 0, 0.5f);
+				back.pivot = new Vector2(1f, 0.5f);
 				break;
 			case 2:
-				helpBack.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top, 0, 1f);
-				helpBack.pivot = new Vector2(0.5f, 0f);
+				back.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top, 0, 1f);
+				back.pivot = new Vector2(0.5f, 0f);
 				break;
 			case 3:
-				helpBack.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Bottom, 0, 1f);
-				helpBack.pivot = new Vector2(0.5f, 1f);
+				back.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Bottom, 0, 1f);
+				back.pivot = new Vector2(0.5f, 1f);
 				break;
 		}
-		helpBack.sizeDelta = new Vector2(180, helpText.preferredHeight + 20);
-		helpBack.anchoredPosition = new Vector2(0, 0);
+		back.sizeDelta = size;
+		back.anchoredPosition = new Vector2(0, 0);
 	}
 
 	public virtual void Show(int id, int dir)
