@@ -43,16 +43,16 @@ public static class Host
                 else Engine.Type(target, words.Length > 2 ? words[2] : "");
                 Engine.Wait(0.5f);
                 break;
-            case "key":
+            case "key" when words.Length > 1:
                 Engine.PressButton(words[1]);
                 Engine.Wait(0.5f);
                 break;
-            case "mouse":
-                Engine.SetMouse(Number(words[1]), Number(words[2]));
+            case "mouse" when words.Length > 2 && Number(words[1], out float x) && Number(words[2], out float y):
+                Engine.SetMouse(x, y);
                 Engine.Wait(0.5f);
                 break;
-            case "wait":
-                Engine.Wait(Number(words[1]));
+            case "wait" when words.Length > 1 && Number(words[1], out float seconds):
+                Engine.Wait(seconds);
                 break;
             case "show":
                 return ScreenLines(true);
@@ -70,7 +70,8 @@ public static class Host
         return "[" + Engine.CurrentScene + "]\n" + string.Join("\n", result);
     }
 
-    static float Number(string text) => float.Parse(text, CultureInfo.InvariantCulture);
+    static bool Number(string text, out float value) =>
+        float.TryParse(text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value);
 
     static void Main()
     {
