@@ -63,6 +63,7 @@ public class BattlePlayerSkillState : BattleState
     }
 
     private IEnumerator TacticShow() {
+        commander = 0;
         if (owner.sideTurn[owner.currentSide] == Sides.Player && owner.playerFleet != null) {
             commander = owner.playerFleet.commander;
         }
