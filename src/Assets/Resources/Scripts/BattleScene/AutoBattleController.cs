@@ -41,7 +41,7 @@ public class AutoBattleController : MonoBehaviour
             id -= 60;
             return defenceForts[id];
         }
-        if (id < 71)
+        if (id < 72)
         {
             id -= 66;
             return defenceMines[id];
@@ -289,6 +289,7 @@ public class AutoBattleController : MonoBehaviour
                             }
                             if (helpers.Count > 1 && supT.unit.AblityIds.Contains(30))
                             {
+                                attackActing.Remove(supid);
                                 int j = Random.Range(0, helpers.Count);
                                 helper = helpers[Random.Range(0, helpers.Count)];
                                 int charge = helper.MaxEnergy - helper.currentEnergy;
@@ -700,7 +701,7 @@ public class AutoBattleController : MonoBehaviour
                                                         {
                                                             weaponTypes.Add(1);
                                                         }
-                                                        int usedWeapon = 0;
+                                                        int usedWeapon = weaponTypes[0];
                                                         if (weaponTypes.Count == 2) usedWeapon = weaponTypes[Random.Range(0, 2)];
                                                         //随机找一个可以攻击的目标进行攻击
                                                         if (defenceAlive.Count > 0)
@@ -871,6 +872,7 @@ public class AutoBattleController : MonoBehaviour
                                 RecordSideDamage(grimT, damage);
                                 if (grid2T.currentPower <= 0)
                                 {
+                                    grid2T.currentPower = 0;
                                     attackAlive.Remove(grid2);
                                     attackActing.Remove(grid2);
                                 }
@@ -948,6 +950,7 @@ public class AutoBattleController : MonoBehaviour
                             }
                             if (helpers.Count > 1 && supT.unit.AblityIds.Contains(30))
                             {
+                                defenceActing.Remove(supid);
                                 int j = Random.Range(0, helpers.Count);
                                 helper = helpers[Random.Range(0, helpers.Count)];
                                 int charge = helper.MaxEnergy - helper.currentEnergy;
@@ -990,7 +993,7 @@ public class AutoBattleController : MonoBehaviour
                                 defenceActing.Remove(supid);
 
                             }
-                            else
+                            else if (supT.unit.AblityIds.Contains(24) && supT.currentEnergy >= supT.GetAblityEnergy(24))
                             {
                                 helpers = new List<TroopAuto>();
                                 foreach (int id in attackAlive)
@@ -1358,7 +1361,7 @@ public class AutoBattleController : MonoBehaviour
                                                         {
                                                             weaponTypes.Add(1);
                                                         }
-                                                        int usedWeapon = 0;
+                                                        int usedWeapon = weaponTypes[0];
                                                         if (weaponTypes.Count == 2) usedWeapon = weaponTypes[Random.Range(0, 2)];
                                                         //随机找一个可以攻击的目标进行攻击
                                                         if (attackAlive.Count > 0)
