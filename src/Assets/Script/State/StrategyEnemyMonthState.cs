@@ -215,7 +215,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 										string oldRankName = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetRank(oldRankId).name);
 										Informations.Instance.imperialRanks[oldRankId] = 0;
 										targetFaction.ModifyPrestige(-30);
-										faction.influence -= appointCost;
+										faction.influence -= editCost;
 										if (targetFaction.id == Controller.playFaction) {
 											owner.eventShow.gameObject.SetActive(true);
 											yield return StartCoroutine(owner.eventShow.Show(Controller.playFaction, targetFaction.leader, targetCounsellor, targetMarshal, targetTreasurer, counsellor));
