@@ -48,6 +48,12 @@ namespace UnityEngine
             return children[index];
         }
 
+        // Unparents all children at once; each keeps its world position.
+        public void DetachChildren()
+        {
+            foreach (Transform child in children.ToArray()) Runtime.SetParent(child, null, true);
+        }
+
         public Vector3 InverseTransformPoint(Vector3 point)
         {
             return point - position;

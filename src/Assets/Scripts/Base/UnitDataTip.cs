@@ -58,6 +58,7 @@ public class UnitDataTip : BaseHoveTip
         {
             Destroy(datasBack.GetChild(i).gameObject);
         }
+        datasBack.DetachChildren();
 
         if (unit.Assault > 0)
         {
