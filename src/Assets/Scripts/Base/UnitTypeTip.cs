@@ -63,6 +63,7 @@ public class UnitTypeTip : BaseHoveTip
         {
             Destroy(datasBack.GetChild(i).gameObject);
         }
+        datasBack.DetachChildren();
 
         if (uInfo.assault > 0)
         {
