@@ -343,7 +343,7 @@ public partial class Troop : MonoBehaviour {
                     }
                 }
                 //判断敌方，拒绝排斥
-                if (!isRetreat && !target.isDestory)
+                if (!target.isRetreat && !target.isDestory)
                 {
                     yield return StartCoroutine(target.TextAnim(3689, 1));
                     yield return StartCoroutine(target.DisapearShow());
