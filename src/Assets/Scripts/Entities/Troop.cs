@@ -162,8 +162,8 @@ public partial class Troop : MonoBehaviour
 				}
 				hit.GetComponent<Animator>().Play("hitS");
 			}
-			Object.Destroy(missle);
 		}
+		Object.Destroy(missle);
 	}
 
 	public IEnumerator IBombardAnim(Point targetPoint, int weaponOrder, List<int> hitCounts)

@@ -1319,5 +1319,9 @@ public partial class Troop : MonoBehaviour
             }
             Destroy(pulse);
         }
+        else
+        {
+            Destroy(pulse);
+        }
     }
 }
