@@ -41,7 +41,7 @@ public class MapFleetController : MonoBehaviour {
         if (isSelect) {
             powerBackImage.color = new Color(1, 1, 1, 1);
             faceBackImage.color = new Color(1, 1, 1, 1);
-            fleetSprite.GetComponentInChildren<SpriteRenderer>().sortingOrder = 999;
+            sr.GetComponent<SpriteRenderer>().sortingOrder = 999;
             canvas.sortingOrder = 999;
         } else {
             powerBackImage.color = new Color(1, 1, 1, 0.5f);
@@ -151,7 +151,7 @@ public class MapFleetController : MonoBehaviour {
 
     //船団と惑星の重なり順を変更
     public void SortingOrder() {
-        fleetSprite.GetComponentInChildren<SpriteRenderer>().sortingOrder = fleet.point.x - fleet.point.y;
+        sr.GetComponent<SpriteRenderer>().sortingOrder = fleet.point.x - fleet.point.y;
         canvas.sortingOrder = fleet.point.x - fleet.point.y;
     }
 
