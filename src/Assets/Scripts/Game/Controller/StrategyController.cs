@@ -537,6 +537,9 @@ public partial class StrategyController : StateMachine {
                             Informations.Instance.GetPlanet(index).faction = 14;
                             yield return StartCoroutine(ICheckPlanetMission(index));
                         }
+                        else if (winner.planets.Count == 1) {
+                            break;
+                        }
                     }
                     ClearFocusFleet();
                     FactionFleetOut(2);
@@ -687,6 +690,9 @@ public partial class StrategyController : StateMachine {
                             winner.planets.Remove(index);
                             Informations.Instance.GetPlanet(index).faction = 14;
                             yield return StartCoroutine(ICheckPlanetMission(index));
+                        }
+                        else if (winner.planets.Count == 1) {
+                            break;
                         }
                     }
                     ClearFocusFleet();
