@@ -435,8 +435,15 @@ public partial class BattleOtherTurnState : BattleState
 		{
 			for (int i = 0; i < troop.Weapons[num].count; i++)
 			{
-				list.Add(1);
-				num3++;
+				if (UnityEngine.Random.Range(0, 100) < troop.CheckHit(owner.GetTile(target).troop, troop.Weapons[num]))
+				{
+					list.Add(1);
+					num3++;
+				}
+				else
+				{
+					list.Add(0);
+				}
 			}
 		}
 		owner.ShowDamageArea(target, troop.Weapons[num].ability);
