@@ -499,6 +499,7 @@ public class BattleEndingState : BattleState {
 								string aa = LanguageCollect.Instance.GetMenuName (Informations.Instance.GetUnitTypeData (cu.id).name);
 								yield return StartCoroutine (owner.dialogueCtrl.EventShort (LanguageCollect.Instance.GetMenuName (5525, aa), false));
 								owner.enemyFleet.units.RemoveAt (index);
+								break;
 							}
 						}
 					}
@@ -510,6 +511,7 @@ public class BattleEndingState : BattleState {
 							int index = j;
 							if (owner.enemyFleet.units [j].Mold == cu.id && owner.enemyFleet.units [j].Exp == cu.exp) {
 								owner.enemyFleet.units.RemoveAt (index);
+								break;
 							}
 						}
 					}
@@ -531,6 +533,7 @@ public class BattleEndingState : BattleState {
 								string aa = LanguageCollect.Instance.GetMenuName (Informations.Instance.GetUnitTypeData (cu.id).name);
 								yield return StartCoroutine (owner.dialogueCtrl.EventShort (LanguageCollect.Instance.GetMenuName (5525, aa), false));
 								owner.enemyAidFleet.units.RemoveAt (index);
+								break;
 							}
 						}
 					}
@@ -542,6 +545,7 @@ public class BattleEndingState : BattleState {
 							int index = j;
 							if (owner.enemyAidFleet.units [j].Mold == cu.id && owner.enemyAidFleet.units [j].Exp == cu.exp) {
 								owner.enemyAidFleet.units.RemoveAt (index);
+								break;
 							}
 						}
 					}
@@ -578,6 +582,7 @@ public class BattleEndingState : BattleState {
 								string aa = LanguageCollect.Instance.GetMenuName (Informations.Instance.GetUnitTypeData (cu.id).name);
 								yield return StartCoroutine (owner.dialogueCtrl.EventShort (LanguageCollect.Instance.GetMenuName (5524, aa), false));
 								owner.playerFleet.units.RemoveAt (index);
+								break;
 							}
 						}
 					}
@@ -591,6 +596,7 @@ public class BattleEndingState : BattleState {
 								string aa = LanguageCollect.Instance.GetMenuName (Informations.Instance.GetUnitTypeData (cu.id).name);
 								yield return StartCoroutine (owner.dialogueCtrl.EventShort (LanguageCollect.Instance.GetMenuName (5524, aa), false));
 								owner.playerFleet.units.RemoveAt (index);
+								break;
 							}
 						}
 					}
@@ -613,6 +619,7 @@ public class BattleEndingState : BattleState {
 									yield return StartCoroutine (owner.dialogueCtrl.EventShort (LanguageCollect.Instance.GetMenuName (5524, aa), false));
 								}
 								owner.playerAidFleet.units.RemoveAt (index);
+								break;
 							}
 						}
 					}
@@ -628,6 +635,7 @@ public class BattleEndingState : BattleState {
 									yield return StartCoroutine (owner.dialogueCtrl.EventShort (LanguageCollect.Instance.GetMenuName (5524, aa), false));
 								}
 								owner.playerAidFleet.units.RemoveAt (index);
+								break;
 							}
 						}
 					}
