@@ -57,7 +57,7 @@ public class TextListTip : BaseHoveTip
                 back.pivot = new Vector2(0.5f, 1f);
                 break;
         }
-        back.sizeDelta = new Vector2(160, 5 + 20 * datasBack.childCount);
+        back.sizeDelta = new Vector2(160, 5 + 20 * texts.list.Count);
         if (texts.list.Count > 1)
         {
             line.SetActive(true);
