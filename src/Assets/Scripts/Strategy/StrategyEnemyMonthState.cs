@@ -116,7 +116,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 		else
 		{
 			BattleController.systemId = BattleController.planetId;
-			BattleController.noPlanetFleetType = 3;
+			BattleController.noPlanetFleetType = isAttack ? 1 : 3;
 			targetPos = Informations.Instance.GetPlanet(BattleController.planetId).point;
 		}
 		if (BattleController.planetId > 0)
