@@ -343,7 +343,7 @@ public partial class StrategyController : StateMachine
         yield return StartCoroutine(this.dialogueCtrl.RoomTalkShort(faction.GetCounsellor(), LanguageCollect.Instance.GetMenuName(5096, LanguageCollect.Instance.GetMenuName(faction.leaderTitle)), false));
         yield return StartCoroutine(this.dialogueCtrl.RoomTalkShort(faction.leader, LanguageCollect.Instance.GetMenuName(5097), false));
         yield return StartCoroutine(this.dialogueCtrl.RoomTalkShort(faction.GetMarshal(), LanguageCollect.Instance.GetMenuName(5098), false));
-        yield return StartCoroutine(this.dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(5099, LanguageCollect.Instance.GetMenuName(faction.leader)), false));
+        yield return StartCoroutine(this.dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(5099, LanguageCollect.Instance.GetMenuName(Informations.Instance.GetCommander(faction.leader).name)), false));
         yield return new WaitForSeconds(0.1f);
         this.eventShow.gameObject.SetActive(false);
         this.dialogueCtrl.talkUI.SetActive(false);
