@@ -163,6 +163,7 @@ public class StrategyFleetTransferState : StrategyState
 	private IEnumerator IApply()
 	{
 		inState = false;
+		RemoveListeners();
 		SoundController.Instance.PlaySound("Effect/UI/buttonH");
 		yield return new WaitForSeconds(0.2f);
 		owner.fleetTransferCtrl.DoTransfer();
