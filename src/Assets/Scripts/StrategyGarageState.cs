@@ -197,6 +197,10 @@ public class StrategyGarageState : StrategyState
 					inState = true;
 				}
 			}
+			else
+			{
+				inState = true;
+			}
 		}
 	}
 }
