@@ -78,6 +78,7 @@ public class BattleEndController : MonoBehaviour {
 			retreatButton.gameObject.SetActive (true);
 		}
 		//remove all record
+		playerTroopShows.Clear ();
 		for (int i = troopBack.childCount - 1; i >= 0; i--) {
 			Destroy(troopBack.GetChild(i).gameObject);
 		}
