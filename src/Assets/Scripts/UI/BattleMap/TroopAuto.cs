@@ -828,7 +828,6 @@ public class TroopAuto
 			if (unit.Shield != null)
 			{
 				unitWeapon = new UnitWeapon(unit.Shield);
-				currentShieldDurability = unitWeapon.shieldDurability;
 			}
 			else
 			{
