@@ -13,6 +13,7 @@ public class StrategyMissionUIState : StrategyState
         owner.missionCtrl.Show();
 
         owner.isCamControll = false;
+        inState = true;
     }
 
     protected override void AddListeners()
