@@ -2816,7 +2816,7 @@ public class BattleController : StateMachine
                 this.playerAidArrive = 0;
                 if (defenceAidFleet != null)
                 {
-                    this.playerArrive = BattleController.defenceFleetArriveTurn;
+                    this.playerArrive = BattleController.defenceAidFleetArriveTurn;
                 }
             }
         }
