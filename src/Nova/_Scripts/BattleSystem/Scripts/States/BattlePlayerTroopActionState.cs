@@ -1216,7 +1216,7 @@ public class BattlePlayerTroopActionState : BattleState
         }
 
         int beginEn = owner.actTroop.currentEnergy;
-        owner.actTroop.currentEnergy -= owner.actTroop.Weapons[0].Energy;
+        owner.actTroop.currentEnergy -= owner.actWeapon.Energy;
         StartCoroutine(owner.actTroop.EnergyAnim(beginEn,owner.actTroop.currentEnergy));
         yield return StartCoroutine(owner.actTroop.ITorpedoShow(activeReload));
         owner.actTroop.reload = true;
