@@ -1433,7 +1433,7 @@ public partial class Troop : MonoBehaviour
                 }
             }
         }
-        if (loss)
+        if (loss || count >= 0)
         {
             currentMorale += count;
             if (currentMorale > MaxMorale)
