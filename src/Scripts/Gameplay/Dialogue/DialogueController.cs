@@ -293,7 +293,7 @@ public class DialogueController : MonoBehaviour {
             yield return new WaitForSeconds(0.1f);
             if (next.speaker == 0)
             {
-                yield return StartCoroutine(Event(now.nextId, id));
+                yield return StartCoroutine(RoomEvent(now.nextId, id));
 
             }
             else
