@@ -96,14 +96,25 @@ public partial class Troop : MonoBehaviour {
     public void OnFire(bool s) {
 		onFireShow = s;
 		badEffectTime = 0;
+		ClearBadEffectColor();
 	}
 	public void OnPoison(bool s) {
 		onPoisonShow = s;
 		badEffectTime = 0;
+		ClearBadEffectColor();
 	}
 	public void OnWarning(bool s) {
 		onWarningShow = s;
 		badEffectTime = 0;
+		ClearBadEffectColor();
+	}
+	private void ClearBadEffectColor() {
+		if (onFireShow || onPoisonShow || onWarningShow) {
+			return;
+		}
+		for (int i = 0; i < unitSprites.Count; i++) {
+			unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", new Color(0, 0, 0, 0));
+		}
 	}
 	public void OnDive(bool s) {
 		diveShow = s;
