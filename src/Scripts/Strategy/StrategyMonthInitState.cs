@@ -2276,7 +2276,7 @@ public class StrategyMonthInitState : StrategyState
 							Controller.historyEvents [26] = true;
 							RecordController.GainEventCollection (26);
 						}
-					} else if (Controller.playFaction > 37 && Controller.playFaction < 41) {
+					} else if (faction.id > 37 && faction.id < 41) {
 						owner.eventShow.gameObject.SetActive (true);
 						yield return StartCoroutine (owner.dialogueCtrl.eventShow.Show (faction.id, leader, counsellor, marshal, treasurer, 2));
 						yield return new WaitForSeconds (0.1f);
