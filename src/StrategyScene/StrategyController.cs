@@ -48,6 +48,10 @@ public partial class StrategyController : StateMachine {
             }
         }
         //从中随机出一个点作为反乱舰队的位置
+        if (points.Count == 0)
+        {
+            return;
+        }
         BiasPoint target = points[UnityEngine.Random.Range(0, points.Count)];
         //生成反乱舰队
         Fleet fleet = new Fleet(faction, f.officer, target, planetId, true);
@@ -115,6 +119,10 @@ public partial class StrategyController : StateMachine {
             }
         }
         //从中随机出一个点作为反乱舰队的位置
+        if (points.Count == 0)
+        {
+            return;
+        }
         BiasPoint target = points[UnityEngine.Random.Range(0, points.Count)];
         //生成反乱舰队
         Fleet fleet = new Fleet(29, f.officer, target, planetId, true);
@@ -182,6 +190,10 @@ public partial class StrategyController : StateMachine {
             }
         }
         //从中随机出一个点作为反乱舰队的位置
+        if (points.Count == 0)
+        {
+            return;
+        }
         BiasPoint target = points[UnityEngine.Random.Range(0, points.Count)];
         //生成反乱舰队
         Fleet fleet = new Fleet(35, f.officer, target, planetId, from);
