@@ -82,9 +82,11 @@ public class FleetTransferController : MonoBehaviour {
 		leftAct.units.Clear ();
 		rightAct.units.Clear ();
 		for (int i = 0; i < leftUnits.Count; i++) {
+			leftUnits[i].fleet = leftAct;
 			leftAct.units.Add (leftUnits[i]);
 		}
 		for (int i = 0; i < rightUnits.Count; i++) {
+			rightUnits[i].fleet = rightAct;
 			rightAct.units.Add (rightUnits[i]);
 		}
 	}
@@ -318,7 +320,6 @@ public class FleetTransferController : MonoBehaviour {
 	public void ToLeft () {
 		if (leftSelect <= 0 && rightSelect > 0 && leftUnits.Count < Informations.Instance.GetCommander(leftAct.commander).FleetLimit) {
 			Unit tunit = rightUnits [rightSelect];
-			tunit.fleet = leftAct;
 			rightUnits.Remove (tunit);
 			leftUnits.Add (tunit);
 			rightSelect--;
@@ -329,7 +330,6 @@ public class FleetTransferController : MonoBehaviour {
 	public void ToRight () {
 		if (leftSelect > 0 && rightSelect <= 0 && rightUnits.Count < Informations.Instance.GetCommander(rightAct.commander).FleetLimit) {
 			Unit tunit = leftUnits [leftSelect];
-			tunit.fleet = rightAct;
 			leftUnits.Remove (tunit);
 			rightUnits.Add (tunit);
 			leftSelect--;
@@ -341,8 +341,6 @@ public class FleetTransferController : MonoBehaviour {
 		if (leftSelect > 0 && rightSelect > 0) {
 			Unit ltunit = leftUnits [leftSelect];
 			Unit rtunit = rightUnits [rightSelect];
-			ltunit.fleet = rightAct;
-			rtunit.fleet = leftAct;
 			leftUnits.Remove (ltunit);
 			rightUnits.Remove (rtunit);
 			rightUnits.Add (ltunit);
