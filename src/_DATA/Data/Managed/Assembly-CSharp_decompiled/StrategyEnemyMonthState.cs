@@ -1674,7 +1674,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 			foreach (BiasPoint bPoint11 in Points)
 			{
 				StrategyPoint tSp11 = owner.GetStrategyPoint(bPoint11);
-				if (tSp11.planet != null && fleet.CheckEnemyPlanet(tSp11.planet) && !tSp11.planet.isWasteland && tSp11.planet.resistance > 20)
+				if (tSp11.planet != null && (tSp11.planet.faction == fleet.faction || faction.CheckFriend(tSp11.planet.faction)) && !tSp11.planet.isWasteland && tSp11.planet.resistance > 20)
 				{
 					targets15.Add(tSp11.planet);
 				}
@@ -1726,7 +1726,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 			foreach (BiasPoint bPoint14 in Points)
 			{
 				StrategyPoint tSp14 = owner.GetStrategyPoint(bPoint14);
-				if (tSp14.planet != null && fleet.CheckEnemyPlanet(tSp14.planet) && !tSp14.planet.isWasteland && tSp14.planet.DefenseMax - tSp14.planet.defense > 50)
+				if (tSp14.planet != null && (tSp14.planet.faction == fleet.faction || faction.CheckFriend(tSp14.planet.faction)) && !tSp14.planet.isWasteland && tSp14.planet.DefenseMax - tSp14.planet.defense > 50)
 				{
 					targets13.Add(tSp14.planet);
 				}
