@@ -96,6 +96,8 @@ public class GuildCollectionTests : Play
         Do("wait 3", "click mainCtrl/missionButton");
         Assert.IsType<StrategyMissionUIState>(CurrentState("StrategyController"));
         Assert.Contains("missionCtrl/missionDetail: Defeat the Typhoeus fleet before the time runs out.", Do("show"));
+        Do("key MouseRightButton", "wait 1");
+        Assert.IsType<StrategyMainState>(CurrentState("StrategyController"));
         NoErrors();
     }
 

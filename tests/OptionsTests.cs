@@ -25,6 +25,7 @@ public class OptionsTests : Play
         Assert.Equal("EN", Controller.languageSelect);
         Assert.Equal("Music/Theme", SoundController.Instance.backgroundMusic);
         Assert.False(ConfigWritten);
+        Assert.StartsWith("commands:", Host.Run("wait x"));   // a command without its number is answered, not thrown
         NoErrors();
     }
 

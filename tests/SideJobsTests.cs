@@ -63,6 +63,7 @@ public class SideJobsTests : Play
         Do("click fleetTransferCtrl/backButton", "wait 1");
         Assert.IsType<StrategyFleetTransferSelectState>(Now);
         Assert.Contains(given, dara.units);
+        Assert.Same(dara, given.fleet);   // the unit moved and taken back by leaving still belongs to Dara's fleet
 
         ClickTile(70, 28);
         Do("click fleetTransferCtrl/leftUnitSolts[1]/unitButton(Clone)", "click fleetTransferCtrl/rightUnitSolts[2]/unitButton(Clone)",
