@@ -1,7 +1,7 @@
 using Xunit;
 
 // T13 a commander strategy.
-public class WarTests3 : Play
+public class CommanderStrategyTests : Play
 {
     State Map => CurrentState("StrategyController");
 

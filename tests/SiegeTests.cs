@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 // T07 a siege carried to the end.
-public class WarTests2 : Play
+public class SiegeTests : Play
 {
     // WinAtOrison, then the fleet flies onto Orison the next month.
     void OntoOrison()
