@@ -753,13 +753,13 @@ public partial class StrategyController : StateMachine
 					mainCtrl.ShowResource();
 				}
 			}
-			else if (!Controller.historyEvents[16] && faction.essence >= 10)
+			else if (!Controller.historyEvents[HistoryEvents.StartBlackDragon] && faction.essence >= 10)
 			{
 				SoundController.Instance.PlayBackgroundMusic("Music/Event");
 				yield return StartCoroutine(dialogueCtrl.Dialogue(256));
 				faction.essence -= 10;
 				PlaceDragon();
-				Controller.historyEvents[16] = true;
+				Controller.historyEvents[HistoryEvents.StartBlackDragon] = true;
 				RecordController.GainEventCollection(16);
 			}
 		}

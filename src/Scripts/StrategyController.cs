@@ -129,7 +129,7 @@ public partial class StrategyController : StateMachine
 			}
 			else if (win == 4)
 			{
-				if (Controller.historyEvents[16])
+				if (Controller.historyEvents[HistoryEvents.StartBlackDragon])
 				{
 					yield return StartCoroutine(this.dialogueCtrl.Dialogue(314));
 					Controller.historyEvents[46] = true;

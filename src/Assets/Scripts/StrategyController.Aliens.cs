@@ -284,14 +284,14 @@ public partial class StrategyController : StateMachine
             {
                 if (Controller.playFaction != 12)
                 {
-                    if(fleet.commander == 70 && !Controller.historyEvents[16])
+                    if(fleet.commander == 70 && !Controller.historyEvents[HistoryEvents.StartBlackDragon])
                     {
                         if (Informations.Instance.strategyMission == null || Informations.Instance.strategyMission.id != -1)
                         {
                             SoundController.Instance.PlayBackgroundMusic("Music/Boss");
                             yield return StartCoroutine(dialogueCtrl.Dialogue(247));
                             PlaceDragon();
-                            Controller.historyEvents[16] = true;
+                            Controller.historyEvents[HistoryEvents.StartBlackDragon] = true;
                             RecordController.GainEventCollection(16);
                         }
                     }
@@ -416,7 +416,7 @@ public partial class StrategyController : StateMachine
 
     public IEnumerator IApostleRebornCheck()
     {
-        if(!Controller.blackDragonDead && Controller.historyEvents[16])
+        if(!Controller.blackDragonDead && Controller.historyEvents[HistoryEvents.StartBlackDragon])
         {
             Faction alien = Informations.Instance.GetFaction(12);
             List<int> rogueIndexList = new List<int>();

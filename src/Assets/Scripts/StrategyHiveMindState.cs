@@ -70,7 +70,7 @@ public class StrategyHiveMindState : StrategyState
 
 	private void CheckTip()
 	{
-		if (!Controller.historyEvents[16])
+		if (!Controller.historyEvents[HistoryEvents.StartBlackDragon])
 		{
 			owner.ShowTip(5924);
 		}
@@ -86,7 +86,7 @@ public class StrategyHiveMindState : StrategyState
 
 	private IEnumerator ICallDragon()
 	{
-		if (instate && !Controller.historyEvents[16])
+		if (instate && !Controller.historyEvents[HistoryEvents.StartBlackDragon])
 		{
 			instate = false;
 			SoundController.Instance.PlaySound("Effect/UI/buttonH");
@@ -97,7 +97,7 @@ public class StrategyHiveMindState : StrategyState
 			SoundController.Instance.PlayBackgroundMusic("Music/Event");
 			yield return StartCoroutine(owner.dialogueCtrl.Dialogue(256));
 			owner.PlaceDragon();
-			Controller.historyEvents[16] = true;
+			Controller.historyEvents[HistoryEvents.StartBlackDragon] = true;
 			RecordController.GainEventCollection(16);
 			owner.hiveMindCtrl.ShowAll();
 			owner.mainCtrl.ShowResource();

@@ -1644,7 +1644,7 @@ public class StrategyMainState : StrategyState
 				{
 					SoundController.Instance.PlayBackgroundMusic("Music/Boss");
 					yield return StartCoroutine(owner.dialogueCtrl.Dialogue(41));
-					Controller.historyEvents[16] = true;
+					Controller.historyEvents[HistoryEvents.StartBlackDragon] = true;
 					RecordController.GainEventCollection(16);
 					Informations.Instance.strategyMission = null;
 					Controller.missionSuccess = false;
@@ -1685,7 +1685,7 @@ public class StrategyMainState : StrategyState
 				{
 					SoundController.Instance.PlayBackgroundMusic("Music/Boss");
 					yield return StartCoroutine(owner.dialogueCtrl.Dialogue(50));
-					Controller.historyEvents[16] = true;
+					Controller.historyEvents[HistoryEvents.StartBlackDragon] = true;
 					RecordController.GainEventCollection(16);
 					Informations.Instance.strategyMission = null;
 					Controller.missionSuccess = false;

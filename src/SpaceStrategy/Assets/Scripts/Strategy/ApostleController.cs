@@ -47,7 +47,7 @@ public class ApostleController : MonoBehaviour {
 		} else {
 			this.portrait.color = new Color (0.5f, 0.5f, 0.5f, 1f);
 		}
-		if (Controller.historyEvents [16] && onfield && Controller.blackDragonDead) {
+		if (Controller.historyEvents [HistoryEvents.StartBlackDragon] && onfield && Controller.blackDragonDead) {
 			this.reviveDragonBack.gameObject.SetActive (true);
 			if (player.essence >= 10) {
 				this.reviveDragonNeed.color = new Color32(254, 254, 254, 255);
@@ -61,7 +61,7 @@ public class ApostleController : MonoBehaviour {
 		} else {
 			this.reviveDragonBack.gameObject.SetActive (false);
 		}
-		if (Controller.historyEvents [16] && rogueState) {
+		if (Controller.historyEvents [HistoryEvents.StartBlackDragon] && rogueState) {
 			this.reshapeBack.gameObject.SetActive (true);
 			if (rest > 1) {
 				this.reshapeButton.GetComponent<CommonButton> ().Enable (false);
