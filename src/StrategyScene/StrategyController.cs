@@ -517,7 +517,7 @@ public partial class StrategyController : StateMachine {
             {
                 f.planetAgents[planet.id - 1] = false;
             }
-            if (f.factionStatus == 8)
+            if (f.factionStatus == FactionStatus.Rebel)
             {
                 for (int j = f.fleets.Count - 1; j >= 0; j--)
                 {

@@ -77,7 +77,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 					if (report.defenceFleet != null)
 					{
 						Faction defenceFaction_2 = Informations.Instance.GetFaction(report.defenceFleet.faction);
-						if (report.defenceFleet.rebelPlanet > 0 && defenceFaction_2.factionStatus == 8)
+						if (report.defenceFleet.rebelPlanet > 0 && defenceFaction_2.factionStatus == FactionStatus.Rebel)
 						{
 							yield return StartCoroutine(owner.ICalmRebel(report.defenceFleet.rebelPlanet));
 						}
@@ -92,7 +92,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 							yield return StartCoroutine(owner.dialogueCtrl.TalkShort(player.GetCounsellor(), scrC));
 						}
 						Faction defenceAidFaction_2 = Informations.Instance.GetFaction(report.defenceAidFleet.faction);
-						if (report.defenceAidFleet.rebelPlanet > 0 && defenceAidFaction_2.factionStatus == 8)
+						if (report.defenceAidFleet.rebelPlanet > 0 && defenceAidFaction_2.factionStatus == FactionStatus.Rebel)
 						{
 							yield return StartCoroutine(owner.ICalmRebel(report.defenceAidFleet.rebelPlanet));
 						}
@@ -237,7 +237,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 					string scrE = LanguageCollect.Instance.GetMenuName(174, LanguageCollect.Instance.GetMenuName(Informations.Instance.GetFaction(defenceFaction).name));
 					yield return StartCoroutine(owner.dialogueCtrl.TalkShort(player.GetCounsellor(), scrE));
 					Faction atkFaction = Informations.Instance.GetFaction(report.attackFleet.faction);
-					if (report.attackFleet.rebelPlanet > 0 && atkFaction.factionStatus == 8)
+					if (report.attackFleet.rebelPlanet > 0 && atkFaction.factionStatus == FactionStatus.Rebel)
 					{
 						yield return StartCoroutine(owner.ICalmRebel(report.attackFleet.rebelPlanet));
 					}
@@ -251,7 +251,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 							yield return StartCoroutine(owner.dialogueCtrl.TalkShort(player.GetCounsellor(), scrD));
 						}
 						Faction atkAidFaction = Informations.Instance.GetFaction(report.attackAidFleet.faction);
-						if (report.attackAidFleet.rebelPlanet > 0 && atkAidFaction.factionStatus == 8)
+						if (report.attackAidFleet.rebelPlanet > 0 && atkAidFaction.factionStatus == FactionStatus.Rebel)
 						{
 							yield return StartCoroutine(owner.ICalmRebel(report.attackAidFleet.rebelPlanet));
 						}

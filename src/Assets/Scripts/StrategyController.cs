@@ -143,7 +143,7 @@ public partial class StrategyController : StateMachine
         }
         else
         {
-            if (winner.factionStatus == 8)
+            if (winner.factionStatus == FactionStatus.Rebel)
             {
                 if (defeatFaction == Controller.playFaction)
                 {

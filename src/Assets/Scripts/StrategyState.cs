@@ -71,7 +71,7 @@ public partial class StrategyEnemyMonthState : StrategyState {
                     }
                     if (report.defenceFleet != null) {
                         Faction defenderF = Informations.Instance.GetFaction(report.defenceFleet.faction);
-                        if (report.defenceFleet.rebelPlanet > 0 && defenderF.factionStatus == 8) {
+                        if (report.defenceFleet.rebelPlanet > 0 && defenderF.factionStatus == FactionStatus.Rebel) {
                             yield return StartCoroutine(owner.ICalmRebel(report.defenceFleet.rebelPlanet));
                         }
                         yield return StartCoroutine(owner.IFleetDestory(report.defenceFleet, attackFactions, false));
@@ -83,7 +83,7 @@ public partial class StrategyEnemyMonthState : StrategyState {
                             yield return StartCoroutine(owner.dialogueCtrl.TalkShort(playFaction.GetCounsellor(), text2));
                         }
                         Faction defenderF = Informations.Instance.GetFaction(report.defenceAidFleet.faction);
-                        if (report.defenceAidFleet.rebelPlanet > 0 && defenderF.factionStatus == 8) {
+                        if (report.defenceAidFleet.rebelPlanet > 0 && defenderF.factionStatus == FactionStatus.Rebel) {
                             yield return StartCoroutine(owner.ICalmRebel(report.defenceAidFleet.rebelPlanet));
                         }
                         yield return StartCoroutine(owner.IFleetDestory(report.defenceAidFleet, attackFactions, false));
@@ -200,7 +200,7 @@ public partial class StrategyEnemyMonthState : StrategyState {
                         yield return StartCoroutine(owner.dialogueCtrl.TalkShort(playFaction.GetCounsellor(), text1));
                     }
                     Faction attackerF = Informations.Instance.GetFaction(report.attackFleet.faction);
-                    if (report.attackFleet.rebelPlanet > 0 && attackerF.factionStatus == 8) {
+                    if (report.attackFleet.rebelPlanet > 0 && attackerF.factionStatus == FactionStatus.Rebel) {
                         yield return StartCoroutine(owner.ICalmRebel(report.attackFleet.rebelPlanet));
                     }
                     yield return StartCoroutine(owner.IFleetDestory(report.attackFleet, defenceFactions, false));
@@ -211,7 +211,7 @@ public partial class StrategyEnemyMonthState : StrategyState {
                             yield return StartCoroutine(owner.dialogueCtrl.TalkShort(playFaction.GetCounsellor(), text2));
                         }
                         Faction defenderF0 = Informations.Instance.GetFaction(report.attackAidFleet.faction);
-                        if (report.attackAidFleet.rebelPlanet > 0 && defenderF0.factionStatus == 8) {
+                        if (report.attackAidFleet.rebelPlanet > 0 && defenderF0.factionStatus == FactionStatus.Rebel) {
                             yield return StartCoroutine(owner.ICalmRebel(report.attackAidFleet.rebelPlanet));
                         }
                         yield return StartCoroutine(owner.IFleetDestory(report.attackAidFleet, defenceFactions, false));

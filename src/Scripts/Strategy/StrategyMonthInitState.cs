@@ -1063,7 +1063,7 @@ public class StrategyMonthInitState : StrategyState
 			case 0://防御侧撤退
 				Faction wafaction = Informations.Instance.GetFaction (report.defenceFleet.faction);
 				if (report.defenceFleet.rebelPlanet > 0) {
-					if (wafaction.factionStatus == 8) {
+					if (wafaction.factionStatus == FactionStatus.Rebel) {
 						yield return StartCoroutine (owner.ICalmRebel (report.defenceFleet.rebelPlanet));
 					}
 				}
@@ -1071,7 +1071,7 @@ public class StrategyMonthInitState : StrategyState
 				if (report.defenceAidFleet != null) {
 					Faction wafaction2 = Informations.Instance.GetFaction (report.defenceAidFleet.faction);
 					if (report.defenceAidFleet.rebelPlanet > 0) {
-						if (wafaction2.factionStatus == 8) {
+						if (wafaction2.factionStatus == FactionStatus.Rebel) {
 							yield return StartCoroutine (owner.ICalmRebel (report.defenceAidFleet.rebelPlanet));
 						}
 					}
@@ -1140,7 +1140,7 @@ public class StrategyMonthInitState : StrategyState
 			case 2://物理消灭
 				Faction faction = Informations.Instance.GetFaction (report.attackFleet.faction);
 				if (report.attackFleet.rebelPlanet > 0) {
-					if (faction.factionStatus == 8) {
+					if (faction.factionStatus == FactionStatus.Rebel) {
 						yield return StartCoroutine (owner.ICalmRebel (report.attackFleet.rebelPlanet));
 					}
 				}
@@ -1148,7 +1148,7 @@ public class StrategyMonthInitState : StrategyState
 				if (report.attackAidFleet != null) {
 					Faction faction2 = Informations.Instance.GetFaction (report.attackAidFleet.faction);
 					if (report.attackAidFleet.rebelPlanet > 0) {
-						if (faction2.factionStatus == 8) {
+						if (faction2.factionStatus == FactionStatus.Rebel) {
 							yield return StartCoroutine (owner.ICalmRebel (report.attackAidFleet.rebelPlanet));
 						}
 					}

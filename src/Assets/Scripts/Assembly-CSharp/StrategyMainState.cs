@@ -1243,7 +1243,7 @@ public class StrategyMainState : StrategyState
 			if (report.defenceFleet != null)
 			{
 				Faction fac = Informations.Instance.GetFaction(report.defenceFleet.faction);
-				if (report.defenceFleet.rebelPlanet > 0 && fac.factionStatus == 8)
+				if (report.defenceFleet.rebelPlanet > 0 && fac.factionStatus == FactionStatus.Rebel)
 				{
 					yield return StartCoroutine(owner.ICalmRebel(report.defenceFleet.rebelPlanet));
 				}
@@ -1252,7 +1252,7 @@ public class StrategyMainState : StrategyState
 			if (report.defenceAidFleet != null)
 			{
 				Faction fac2 = Informations.Instance.GetFaction(report.defenceAidFleet.faction);
-				if (report.defenceAidFleet.rebelPlanet > 0 && fac2.factionStatus == 8)
+				if (report.defenceAidFleet.rebelPlanet > 0 && fac2.factionStatus == FactionStatus.Rebel)
 				{
 					yield return StartCoroutine(owner.ICalmRebel(report.defenceAidFleet.rebelPlanet));
 				}
@@ -1380,7 +1380,7 @@ public class StrategyMainState : StrategyState
 			string text4 = LanguageCollect.Instance.GetMenuName(175, LanguageCollect.Instance.GetMenuName(Informations.Instance.GetCommander(report.attackFleet.commander).name));
 			yield return StartCoroutine(owner.dialogueCtrl.TalkShort(player.GetCounsellor(), text4, false));
 			Faction fac4 = Informations.Instance.GetFaction(report.attackFleet.faction);
-			if (report.attackFleet.rebelPlanet > 0 && fac4.factionStatus == 8)
+			if (report.attackFleet.rebelPlanet > 0 && fac4.factionStatus == FactionStatus.Rebel)
 			{
 				yield return StartCoroutine(owner.ICalmRebel(report.attackFleet.rebelPlanet));
 			}
@@ -1394,7 +1394,7 @@ public class StrategyMainState : StrategyState
 					yield return StartCoroutine(owner.dialogueCtrl.TalkShort(player.GetCounsellor(), tx, false));
 				}
 				Faction fac3 = Informations.Instance.GetFaction(report.attackAidFleet.faction);
-				if (report.attackAidFleet.rebelPlanet > 0 && fac3.factionStatus == 8)
+				if (report.attackAidFleet.rebelPlanet > 0 && fac3.factionStatus == FactionStatus.Rebel)
 				{
 					yield return StartCoroutine(owner.ICalmRebel(report.attackAidFleet.rebelPlanet));
 				}

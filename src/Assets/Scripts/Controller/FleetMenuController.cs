@@ -116,7 +116,7 @@ public class FleetMenuController : MonoBehaviour
 		{
 			fleetSide.text = LanguageCollect.Instance.GetMenuName(211);
 		}
-		else if(FleetFaction.factionStatus == 8)
+		else if(FleetFaction.factionStatus == FactionStatus.Rebel)
 		{
 			fleetSide.text = LanguageCollect.Instance.GetMenuName(210);
 		}
@@ -232,7 +232,7 @@ public class FleetMenuController : MonoBehaviour
 		{
 			fleetSideNext.text = LanguageCollect.Instance.GetMenuName(211);
 		}
-		else if(FleetFaction.factionStatus == 8)
+		else if(FleetFaction.factionStatus == FactionStatus.Rebel)
 		{
 			fleetSideNext.text = LanguageCollect.Instance.GetMenuName(210);
 		}

@@ -898,7 +898,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 
                         yield return StartCoroutine(owner.ICheckPlanetMission(planet.id));
                     }
-                    else if (faction.factionStatus == 8)//占领的为叛军
+                    else if (faction.factionStatus == FactionStatus.Rebel)//占领的为叛军
                     {
                         int talk = 3987;
                         // 获取原所属国家名称
