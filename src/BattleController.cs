@@ -906,7 +906,7 @@ public class BattleController : StateMachine
                 {
                     if (this.tiles[item].troop == null)
                     {
-                        if (unit.AblityIds.Contains(4))
+                        if (unit.AblityIds.Contains(UnitAbility.Sail))
                         {
                             point = item;
                             flag = true;
@@ -1496,7 +1496,7 @@ public class BattleController : StateMachine
         }
         if (tile.isReef)
         {
-            if (troop.unit.AblityIds.Contains(4))
+            if (troop.unit.AblityIds.Contains(UnitAbility.Sail))
             {
                 return 1;
             }
@@ -1809,7 +1809,7 @@ public class BattleController : StateMachine
         }
         if (tile.isReef)
         {
-            if (troop.unit.AblityIds.Contains(4))
+            if (troop.unit.AblityIds.Contains(UnitAbility.Sail))
             {
                 return 1;
             }

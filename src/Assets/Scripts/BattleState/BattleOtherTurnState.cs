@@ -761,7 +761,7 @@ public partial class BattleOtherTurnState : BattleState
                                         else
                                         {
                                             // 触礁击退
-                                            if (!t.troop.unit.AblityIds.Contains(4) && tempT.isReef)
+                                            if (!t.troop.unit.AblityIds.Contains(UnitAbility.Sail) && tempT.isReef)
                                             {
                                                 tValue += 3;
                                             }

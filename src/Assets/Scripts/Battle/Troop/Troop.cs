@@ -561,7 +561,7 @@ public partial class Troop : MonoBehaviour {
                 }
             }
             //不飘在海上的，碰到暗礁
-            else if (!target.unit.AblityIds.Contains(4) && otherTile.isReef)
+            else if (!target.unit.AblityIds.Contains(UnitAbility.Sail) && otherTile.isReef)
             {
                 hitCount++;
                 int otherDamage = damage;

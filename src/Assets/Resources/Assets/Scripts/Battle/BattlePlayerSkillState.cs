@@ -981,7 +981,7 @@ public class BattlePlayerSkillState : BattleState
                     }
                     else {
                         Point newPoint = new Point(-1, -1);
-                        if (target.unit.AblityIds.Contains(4)) {
+                        if (target.unit.AblityIds.Contains(UnitAbility.Sail)) {
                             newPoint = randomPointA[Random.Range(0, randomPointA.Count)];
                             randomPointA.Remove(newPoint);
                             if (randomPointB.Contains(newPoint)) {
@@ -1939,7 +1939,7 @@ public class BattlePlayerSkillState : BattleState
                     }
                     else {
                         Point newPoint = new Point(-1, -1);
-                        if (target.unit.AblityIds.Contains(4)) {
+                        if (target.unit.AblityIds.Contains(UnitAbility.Sail)) {
                             newPoint = randomPointA[Random.Range(0, randomPointA.Count)];
                             randomPointA.Remove(newPoint);
                             if (randomPointB.Contains(newPoint)) {

@@ -2279,7 +2279,7 @@ public partial class BattleOtherTurnState : BattleState
                                 {
                                     //简单的判定和镜头跟随
                                     Point tempPoint = new Point(-1, -1);
-                                    if (targetTroop60.unit.AblityIds.Contains(4))
+                                    if (targetTroop60.unit.AblityIds.Contains(UnitAbility.Sail))
                                     { 
                                         tempPoint = randomPointA60[Random.Range(0, randomPointA60.Count)];
                                         randomPointA60.Remove(tempPoint);
@@ -2642,7 +2642,7 @@ public partial class BattleOtherTurnState : BattleState
                         {
                             //简单的判定和镜头跟随
                             Point tempPoint = new Point(-1, -1);
-                            if (targetTroop.unit.AblityIds.Contains(4))
+                            if (targetTroop.unit.AblityIds.Contains(UnitAbility.Sail))
                             { 
                                 tempPoint = randomPointA70[Random.Range(0, randomPointA70.Count)];
                                 randomPointA70.Remove(tempPoint);
