@@ -95,7 +95,7 @@ public partial class BattleOtherTurnState : BattleState
                         defensePoint = nowBPoint;
                     }
                 }
-                else if (troop.unit.Organism == 0 && Bpoint.Value == 3)
+                else if (troop.unit.Organism == Organism.Machine && Bpoint.Value == 3)
                 {//有機型優先計算能源建築進行攻擊
                     Point nowBPoint = Bpoint.Key;
                     MapTile tile = owner.GetTile(nowBPoint);
@@ -207,7 +207,7 @@ public partial class BattleOtherTurnState : BattleState
         {
             foreach (KeyValuePair<Point, int> Bpoint in owner.BuildingPoints)
             {
-                if (troop.unit.Organism == 0 && Bpoint.Value == 3)
+                if (troop.unit.Organism == Organism.Machine && Bpoint.Value == 3)
                 {//有機型優先計算能源建築進行攻擊
                     Point nowBPoint = Bpoint.Key;
                     MapTile tile = owner.GetTile(nowBPoint);

@@ -1206,7 +1206,7 @@ public partial class BattleOtherTurnState : BattleState
                                 MapTile t = owner.GetTile(rangePoints[i]);
                                 if (t.troop != null)
                                 {
-                                    if (troop.CheckEnemy(t.troop) == false && t.troop.unit.Organism == 0 
+                                    if (troop.CheckEnemy(t.troop) == false && t.troop.unit.Organism == Organism.Machine 
                                         && !t.troop.unit.AblityIds.Contains(2) && t.troop.currentEnergy < t.troop.MaxEnergy * 0.9f)
                                     {
                                         int add = t.troop.MaxEnergy - t.troop.currentEnergy;
@@ -1231,7 +1231,7 @@ public partial class BattleOtherTurnState : BattleState
                                 MapTile t = owner.GetTile(rangePoints[i]);
                                 if (t.troop != null)
                                 {
-                                    if (troop.CheckEnemy(t.troop) == false && t.troop.unit.Organism == 0 
+                                    if (troop.CheckEnemy(t.troop) == false && t.troop.unit.Organism == Organism.Machine 
                                         && !t.troop.unit.AblityIds.Contains(2) && t.troop.currentEnergy < t.troop.MaxEnergy * 0.9f)
                                     {
                                         int add = t.troop.MaxEnergy - t.troop.currentEnergy;
@@ -1256,7 +1256,7 @@ public partial class BattleOtherTurnState : BattleState
                                 MapTile t = owner.GetTile(rangePoints[i]);
                                 if (t.troop != null)
                                 {
-                                    if (troop.CheckEnemy(t.troop) == false && t.troop.unit.Organism == 0)
+                                    if (troop.CheckEnemy(t.troop) == false && t.troop.unit.Organism == Organism.Machine)
                                     {
                                         bool flag = false;
                                         for (int k = t.troop.effectList.Count - 1; k >= 0; k--)
@@ -1378,7 +1378,7 @@ public partial class BattleOtherTurnState : BattleState
                                 MapTile t = owner.GetTile(rangePoints[i]);
                                 if (CheckDisCover(troop, rangePoints[i]) && t.troop != null &&
                                     troop.CheckEnemy(t.troop) && !t.troop.EffectListContain(3)
-                                    && t.troop.unit.Organism == 0 && !t.troop.EffectListContain(15))
+                                    && t.troop.unit.Organism == Organism.Machine && !t.troop.EffectListContain(15))
                                 {
                                     int val = (int)((500 + t.troop.MaxPower) * 0.05f);
                                     if (t.troop.unit.flagShip)
@@ -1408,7 +1408,7 @@ public partial class BattleOtherTurnState : BattleState
                             {
                                 MapTile t = owner.GetTile(rangePoints[i]);
                                 if (t.troop != null && !troop.CheckEnemy(t.troop)
-                                    && t.troop.unit.Organism == 0)
+                                    && t.troop.unit.Organism == Organism.Machine)
                                 {
                                     bool flag = false;
                                     for (int k = t.troop.effectList.Count - 1; k >= 0; k--)

@@ -78,7 +78,7 @@ public partial class Troop : MonoBehaviour {
         #endregion
         if (weapon.ability.id == 5)//五号机的神之眼是几率致盲
         {
-            if (target.unit.Organism == 0)//非有机生物
+            if (target.unit.Organism == Organism.Machine)//非有机生物
             {
                 target.currentEnergy -= damage;
                 if (target.currentEnergy < 0)
@@ -325,7 +325,7 @@ public partial class Troop : MonoBehaviour {
         }
         if (weapon.ability.id == 5)//五号机的神之眼
         {
-            if (target.unit.Organism == 0)//非有机生物
+            if (target.unit.Organism == Organism.Machine)//非有机生物
             {
                 target.currentEnergy -= damage;
                 if (target.currentEnergy < 0)

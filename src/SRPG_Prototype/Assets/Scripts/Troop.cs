@@ -1068,7 +1068,7 @@ public partial class Troop : MonoBehaviour
             yield return StartCoroutine(PowerAnim(befPower, currentPower));
             yield return StartCoroutine(SetSprite());
         }
-        if (tile.energyRecover > 0 && unit.Organism == 0)			//energyRecover补给
+        if (tile.energyRecover > 0 && unit.Organism == Organism.Machine)			//energyRecover补给
         {
             int befEnergy = currentEnergy;
             currentEnergy += (int)(MaxEnergy * tile.energyRecover);

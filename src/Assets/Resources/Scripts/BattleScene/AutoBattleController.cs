@@ -284,7 +284,7 @@ public class AutoBattleController : MonoBehaviour
                             foreach (int id in attackAlive)
                             {
                                 TroopAuto troop = GetTroopAuto(id);
-                                if (troop != supT && troop.unit.Organism == 0 && troop.MaxEnergy * 0.7 >= troop.currentEnergy)
+                                if (troop != supT && troop.unit.Organism == Organism.Machine && troop.MaxEnergy * 0.7 >= troop.currentEnergy)
                                     helpers.Add(troop);
                             }
                             if (helpers.Count > 1 && supT.unit.AblityIds.Contains(30))
@@ -371,7 +371,7 @@ public class AutoBattleController : MonoBehaviour
                                 List<int> failed = new List<int>();
                                 foreach (int id in defenceAlive)
                                 {
-                                    if (GetTroopAuto(id).unit.Organism == 0)
+                                    if (GetTroopAuto(id).unit.Organism == Organism.Machine)
                                         failed.Add(id);
                                 }
                                 if (failed.Count > 0)
@@ -945,7 +945,7 @@ public class AutoBattleController : MonoBehaviour
                             foreach (int id in defenceAlive)
                             {
                                 TroopAuto troop = GetTroopAuto(id);
-                                if (troop != supT && troop.unit.Organism == 0 && troop.MaxEnergy * 0.7 >= troop.currentEnergy)
+                                if (troop != supT && troop.unit.Organism == Organism.Machine && troop.MaxEnergy * 0.7 >= troop.currentEnergy)
                                     helpers.Add(troop);
                             }
                             if (helpers.Count > 1 && supT.unit.AblityIds.Contains(30))
@@ -1032,7 +1032,7 @@ public class AutoBattleController : MonoBehaviour
                                 List<int> failed = new List<int>();
                                 foreach (int id in attackAlive)
                                 {
-                                    if (GetTroopAuto(id).unit.Organism == 0)
+                                    if (GetTroopAuto(id).unit.Organism == Organism.Machine)
                                         failed.Add(id);
                                 }
                                 if (failed.Count > 0)
@@ -1479,7 +1479,7 @@ public class AutoBattleController : MonoBehaviour
                     foreach (TroopAuto troop in attackTroops[i].killTroops)
                     {
                         int mold = troop.unit.Mold;
-                        if (Random.Range(0, 100) < 70 && troop.Rank > 1 && !troop.unit.flagShip && troop.unit.Organism == 0 && troop.unit.Type < (int)EquipmentType.PhantomShips && !fac.buildableForts.Contains(mold) && !fac.buildableUnits.Contains(mold))
+                        if (Random.Range(0, 100) < 70 && troop.Rank > 1 && !troop.unit.flagShip && troop.unit.Organism == Organism.Machine && troop.unit.Type < (int)EquipmentType.PhantomShips && !fac.buildableForts.Contains(mold) && !fac.buildableUnits.Contains(mold))
                         {
                             int value = Informations.Instance.GetUnitTypeData(mold).value * 10;
                             if (fac.decodingUnits.ContainsKey(mold))
@@ -1504,7 +1504,7 @@ public class AutoBattleController : MonoBehaviour
                     foreach (TroopAuto troop in attackAidTroops[i].killTroops)
                     {
                         int mold = troop.unit.Mold;
-                        if (Random.Range(0, 100) < 70 && troop.Rank > 1 && !troop.unit.flagShip && troop.unit.Organism == 0 && troop.unit.Type < (int)EquipmentType.PhantomShips && !fac.buildableForts.Contains(mold) && !fac.buildableUnits.Contains(mold))
+                        if (Random.Range(0, 100) < 70 && troop.Rank > 1 && !troop.unit.flagShip && troop.unit.Organism == Organism.Machine && troop.unit.Type < (int)EquipmentType.PhantomShips && !fac.buildableForts.Contains(mold) && !fac.buildableUnits.Contains(mold))
                         {
                             int value = Informations.Instance.GetUnitTypeData(mold).value * 10;
                             if (fac.decodingUnits.ContainsKey(mold))
@@ -1529,7 +1529,7 @@ public class AutoBattleController : MonoBehaviour
                     foreach (TroopAuto troop in defenceTroops[i].killTroops)
                     {
                         int mold = troop.unit.Mold;
-                        if (Random.Range(0, 100) < 70 && troop.Rank > 1 && !troop.unit.flagShip && troop.unit.Organism == 0 && troop.unit.Type < (int)EquipmentType.PhantomShips && !fac.buildableForts.Contains(mold) && !fac.buildableUnits.Contains(mold))
+                        if (Random.Range(0, 100) < 70 && troop.Rank > 1 && !troop.unit.flagShip && troop.unit.Organism == Organism.Machine && troop.unit.Type < (int)EquipmentType.PhantomShips && !fac.buildableForts.Contains(mold) && !fac.buildableUnits.Contains(mold))
                         {
                             int value = Informations.Instance.GetUnitTypeData(mold).value * 10;
                             if (fac.decodingUnits.ContainsKey(mold))
@@ -1554,7 +1554,7 @@ public class AutoBattleController : MonoBehaviour
                     foreach (TroopAuto troop in defenceAidTroops[i].killTroops)
                     {
                         int mold = troop.unit.Mold;
-                        if (Random.Range(0, 100) < 70 && troop.Rank > 1 && !troop.unit.flagShip && troop.unit.Organism == 0 && troop.unit.Type < (int)EquipmentType.PhantomShips && !fac.buildableForts.Contains(mold) && !fac.buildableUnits.Contains(mold))
+                        if (Random.Range(0, 100) < 70 && troop.Rank > 1 && !troop.unit.flagShip && troop.unit.Organism == Organism.Machine && troop.unit.Type < (int)EquipmentType.PhantomShips && !fac.buildableForts.Contains(mold) && !fac.buildableUnits.Contains(mold))
                         {
                             int value = Informations.Instance.GetUnitTypeData(mold).value * 10;
                             if (fac.decodingUnits.ContainsKey(mold))

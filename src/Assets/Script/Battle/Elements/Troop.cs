@@ -331,7 +331,7 @@ public partial class Troop : MonoBehaviour
     }
     public IEnumerator CheckWeaponFault(int num)//3%武器故障及破坏
     {
-        if (!isDestory && !isRetreat && unit.Organism == 0 && Random.Range(0, 100) < 3)
+        if (!isDestory && !isRetreat && unit.Organism == Organism.Machine && Random.Range(0, 100) < 3)
         {
             if (num == 0)
             {
@@ -406,7 +406,7 @@ public partial class Troop : MonoBehaviour
     }
     IEnumerator CheckThrusterFail()
     {
-        if (unit.Organism == 0 && unit.Type != 5 && Random.Range(0, 100) < 3)
+        if (unit.Organism == Organism.Machine && unit.Type != 5 && Random.Range(0, 100) < 3)
         {
             yield return StartCoroutine(TextAnim(Informations.Instance.GetUnitEffect(4).name));
             yield return StartCoroutine(AddEffect(new TroopEffect(4, 3)));
@@ -615,7 +615,7 @@ public partial class Troop : MonoBehaviour
                 yield return StartCoroutine(TeamCheckShow(beginPower));
                 break;
             case 41:
-                if (unit.Organism == 0)
+                if (unit.Organism == Organism.Machine)
                 {
                     currentEnergy -= hitNum;
                     if (currentEnergy < 0)

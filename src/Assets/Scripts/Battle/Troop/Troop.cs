@@ -969,7 +969,7 @@ public partial class Troop : MonoBehaviour {
             GameObject go = Instantiate(Resources.Load("Prefabs/Battle/MapEffect/blustEffect") as GameObject);
             go.transform.SetParent(transform, false);
             go.GetComponentInChildren<Animator>().enabled = true;
-            if (unit.Organism == 0)
+            if (unit.Organism == Organism.Machine)
             {
                 go.GetComponentInChildren<Animator>().Play("unitBlust");
             }

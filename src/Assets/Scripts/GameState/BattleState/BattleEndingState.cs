@@ -326,7 +326,7 @@ public class BattleEndingState : BattleState {
 				if (owner.playerTroops [j].killTroops.Count > 0) {
 					foreach (Troop killUnit in owner.playerTroops[j].killTroops) {
 						int killUnitId = killUnit.unit.Mold;
-						if (killUnit.Rank > 1 && !killUnit.unit.flagShip && killUnit.unit.Organism == 0 && killUnit.unit.Type < 9 && !faction.buildableForts.Contains (killUnitId) && !faction.buildableUnits.Contains (killUnitId)) {
+						if (killUnit.Rank > 1 && !killUnit.unit.flagShip && killUnit.unit.Organism == Organism.Machine && killUnit.unit.Type < 9 && !faction.buildableForts.Contains (killUnitId) && !faction.buildableUnits.Contains (killUnitId)) {
 							int ge = Informations.Instance.GetUnitTypeData(killUnitId).value * 10;
 							if (faction.decodingUnits.ContainsKey(killUnitId)) {
 								faction.decodingUnits [killUnitId] = faction.decodingUnits [killUnitId] + killUnit.DestroyExp * 100 / ge;
@@ -347,7 +347,7 @@ public class BattleEndingState : BattleState {
 				if (owner.playerAidTroops [j].killTroops.Count > 0) {
 					foreach (Troop killUnit in owner.playerAidTroops[j].killTroops) {
 						int killUnitId = killUnit.unit.Mold;
-						if (killUnit.Rank > 1 && !killUnit.unit.flagShip && killUnit.unit.Organism == 0 && killUnit.unit.Type < 9 && !faction.buildableForts.Contains (killUnitId) && !faction.buildableUnits.Contains (killUnitId)) {
+						if (killUnit.Rank > 1 && !killUnit.unit.flagShip && killUnit.unit.Organism == Organism.Machine && killUnit.unit.Type < 9 && !faction.buildableForts.Contains (killUnitId) && !faction.buildableUnits.Contains (killUnitId)) {
 							int ge = Informations.Instance.GetUnitTypeData(killUnitId).value * 10;
 							if (faction.decodingUnits.ContainsKey(killUnitId)) {
 								faction.decodingUnits [killUnitId] = faction.decodingUnits [killUnitId] + killUnit.DestroyExp * 100 / ge;
@@ -368,7 +368,7 @@ public class BattleEndingState : BattleState {
 				if (owner.enemyTroops [j].killTroops.Count > 0) {
 					foreach (Troop killUnit in owner.enemyTroops[j].killTroops) {
 						int killUnitId = killUnit.unit.Mold;
-						if (killUnit.Rank > 1 && !killUnit.unit.flagShip && killUnit.unit.Organism == 0 && killUnit.unit.Type < 9 && !faction.buildableForts.Contains (killUnitId) && !faction.buildableUnits.Contains (killUnitId)) {
+						if (killUnit.Rank > 1 && !killUnit.unit.flagShip && killUnit.unit.Organism == Organism.Machine && killUnit.unit.Type < 9 && !faction.buildableForts.Contains (killUnitId) && !faction.buildableUnits.Contains (killUnitId)) {
 							int ge = Informations.Instance.GetUnitTypeData(killUnitId).value * 10;
 							if (faction.decodingUnits.ContainsKey(killUnitId)) {
 								faction.decodingUnits [killUnitId] = faction.decodingUnits [killUnitId] + killUnit.DestroyExp * 100 / ge;
@@ -389,7 +389,7 @@ public class BattleEndingState : BattleState {
 				if (owner.enemyAidTroops [j].killTroops.Count > 0) {
 					foreach (Troop killUnit in owner.enemyAidTroops[j].killTroops) {
 						int killUnitId = killUnit.unit.Mold;
-						if (killUnit.Rank > 1 && !killUnit.unit.flagShip && killUnit.unit.Organism == 0 && killUnit.unit.Type < 9 && !faction.buildableForts.Contains (killUnitId) && !faction.buildableUnits.Contains (killUnitId)) {
+						if (killUnit.Rank > 1 && !killUnit.unit.flagShip && killUnit.unit.Organism == Organism.Machine && killUnit.unit.Type < 9 && !faction.buildableForts.Contains (killUnitId) && !faction.buildableUnits.Contains (killUnitId)) {
 							int ge = Informations.Instance.GetUnitTypeData(killUnitId).value * 10;
 							if (faction.decodingUnits.ContainsKey(killUnitId)) {
 								faction.decodingUnits [killUnitId] = faction.decodingUnits [killUnitId] + killUnit.DestroyExp * 100 / ge;

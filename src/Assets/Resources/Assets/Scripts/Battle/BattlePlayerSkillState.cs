@@ -165,7 +165,7 @@ public class BattlePlayerSkillState : BattleState
             case 2:
                 yield return StartCoroutine(ITacticNameShow());
                 for (int i = enemys.Count - 1; i >= 0; i --) {
-                    if (enemys[i].unit.Organism == 0 && owner.GetTile(enemys[i].point).discover && !enemys[i].EffectListContain(15)) {
+                    if (enemys[i].unit.Organism == Organism.Machine && owner.GetTile(enemys[i].point).discover && !enemys[i].EffectListContain(15)) {
                         yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(enemys[i].point)));
                         yield return StartCoroutine(Betray(enemys[i], 1));
                     }
@@ -395,7 +395,7 @@ public class BattlePlayerSkillState : BattleState
             case 22:
                 yield return StartCoroutine(ITacticNameShow());
                 for (int i = players.Count - 1; i >= 0; i --) {
-                    if (players[i].unit.Organism == 0) {
+                    if (players[i].unit.Organism == Organism.Machine) {
                         yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(players[i].point)));
                         SoundController.Instance.PlaySound("Effect/Map/supply");
                         StartCoroutine(players[i].TextAnim(tactic.name, 2));
@@ -655,7 +655,7 @@ public class BattlePlayerSkillState : BattleState
             case 44:
                 yield return StartCoroutine(ITacticNameShow());
                 for (int i = enemys.Count - 1; i >= 0; i --) {
-                    if (enemys[i].unit.Organism == 0) {
+                    if (enemys[i].unit.Organism == Organism.Machine) {
                         if (owner.GetTile(enemys[i].point).discover) {
                             if ((enemys[i].Side != Sides.Enemy && enemys[i].Side != Sides.EnemyAid) || !enemys[i].EffectListContain(15)) {
                                 yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(enemys[i].point)));
@@ -688,7 +688,7 @@ public class BattlePlayerSkillState : BattleState
                     if (connectList.Count > 0) {
                         foreach (Point p in connectList) {
                             MapTile tile = owner.GetTile(p);
-                            if (tile.troop != null && tile.troop.unit.Organism == 0 && players[i].CheckEnemy(tile.troop)) {
+                            if (tile.troop != null && tile.troop.unit.Organism == Organism.Machine && players[i].CheckEnemy(tile.troop)) {
                                 yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(p)));
                                 yield return StartCoroutine(Betray(tile.troop, 1));
                             }
@@ -1637,7 +1637,7 @@ public class BattlePlayerSkillState : BattleState
                 if (tacticId == 12) {
                     ShowArea(owner.selectPoint, true, true);
                     foreach (Point p in GetArea(point, true)) {
-                        if (owner.GetTile(p).troop != null && enemys.Contains(owner.GetTile(p).troop) && (!owner.GetTile(p).troop.EffectListContain(15) && owner.GetTile(p).troop.unit.Organism == 0)) {
+                        if (owner.GetTile(p).troop != null && enemys.Contains(owner.GetTile(p).troop) && (!owner.GetTile(p).troop.EffectListContain(15) && owner.GetTile(p).troop.unit.Organism == Organism.Machine)) {
                             can = true;
                             break;
                         }
@@ -1682,7 +1682,7 @@ public class BattlePlayerSkillState : BattleState
                 if (tacticId == 55) {
                     ShowArea(owner.selectPoint, true, true);
                     foreach (Point p in GetArea(point, true)) {
-                        if (owner.GetTile(p).troop != null && owner.GetTile(p).troop.unit.Organism == 0) {
+                        if (owner.GetTile(p).troop != null && owner.GetTile(p).troop.unit.Organism == Organism.Machine) {
                             if ((!enemys.Contains(owner.GetTile(p).troop) || !owner.GetTile(p).troop.EffectListContain(15))) {
                                 can = true;
                                 break;
@@ -1785,7 +1785,7 @@ public class BattlePlayerSkillState : BattleState
                 if (tacticId == 101) {
                     ShowArea(owner.selectPoint, false, true);
                     foreach (Point p in GetArea(point, false)) {
-                        if (owner.GetTile(p).troop != null && enemys.Contains(owner.GetTile(p).troop) && (!owner.GetTile(p).troop.EffectListContain(15) && owner.GetTile(p).troop.unit.Organism == 0)) {
+                        if (owner.GetTile(p).troop != null && enemys.Contains(owner.GetTile(p).troop) && (!owner.GetTile(p).troop.EffectListContain(15) && owner.GetTile(p).troop.unit.Organism == Organism.Machine)) {
                             can = true;
                             break;
                         }
@@ -1794,7 +1794,7 @@ public class BattlePlayerSkillState : BattleState
                 if (tacticId == 117) {
                     ShowArea(owner.selectPoint, true, true);
                     foreach (Point p in GetArea(point, true)) {
-                        if (owner.GetTile(p).troop != null && enemys.Contains(owner.GetTile(p).troop) && (!owner.GetTile(p).troop.EffectListContain(15) && owner.GetTile(p).troop.unit.Organism == 0)) {
+                        if (owner.GetTile(p).troop != null && enemys.Contains(owner.GetTile(p).troop) && (!owner.GetTile(p).troop.EffectListContain(15) && owner.GetTile(p).troop.unit.Organism == Organism.Machine)) {
                             can = true;
                             break;
                         }
@@ -1803,7 +1803,7 @@ public class BattlePlayerSkillState : BattleState
                 if (tacticId == 118) {
                     ShowArea(owner.selectPoint, true, true);
                     foreach (Point p in GetArea(point, true)) {
-                        if (owner.GetTile(p).troop != null && enemys.Contains(owner.GetTile(p).troop) && (!owner.GetTile(p).troop.EffectListContain(15) && owner.GetTile(p).troop.unit.Organism == 0)) {
+                        if (owner.GetTile(p).troop != null && enemys.Contains(owner.GetTile(p).troop) && (!owner.GetTile(p).troop.EffectListContain(15) && owner.GetTile(p).troop.unit.Organism == Organism.Machine)) {
                             can = true;
                             break;
                         }
@@ -1865,7 +1865,7 @@ public class BattlePlayerSkillState : BattleState
         if (tacticId == 12) {
             List<Point> list = GetArea(owner.selectPoint, true);
             foreach (Point p in list) {
-                if (owner.GetTile(p).troop != null && enemys.Contains(owner.GetTile(p).troop) && owner.GetTile(p).troop.unit.Organism == 0) {
+                if (owner.GetTile(p).troop != null && enemys.Contains(owner.GetTile(p).troop) && owner.GetTile(p).troop.unit.Organism == Organism.Machine) {
                     yield return StartCoroutine(Betray(owner.GetTile(p).troop, 1));
                 }
             }
@@ -1910,7 +1910,7 @@ public class BattlePlayerSkillState : BattleState
         else if (tacticId == 55) {
             List<Point> list = GetArea(owner.selectPoint, true);
             foreach (Point p in list) {
-                if (owner.GetTile(p).troop != null && owner.GetTile(p).troop.unit.Organism == 0) {
+                if (owner.GetTile(p).troop != null && owner.GetTile(p).troop.unit.Organism == Organism.Machine) {
                     yield return StartCoroutine(owner.GetTile(p).troop.TextAnim(tactic.name, 1));
                     yield return StartCoroutine(owner.GetTile(p).troop.AddEffect(new TroopEffect(3, 3)));
                 }
@@ -2058,7 +2058,7 @@ public class BattlePlayerSkillState : BattleState
         else if (tacticId == 101) {
             List<Point> list = GetArea(owner.selectPoint, false);
             foreach (Point p in list) {
-                if (owner.GetTile(p).troop != null && enemys.Contains(owner.GetTile(p).troop) && owner.GetTile(p).troop.unit.Organism == 0) {
+                if (owner.GetTile(p).troop != null && enemys.Contains(owner.GetTile(p).troop) && owner.GetTile(p).troop.unit.Organism == Organism.Machine) {
                     yield return StartCoroutine(Betray(owner.GetTile(p).troop, 3));
                 }
             }
@@ -2066,7 +2066,7 @@ public class BattlePlayerSkillState : BattleState
         else if (tacticId == 117) {
             List<Point> list = GetArea(owner.selectPoint, true);
             foreach (Point p in list) {
-                if (owner.GetTile(p).troop != null && enemys.Contains(owner.GetTile(p).troop) && owner.GetTile(p).troop.unit.Organism == 0) {
+                if (owner.GetTile(p).troop != null && enemys.Contains(owner.GetTile(p).troop) && owner.GetTile(p).troop.unit.Organism == Organism.Machine) {
                     yield return StartCoroutine(owner.GetTile(p).troop.TextAnim(tactic.name, 1));
                     yield return StartCoroutine(owner.GetTile(p).troop.ChangeMo(-30));
                 }
@@ -2075,7 +2075,7 @@ public class BattlePlayerSkillState : BattleState
         else if (tacticId == 118) {
             List<Point> list = GetArea(owner.selectPoint, true);
             foreach (Point p in list) {
-                if (owner.GetTile(p).troop != null && enemys.Contains(owner.GetTile(p).troop) && owner.GetTile(p).troop.unit.Organism == 0) {
+                if (owner.GetTile(p).troop != null && enemys.Contains(owner.GetTile(p).troop) && owner.GetTile(p).troop.unit.Organism == Organism.Machine) {
                     yield return StartCoroutine(owner.GetTile(p).troop.TextAnim(tactic.name, 1));
                     yield return StartCoroutine(owner.GetTile(p).troop.ChangeEn(-0.2));
                 }

@@ -359,7 +359,7 @@ public class BattlePlayerTroopActionState : BattleState
                                 }
                                 else if (owner.actAbility.id == 19)
                                 {
-                                    if (tile.troop.unit.Organism == 0)
+                                    if (tile.troop.unit.Organism == Organism.Machine)
                                     {
                                         inState = false;
 
@@ -462,7 +462,7 @@ public class BattlePlayerTroopActionState : BattleState
                             {
                                 if(owner.actAbility.id == 2)
                                 {
-                                    if(tile.troop.unit.Organism == 0)
+                                    if(tile.troop.unit.Organism == Organism.Machine)
                                     {
                                         inState = false;
 
@@ -498,7 +498,7 @@ public class BattlePlayerTroopActionState : BattleState
                                 }
                                 else if (owner.actAbility.id == 3)
                                 {
-                                    if (tile.troop.unit.Organism == 0)
+                                    if (tile.troop.unit.Organism == Organism.Machine)
                                     {
                                         inState = false;
 

@@ -684,7 +684,7 @@ public class BattlePlayerTroopControlState : BattleState
                 if (owner.CheckPoint(item))
                 {
                     MapTile mapTile = owner.GetTile(item);
-                    if (mapTile.troop != null && mapTile.troop.unit.Organism == 0 && !owner.actTroop.CheckEnemy(mapTile.troop))
+                    if (mapTile.troop != null && mapTile.troop.unit.Organism == Organism.Machine && !owner.actTroop.CheckEnemy(mapTile.troop))
                     {
                         check = true;
                         break;

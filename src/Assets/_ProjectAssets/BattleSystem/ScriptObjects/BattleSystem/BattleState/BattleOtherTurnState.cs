@@ -105,7 +105,7 @@ public partial class BattleOtherTurnState : BattleState
                     yield return StartCoroutine(ITacticNameShow(commanderId));
                     for (int i = enemySide.Count - 1; i >= 0; i--)
                     {
-                        if (enemySide[i].unit.Organism == 0 && !enemySide[i].EffectListContain(15))
+                        if (enemySide[i].unit.Organism == Organism.Machine && !enemySide[i].EffectListContain(15))
                         {
                             //简单的判定和镜头跟随
                             if (base.owner.GetTile(enemySide[i].point).discover)
@@ -444,7 +444,7 @@ public partial class BattleOtherTurnState : BattleState
                         {
                             if (owner.GetTile(giveOutPoint).troop != null && enemySide.Contains(owner.GetTile(giveOutPoint).troop)
                                 && !owner.GetTile(giveOutPoint).troop.EffectListContain(15)
-                                && owner.GetTile(giveOutPoint).troop.unit.Organism == 0)
+                                && owner.GetTile(giveOutPoint).troop.unit.Organism == Organism.Machine)
                             {
                                 //有一个武器就算
                                 if (owner.GetTile(giveOutPoint).troop.Weapons[0] != null || owner.GetTile(giveOutPoint).troop.Weapons[1] != null)
@@ -463,7 +463,7 @@ public partial class BattleOtherTurnState : BattleState
                         foreach (Point point in randomPoints)
                         {
                             Point targetP = point;//生成新变量避免Error
-                            if (owner.GetTile(targetP).troop != null && enemySide.Contains(owner.GetTile(targetP).troop) && owner.GetTile(targetP).troop.unit.Organism == 0)
+                            if (owner.GetTile(targetP).troop != null && enemySide.Contains(owner.GetTile(targetP).troop) && owner.GetTile(targetP).troop.unit.Organism == Organism.Machine)
                             {
                                 Troop tempTroop = owner.GetTile(targetP).troop;
                                 //简单的判定和镜头跟随
@@ -811,7 +811,7 @@ public partial class BattleOtherTurnState : BattleState
                         needCounter += 1;
                         if (ourSide[i].MaxPower * 0.8 >= ourSide[i].currentPower)
                         { counter1 += 1; }
-                        if(ourSide[i].unit.Organism == 0)
+                        if(ourSide[i].unit.Organism == Organism.Machine)
                         {
                             for (int j = ourSide[i].effectList.Count - 1; j >= 0; j--)
                             {
@@ -838,7 +838,7 @@ public partial class BattleOtherTurnState : BattleState
                                 }
                             }
                             yield return StartCoroutine(ourSide[i].ChangePow(0.2));
-                            if (ourSide[i].unit.Organism == 0)
+                            if (ourSide[i].unit.Organism == Organism.Machine)
                             {
                                 bool flag8 = false;
                                 for (int j = ourSide[i].effectList.Count - 1; j >= 0; j--)
@@ -1670,7 +1670,7 @@ public partial class BattleOtherTurnState : BattleState
                     bool flag44 = false;
                     for (int i = enemySide.Count - 1; i >= 0; i--)
                     {
-                        if (enemySide[i].unit.Organism == 0)
+                        if (enemySide[i].unit.Organism == Organism.Machine)
                         {
                             flag44 = true;
                             break;
@@ -1681,7 +1681,7 @@ public partial class BattleOtherTurnState : BattleState
                         yield return StartCoroutine(ITacticNameShow(commanderId));
                         for (int i = enemySide.Count - 1; i >= 0; i--)
                         {
-                            if (enemySide[i].unit.Organism == 0)
+                            if (enemySide[i].unit.Organism == Organism.Machine)
                             {
                                 //简单的判定和镜头跟随
                                 if (base.owner.GetTile(enemySide[i].point).discover)
@@ -1745,7 +1745,7 @@ public partial class BattleOtherTurnState : BattleState
                         foreach (Point point in points)
                         {
                             if (owner.GetTile(point).troop != null && enemySide.Contains(owner.GetTile(point).troop) 
-                                && owner.GetTile(point).troop.unit.Organism == 0
+                                && owner.GetTile(point).troop.unit.Organism == Organism.Machine
                                 && !owner.GetTile(point).troop.EffectListContain(15) && !targetPoints.Contains(point))
                             {
                                 targetPoints.Add(point);
@@ -2042,7 +2042,7 @@ public partial class BattleOtherTurnState : BattleState
                         foreach (Point giveOutPoint in randomPoints)
                         {
                             if (owner.GetTile(giveOutPoint).troop != null 
-                                && owner.GetTile(giveOutPoint).troop.unit.Organism == 0)
+                                && owner.GetTile(giveOutPoint).troop.unit.Organism == Organism.Machine)
                             {
                                 if (!enemySide.Contains(owner.GetTile(giveOutPoint).troop) || !owner.GetTile(giveOutPoint).troop.EffectListContain(15))
                                 {
@@ -2069,7 +2069,7 @@ public partial class BattleOtherTurnState : BattleState
                         foreach (Point point in randomPoints)
                         {
                             Point targetP = point;//生成新变量避免Error
-                            if (owner.GetTile(targetP).troop != null && owner.GetTile(targetP).troop.unit.Organism == 0)
+                            if (owner.GetTile(targetP).troop != null && owner.GetTile(targetP).troop.unit.Organism == Organism.Machine)
                             {
                                 Troop tempTroop = owner.GetTile(targetP).troop;
                                 //简单的判定和镜头跟随
@@ -4311,7 +4311,7 @@ public partial class BattleOtherTurnState : BattleState
                         int giveOutCounter = 0;
                         foreach (Point giveOutPoint in randomPoints)
                         {
-                            if (owner.GetTile(giveOutPoint).troop != null && owner.GetTile(giveOutPoint).troop.unit.Organism == 0
+                            if (owner.GetTile(giveOutPoint).troop != null && owner.GetTile(giveOutPoint).troop.unit.Organism == Organism.Machine
                                 && enemySide.Contains(owner.GetTile(giveOutPoint).troop))
                             {
                                 if (!enemySide.Contains(owner.GetTile(giveOutPoint).troop) || !owner.GetTile(giveOutPoint).troop.EffectListContain(15))
@@ -4330,7 +4330,7 @@ public partial class BattleOtherTurnState : BattleState
                         foreach (Point point in randomPoints)
                         {
                             Point targetP = point;//生成新变量避免Error
-                            if (owner.GetTile(targetP).troop != null && owner.GetTile(targetP).troop.unit.Organism == 0 && enemySide.Contains(owner.GetTile(targetP).troop))
+                            if (owner.GetTile(targetP).troop != null && owner.GetTile(targetP).troop.unit.Organism == Organism.Machine && enemySide.Contains(owner.GetTile(targetP).troop))
                             {
                                 Troop tempTroop = owner.GetTile(targetP).troop;
                                 //简单的判定和镜头跟随
@@ -4360,7 +4360,7 @@ public partial class BattleOtherTurnState : BattleState
                         int giveOutCounter = 0;
                         foreach (Point giveOutPoint in randomPoints)
                         {
-                            if (owner.GetTile(giveOutPoint).troop != null && owner.GetTile(giveOutPoint).troop.unit.Organism == 0
+                            if (owner.GetTile(giveOutPoint).troop != null && owner.GetTile(giveOutPoint).troop.unit.Organism == Organism.Machine
                                 && enemySide.Contains(owner.GetTile(giveOutPoint).troop))
                             {
                                 if (!enemySide.Contains(owner.GetTile(giveOutPoint).troop) || !owner.GetTile(giveOutPoint).troop.EffectListContain(15))
@@ -4379,7 +4379,7 @@ public partial class BattleOtherTurnState : BattleState
                         foreach (Point point in randomPoints)
                         {
                             Point targetP = point;//生成新变量避免Error
-                            if (owner.GetTile(targetP).troop != null && owner.GetTile(targetP).troop.unit.Organism == 0 && enemySide.Contains(owner.GetTile(targetP).troop))
+                            if (owner.GetTile(targetP).troop != null && owner.GetTile(targetP).troop.unit.Organism == Organism.Machine && enemySide.Contains(owner.GetTile(targetP).troop))
                             {
                                 Troop tempTroop = owner.GetTile(targetP).troop;
                                 //简单的判定和镜头跟随
