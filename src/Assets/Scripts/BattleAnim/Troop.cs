@@ -133,7 +133,7 @@ public partial class Troop : MonoBehaviour
 				continue;
 			}
 			MapTile tile = battleCtrl.GetTile(item);
-			if ((UnityEngine.Object)tile.troop != (UnityEngine.Object)null && tile.troop.unit.Organism == Organism.Machine && !CheckEnemy(tile.troop))
+			if (tile.troop != null && tile.troop.unit.Organism == Organism.Machine && !CheckEnemy(tile.troop))
 			{
 				Troop target = tile.troop;
 				bool changed = false;
@@ -219,7 +219,7 @@ public partial class Troop : MonoBehaviour
 				continue;
 			}
 			MapTile tile = battleCtrl.GetTile(p);
-			if ((UnityEngine.Object)tile.troop != (UnityEngine.Object)null && tile.troop.unit.Organism == Organism.Machine && !CheckEnemy(tile.troop))
+			if (tile.troop != null && tile.troop.unit.Organism == Organism.Machine && !CheckEnemy(tile.troop))
 			{
 				Troop target = tile.troop;
 				if (target.MaxEnergy <= 0 || currentEnergy <= 0)

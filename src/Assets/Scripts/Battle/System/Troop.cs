@@ -355,7 +355,7 @@ public partial class Troop : MonoBehaviour
 
             Vector3 targetOriginalPos = new Vector3(target.spriteBack.transform.localPosition.x, target.spriteBack.transform.localPosition.y, target.spriteBack.transform.localPosition.z);
             Vector3 targetNowPos = new Vector3(targetOriginalPos.x, targetOriginalPos.y, targetOriginalPos.z);
-            if (target.unit.AblityIds.Contains((int)UnitAbility.Speeder))
+            if (target.unit.AblityIds.Contains(UnitAbility.Speeder))
             {
                 spriteBack.transform.MoveToLocal(myOriginalPos, 0.1f);
                 yield return new WaitForSeconds(0.1f);
@@ -411,7 +411,7 @@ public partial class Troop : MonoBehaviour
                     }
                     else
                     {
-                        if (!target.unit.AblityIds.Contains((int)UnitAbility.Sail) && otherTile.isReef)
+                        if (!target.unit.AblityIds.Contains(UnitAbility.Sail) && otherTile.isReef)
                         {
                             //撞暗礁
                             switch (dir)

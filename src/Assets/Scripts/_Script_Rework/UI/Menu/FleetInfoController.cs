@@ -221,7 +221,7 @@ public class FleetInfoController : MonoBehaviour
       tacticsName.GetComponent<HoverTipController>().SetData(TipType.Tactics, commander.tactics);
     }
 
-    if(faction.factionStatus == (int)FactionStatus.Rebel)
+    if(faction.factionStatus == FactionStatus.Rebel)
     {
       skillchipButton.gameObject.SetActive(false);
       ShowTip(4034);
@@ -309,7 +309,7 @@ public class FleetInfoController : MonoBehaviour
     breeding.gameObject.SetActive(commander.breeding > 0);
     breedingCount.text = commander.breeding.ToString();
 
-    if (faction.factionStatus == (int)FactionStatus.Rebel)
+    if (faction.factionStatus == FactionStatus.Rebel)
     {
       upkeep.GetComponent<HoverTipController>().SetData(TipType.Help, LanguageCollect.Instance.GetMenuName(5917));
       upkeepIconCtrl.Show(2);
