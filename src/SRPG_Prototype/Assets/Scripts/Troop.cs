@@ -210,8 +210,7 @@ public partial class Troop : MonoBehaviour
     {
         get
         {
-            int d = unit.DestoryExp;
-            return d;
+            return unit.DestoryExp;
         }
     }
 
@@ -842,8 +841,7 @@ public partial class Troop : MonoBehaviour
     {
         get
         {
-            int v = unit.Vision;
-            return v;
+            return unit.Vision;
         }
     }
     public Weapon[] Weapons     //两个武器，如果有的话

@@ -347,8 +347,7 @@ public partial class StrategyController : StateMachine
         int bias = (int)(Mathf.Abs(posx % 2 - 1) + Mathf.Abs((posy % 1 - 0.5f) * 2));
         int x = (int)(posx + (1 - bias) * (1 - (int)posx % 2) + bias * (int)posx % 2);
         int y = (int)(posy + 0.5 * bias);
-        var point = new BiasPoint(x, y);
-        return point;
+        return new BiasPoint(x, y);
     }
 
     /// <summary>
@@ -360,8 +359,7 @@ public partial class StrategyController : StateMachine
     {
         var xPos = (float)(point.x * 0.32 - 23.84);
         var yPos = (float)((point.y + (point.x % 2) / 2.0) * 0.32 - 11.92);
-        var pos = new Vector3(xPos, yPos, 0);
-        return pos;
+        return new Vector3(xPos, yPos, 0);
     }
 
     /// <summary>
