@@ -237,8 +237,8 @@ public class AutoBattleController : MonoBehaviour
                     {
                         int repairerId = repairers[Random.Range(0, repairers.Count)];
                         TroopAuto repairerT = GetTroopAuto(repairerId);
-                        int damage = 500 + (int)(repairerT.currentPower * 0.1);
-                        int missflame = 0;//寻找最缺HP的目标
+                        int heal = 500 + (int)(repairerT.currentPower * 0.1);
+                        int mostMissing = 0;//寻找最缺HP的目标
                         TroopAuto repairTarget = null;
                         foreach (int id in attackAlive)
                         {
@@ -246,19 +246,19 @@ public class AutoBattleController : MonoBehaviour
                             if (target.unit.Organism > 0)
                             {
                                 int miss = target.MaxPower - target.currentPower;
-                                if (miss > missflame)
+                                if (miss > mostMissing)
                                 {
-                                    missflame = miss;
+                                    mostMissing = miss;
                                     repairTarget = target;
                                 }
                             }
                         }
                         if (repairTarget != null)
                         {
-                            damage = Mathf.Clamp(damage, 0, repairTarget.MaxPower - repairTarget.currentPower);
-                            repairTarget.currentPower += damage;
+                            heal = Mathf.Clamp(heal, 0, repairTarget.MaxPower - repairTarget.currentPower);
+                            repairTarget.currentPower += heal;
                             acted = true;
-                            repairerT.unit.AddExp(repairerT.unit.GetHealExp(damage));
+                            repairerT.unit.AddExp(repairerT.unit.GetHealExp(heal));
                             attackActing.Remove(repairerId);
                         }
                     }
@@ -898,8 +898,8 @@ public class AutoBattleController : MonoBehaviour
                     {
                         int repairerId = repairers[Random.Range(0, repairers.Count)];
                         TroopAuto repairerT = GetTroopAuto(repairerId);
-                        int damage = 500 + (int)(repairerT.currentPower * 0.1);
-                        int missflame = 0;//寻找最缺HP的目标
+                        int heal = 500 + (int)(repairerT.currentPower * 0.1);
+                        int mostMissing = 0;//寻找最缺HP的目标
                         TroopAuto repairTarget = null;
                         foreach (int id in defenceAlive)
                         {
@@ -907,19 +907,19 @@ public class AutoBattleController : MonoBehaviour
                             if (target.unit.Organism > 0)
                             {
                                 int miss = target.MaxPower - target.currentPower;
-                                if (miss > missflame)
+                                if (miss > mostMissing)
                                 {
-                                    missflame = miss;
+                                    mostMissing = miss;
                                     repairTarget = target;
                                 }
                             }
                         }
                         if (repairTarget != null)
                         {
-                            damage = Mathf.Clamp(damage, 0, repairTarget.MaxPower - repairTarget.currentPower);
-                            repairTarget.currentPower += damage;
+                            heal = Mathf.Clamp(heal, 0, repairTarget.MaxPower - repairTarget.currentPower);
+                            repairTarget.currentPower += heal;
                             acted = true;
-                            repairerT.unit.AddExp(repairerT.unit.GetHealExp(damage));
+                            repairerT.unit.AddExp(repairerT.unit.GetHealExp(heal));
                             defenceActing.Remove(repairerId);
                         }
                     }
