@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Component and UnityEngine.Behaviour: what is attached to a GameObject,
 // and the part of it that can be enabled or disabled.
-using System;
 
 namespace UnityEngine
 {
@@ -26,11 +25,6 @@ namespace UnityEngine
         public T GetComponent<T>()
         {
             return go.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return go.GetComponent(type);
         }
 
         public T GetComponentInChildren<T>()

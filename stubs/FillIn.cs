@@ -118,7 +118,6 @@ namespace UnityEngine
         private static GameObject Child(string name, Transform parent)
         {
             GameObject go = new GameObject(name, true);
-            go.isTemplate = false;
             go.transform.parentTransform = parent;
             parent.children.Add(go.transform);
             go.isTemplate = parent.go.isTemplate;

@@ -392,9 +392,9 @@ namespace UnityEngine
                 else roots.Remove(go);
                 t.parentTransform = null;
             }
-            else if (obj is Transform)
+            else if (obj is Transform t)
             {
-                DestroyNow(((Transform)obj).go);
+                DestroyNow(t.go);
             }
             else if (obj is Component c)
             {
