@@ -314,7 +314,7 @@ public class EditScenarioController : MonoBehaviour
 		}
 		else
 		{
-			CustomFaction faction = Informations.Instance.customFactions[faId - 38];
+			CustomFaction faction = Informations.Instance.customFactions[faId - (int)GameConst.CCStatus.StartEditFaction1];
 			CustomCommander leader = Informations.Instance.customCommanderTable[faction.leader];
 			infoFlag.Show(Informations.Instance.GetCustomFlag(faction.flag).flag);
 			infoPortrait.Show(Informations.Instance.GetCustomFigure(leader.figure).portrait, true);

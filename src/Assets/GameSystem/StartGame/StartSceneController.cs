@@ -89,7 +89,7 @@ public class StartSceneController : StateMachine
 			CustomFaction faction = Informations.Instance.customFactions[i];
 			if (faction != null && faction.planet > 0)
 			{
-				faction.id = 38 + i;
+				faction.id = (int)GameConst.CCStatus.StartEditFaction1 + i;
 				list.Add(faction);
 			}
 		}
