@@ -162,13 +162,13 @@ public class BattleTests : Play
         Troop flagship = Ship(10);
         Orders(flagship);
         Do("click troopActCtrl/abilityButtons[1]", "wait 3");
-        Assert.True(flagship.EffectListContain(15));
+        Assert.True(flagship.EffectListContain((int)TroopEffects.Dive));
         EndTurn();
         Orders(flagship);
         Assert.Contains("troopActCtrl/abilityTexts[1]: Surface", Do("show"));
         Assert.Contains("Surface this unit?", Do("click troopActCtrl/abilityButtons[1]", "wait 3"));
         Do("click dialogueCtrl/okButton", "wait 3");
-        Assert.False(flagship.EffectListContain(15));
+        Assert.False(flagship.EffectListContain((int)TroopEffects.Dive));
         NoErrors();
     }
 

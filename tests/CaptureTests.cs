@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -127,7 +126,7 @@ public class CaptureTests : Play
         int month = Controller.month;
         Do("click dialogueCtrl/checkButton", "wait 3");
         Answer("okButton");
-        string seen = FinishMonth(month, false);
+        FinishMonth(month, false);
         Assert.Equal((2, -1), (ada.lost, ada.point.x));   // beaten: destroyed (lost 3), one month counted down since
         Assert.Null(Informations.Instance.battleReport);
         Assert.Equal(month + 1, Controller.month);

@@ -87,7 +87,7 @@ public class CommanderStrategyTests : Play
             screen += line;
         }
         Fleet marcus = Informations.Instance.GetFaction(1).fleets.Find(f => f.commander == 3);
-        Assert.Contains(marcus.status.Contains(3) ? "talkText: The enemy fleet falls into disorder." : "talkText: The plan failed.", screen);
+        Assert.Contains(marcus.status.Contains((int)FleetStatusKind.disorder) ? "talkText: The enemy fleet falls into disorder." : "talkText: The plan failed.", screen);
         Assert.IsType<StrategyMainState>(Map);
         Assert.Equal(0, ada.strategyPoint);
         Assert.True(ada.actOver);

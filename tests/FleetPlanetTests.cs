@@ -1,4 +1,3 @@
-using UnityEngine;
 using Xunit;
 
 // T09 wasteland restore, T10 recruit/disband, T15 train/rest/sleep/wake, T16 planet buildings, T17 capital.

@@ -235,7 +235,7 @@ public abstract class Play
         {
             if (troop.isDestory || troop.isRetreat || target.isDestory || target.isRetreat || !(BattleNow is BattlePlayerTurnState)) continue;
             Point to = troop.point;
-            if (troop.unit.Type != 4 || Reaching(troop, target) < 0)
+            if (troop.unit.Type != (int)UnitTypeId.General || Reaching(troop, target) < 0)
                 to = BattleBoard.GetMoveArea(troop).Keys.Where(p => BattleBoard.GetTile(p).troop == null).Append(troop.point)
                     .OrderBy(p => p.Distance(target.point)).First();
             ClickCell(troop.point.x, troop.point.y);

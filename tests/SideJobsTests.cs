@@ -119,7 +119,7 @@ public class SideJobsTests : Play
         Do("click hiveMindCtrl/callDragonButton", "wait 4");
         ReadOn();
         Assert.Equal(1, Player.essence);
-        Assert.True(Controller.historyEvents[16]);
+        Assert.True(Controller.historyEvents[HistoryEvents.StartBlackDragon]);
         Assert.Contains(Player.fleets, f => f.commander == 69);
         Assert.Contains(Informations.Instance.alienRogueList, r => r.id == 76);
         Assert.False(Shown("hiveMindCtrl/callDragonBack"));
