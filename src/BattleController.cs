@@ -2062,7 +2062,7 @@ public class BattleController : StateMachine
 
     public void AddDestroyTp(Sides side, int TpCount)
     {
-        int TpCount2 = (int)((double)TpCount * 0.75);
+        int TpCount2 = (int)(TpCount * 0.75);
         switch (side)
         {
             case Sides.Player:
@@ -2163,7 +2163,7 @@ public class BattleController : StateMachine
                             num += 0.15;
                         }
                     }
-                    TpCount = (int)((double)TpCount * num);
+                    TpCount = (int)(TpCount * num);
                     this.playerTP = Mathf.Clamp(this.playerTP + TpCount, 0, this.playerTPMax);
                 }
                 break;
@@ -2181,7 +2181,7 @@ public class BattleController : StateMachine
                             num += 0.15;
                         }
                     }
-                    TpCount = (int)((double)TpCount * num);
+                    TpCount = (int)(TpCount * num);
                     this.playerAidTP = Mathf.Clamp(this.playerAidTP + TpCount, 0, this.playerAidTPMax);
                 }
                 break;
@@ -2199,7 +2199,7 @@ public class BattleController : StateMachine
                             num += 0.15;
                         }
                     }
-                    TpCount = (int)((double)TpCount * num);
+                    TpCount = (int)(TpCount * num);
                     this.enemyTP = Mathf.Clamp(this.enemyTP + TpCount, 0, this.enemyTPMax);
                 }
                 break;
@@ -2217,7 +2217,7 @@ public class BattleController : StateMachine
                             num += 0.15;
                         }
                     }
-                    TpCount = (int)((double)TpCount * num);
+                    TpCount = (int)(TpCount * num);
                     this.enemyAidTP = Mathf.Clamp(this.enemyAidTP + TpCount, 0, this.enemyAidTPMax);
                 }
                 break;
@@ -2294,7 +2294,7 @@ public class BattleController : StateMachine
             {
                 this.enemyAI = AIType.ActiveDefence;
             }
-            else if (((double)this.GetFriendSide(Sides.Enemy).Count * 0.5) >= this.GetEnemySide(Sides.Enemy).Count && UnityEngine.Random.Range(0, 100) < 50)
+            else if ((GetFriendSide(Sides.Enemy).Count * 0.5) >= this.GetEnemySide(Sides.Enemy).Count && UnityEngine.Random.Range(0, 100) < 50)
             {
                 this.enemyAI = AIType.ActiveDefence;
             }
@@ -2312,7 +2312,7 @@ public class BattleController : StateMachine
             {
                 this.playerAidAI = AIType.ActiveDefence;
             }
-            else if (((double)this.GetFriendSide(Sides.PlayerAid).Count * 0.5) >= this.GetEnemySide(Sides.PlayerAid).Count && UnityEngine.Random.Range(0, 100) < 50)
+            else if ((GetFriendSide(Sides.PlayerAid).Count * 0.5) >= this.GetEnemySide(Sides.PlayerAid).Count && UnityEngine.Random.Range(0, 100) < 50)
             {
                 this.playerAidAI = AIType.ActiveDefence;
             }

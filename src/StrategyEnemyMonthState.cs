@@ -151,7 +151,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 					}
 					if (b.id == 3)
 					{
-						int cc = (int)(f.planets.Count * 2) - f.GetBuildingCount(3) - f.GetBuildingCount(9)
+						int cc = f.planets.Count * 2 - f.GetBuildingCount(3) - f.GetBuildingCount(9)
 									- f.GetBuildingCount(14) - f.GetBuildingCount(15);
 						suggest += cc * 15;
 						if (planet.feature == 3)

@@ -281,6 +281,6 @@ public class TradingUIController : MonoBehaviour
 
     private Vector2 PointToPos(BiasPoint point)
     {
-        return new Vector2((float)point.x * 3.5f - 270, (float)point.y * 3.5f - 132);
+        return new Vector2(point.x * 3.5f - 270, point.y * 3.5f - 132);
     }
 }

@@ -24,8 +24,8 @@ public class TroopIcon : MonoBehaviour
         iconBase.GetComponent<UnitTeamIconController>().Show(troop.unit,false);
         flag.SetActive(troop.unit.flagShip);
         unitLevel.ShowLevel(troop.unit.Level);
-        powerBar.sizeDelta = new Vector2((int)(62 * ((double)troop.currentPower / (double)troop.MaxPower)),3);
-        energyBar.sizeDelta = new Vector2((int)(62 * ((double)troop.currentEnergy / (double)troop.MaxEnergy)), 3);
+        powerBar.sizeDelta = new Vector2((int)(62 * (troop.currentPower / (double)troop.MaxPower)),3);
+        energyBar.sizeDelta = new Vector2((int)(62 * (troop.currentEnergy / (double)troop.MaxEnergy)), 3);
         GetComponent<HoverTipController>().SetData(TipType.UnitData, troop.unit);
 
     }

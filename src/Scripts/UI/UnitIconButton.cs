@@ -36,12 +36,12 @@ public class UnitIconButton : BaseButton
         iconBase.GetComponent<UnitTeamIconController>().Show(unit, true);
         flag.SetActive(unit.flagShip);
         unitLevel.ShowLevel(unit.Level);
-        double t1 = (double)unit.power / (double)unit.PowerMax;
+        double t1 = unit.power / (double)unit.PowerMax;
         if (t1 > 1)
         {
             t1 = 1;
         }
-        double t2 = (double)unit.energy / (double)unit.EnergyMax;
+        double t2 = unit.energy / (double)unit.EnergyMax;
         if (t2 > 1)
         {
             t2 = 1;

@@ -136,11 +136,11 @@ public class TileInfoController : MonoBehaviour {
 			if (moraleLength > 100) {
 				moraleLength = 100;
 			}
-			int currentPower = (int)(powerLength *((float) mapTile.troop.currentPower / (float)mapTile.troop.MaxPower));
-			int currentMorale = (int)(moraleLength * ((float)mapTile.troop.currentMorale / (float)mapTile.troop.MaxMorale));
+			int currentPower = (int)(powerLength *(mapTile.troop.currentPower / (float)mapTile.troop.MaxPower));
+			int currentMorale = (int)(moraleLength * (mapTile.troop.currentMorale / (float)mapTile.troop.MaxMorale));
 			if (mapTile.troop.MaxEnergy > 0) {
 				int energyLength = EnergyToLength (mapTile.troop.MaxEnergy);
-				int currentEnergy = (int)(energyLength * ((float)mapTile.troop.currentEnergy / (float)mapTile.troop.MaxEnergy));
+				int currentEnergy = (int)(energyLength * (mapTile.troop.currentEnergy / (float)mapTile.troop.MaxEnergy));
 				energyMax.sizeDelta = new Vector2 (energyLength, 6);
 				energy.sizeDelta = new Vector2 (currentEnergy, 6);
 			} else {
@@ -248,11 +248,11 @@ public class TileInfoController : MonoBehaviour {
 			if (moraleLength > 100) {
 				moraleLength = 100;
 			}
-			int currentPower = (int)(powerLength *((float) mapTile.troop.currentPower / (float)mapTile.troop.MaxPower));
-			int currentMorale = (int)(moraleLength * ((float)mapTile.troop.currentMorale / (float)mapTile.troop.MaxMorale));
+			int currentPower = (int)(powerLength *(mapTile.troop.currentPower / (float)mapTile.troop.MaxPower));
+			int currentMorale = (int)(moraleLength * (mapTile.troop.currentMorale / (float)mapTile.troop.MaxMorale));
 			if (mapTile.troop.MaxEnergy > 0) {
 				int energyLength = EnergyToLength (mapTile.troop.MaxEnergy);
-				int currentEnergy = (int)(energyLength * ((float)mapTile.troop.currentEnergy / (float)mapTile.troop.MaxEnergy));
+				int currentEnergy = (int)(energyLength * (mapTile.troop.currentEnergy / (float)mapTile.troop.MaxEnergy));
 				energyMaxNext.sizeDelta = new Vector2 (energyLength, 6);
 				energyNext.sizeDelta = new Vector2 (currentEnergy, 6);
 			} else {

@@ -11,7 +11,7 @@ public partial class Troop : MonoBehaviour
 	{
 		int newExp = 0;
 		int targetBeginPow = target.currentPower;
-		int healPow = 500 + (int)((double)currentPower * 0.1);
+		int healPow = 500 + (int)(currentPower * 0.1);
 		double healRate = 1.0;
 		List<Policy> availablePolicys = Informations.Instance.GetFaction(Faction).GetAvailablePolicys();
 		if (availablePolicys.Count > 0)
@@ -20,7 +20,7 @@ public partial class Troop : MonoBehaviour
 			{
 				if (availablePolicys[i].effectType == 132)
 				{
-					healRate += 0.01 * (double)availablePolicys[i].parameter1;
+					healRate += 0.01 * availablePolicys[i].parameter1;
 				}
 			}
 		}
@@ -37,7 +37,7 @@ public partial class Troop : MonoBehaviour
 			}
 		}
 		target.CheckBadBuff();
-		healPow = (int)((double)healPow * healRate);
+		healPow = (int)(healPow * healRate);
 		if (target.currentPower + healPow > target.MaxPower)
 		{
 			healPow = target.MaxPower - target.currentPower;

@@ -133,13 +133,13 @@ public class FleetMenuController : MonoBehaviour
 
 		energyCount.text = fleet.TotalEnergy + " / " + fleet.TotalEnergyMax;
 
-		int powerSpace = (int)((double)(100 * fleet.TotalPower) / (double)(fleet.TotalPowerMax));
+		int powerSpace = (int)(100 * fleet.TotalPower / (double)(fleet.TotalPowerMax));
 
-		powerBar.sizeDelta = new Vector2((float)(powerSpace), 14f);
+		powerBar.sizeDelta = new Vector2(powerSpace, 14f);
 
-		int energySpace = (int)((double)(100 * fleet.TotalEnergy) / (double)(fleet.TotalEnergyMax));
+		int energySpace = (int)(100 * fleet.TotalEnergy / (double)(fleet.TotalEnergyMax));
 
-		energyBar.sizeDelta = new Vector2((float)(energySpace), 14f);
+		energyBar.sizeDelta = new Vector2(energySpace, 14f);
 
 		bombingCount.text = fleet.TotalBombing.ToString();
 
@@ -153,7 +153,7 @@ public class FleetMenuController : MonoBehaviour
 
 		if(fleet.status.Count > 1)
 		{
-			UIback.sizeDelta = new Vector2(192f, (float)(fleet.status.Count * 20 + 188));
+			UIback.sizeDelta = new Vector2(192f, fleet.status.Count * 20 + 188);
 		}
 
 		if(fleet.status.Count == 0)
@@ -249,13 +249,13 @@ public class FleetMenuController : MonoBehaviour
 
 		energyCountNext.text = fleet.TotalEnergy + " / " + fleet.TotalEnergyMax;
 
-		int powerSpace = (int)((double)(100 * fleet.TotalPower) / (double)(fleet.TotalPowerMax));
+		int powerSpace = (int)(100 * fleet.TotalPower / (double)(fleet.TotalPowerMax));
 
-		powerBarNext.sizeDelta = new Vector2((float)(powerSpace), 14f);
+		powerBarNext.sizeDelta = new Vector2(powerSpace, 14f);
 
-		int energySpace = (int)((double)(100 * fleet.TotalEnergy) / (double)(fleet.TotalEnergyMax));
+		int energySpace = (int)(100 * fleet.TotalEnergy / (double)(fleet.TotalEnergyMax));
 
-		energyBarNext.sizeDelta = new Vector2((float)(energySpace), 14f);
+		energyBarNext.sizeDelta = new Vector2(energySpace, 14f);
 
 		bombingCountNext.text = fleet.TotalBombing.ToString();
 
@@ -269,7 +269,7 @@ public class FleetMenuController : MonoBehaviour
 
 		if(fleet.status.Count > 1)
 		{
-			UIbackNext.sizeDelta = new Vector2(192f, (float)(fleet.status.Count * 20 + 188));
+			UIbackNext.sizeDelta = new Vector2(192f, fleet.status.Count * 20 + 188);
 		}
 
 		if(fleet.status.Count == 0)
@@ -326,7 +326,7 @@ public class FleetMenuController : MonoBehaviour
 
 			strategyButton.nameEN.SetActive(Controller.languageSelect != "CN" && Controller.languageSelect != "TC");
 
-			strategyButton.spLength.sizeDelta = new Vector2((float)(fleet.strategyPoint) * 0.8f, 2f);
+			strategyButton.spLength.sizeDelta = new Vector2(fleet.strategyPoint * 0.8f, 2f);
 
 			if(fleet.strategyPoint >= 100)
 			{
@@ -406,7 +406,7 @@ public class FleetMenuController : MonoBehaviour
 
 			strategyButton.nameEN.SetActive(Controller.languageSelect != "CN" && Controller.languageSelect != "TC");
 
-			strategyButton.spLength.sizeDelta = new Vector2((float)(fleet.strategyPoint) * 0.8f, 2f);
+			strategyButton.spLength.sizeDelta = new Vector2(fleet.strategyPoint * 0.8f, 2f);
 
 			if(fleet.strategyPoint >= 100)
 			{

@@ -513,7 +513,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 				BattleController.defenceAidFleetArriveTurn = turn;
 				player.ModifyRelation(selectFleet.faction, 5);
 			}
-			else if (selectFaction.factionStatus == Faction.FactionStatus.IMMORTAL && (float)player.prestige * 0.1f + (float)player.relationTable[selectFleet.faction] >= 100f)
+			else if (selectFaction.factionStatus == Faction.FactionStatus.IMMORTAL && player.prestige * 0.1f + player.relationTable[selectFleet.faction] >= 100f)
 			{
 				if (turn == 0)
 				{

@@ -154,27 +154,27 @@ public partial class Troop : MonoBehaviour {
 			badEffectTime += Time.deltaTime;
 			if (badEffectTime < 1) {
 				for (int i = 0; i < number; i++) {
-					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", (Color32)new Color32((byte)(100 * badEffectTime), (byte)(30 * badEffectTime), (byte)(30 * badEffectTime), 255));
+					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", new Color32((byte)(100 * badEffectTime), (byte)(30 * badEffectTime), (byte)(30 * badEffectTime), 255));
 				}
 			} else if (badEffectTime < 2) {
 				for (int i = 0; i < number; i++) {
-					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", (Color32)new Color32((byte)(100 * ((2 - badEffectTime))), (byte)(30 * (2 - badEffectTime)), (byte)(30 * (2 - badEffectTime)), 255));
+					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", new Color32((byte)(100 * ((2 - badEffectTime))), (byte)(30 * (2 - badEffectTime)), (byte)(30 * (2 - badEffectTime)), 255));
 				}
 			} else if (badEffectTime < 3) {
 				for (int i = 0; i < number; i++) {
-					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", (Color32)new Color32((byte)(40 * (badEffectTime - 2)), (byte)(90 * (badEffectTime - 2)), (byte)(20 * (badEffectTime - 2)), 255));
+					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", new Color32((byte)(40 * (badEffectTime - 2)), (byte)(90 * (badEffectTime - 2)), (byte)(20 * (badEffectTime - 2)), 255));
 				}
 			} else if (badEffectTime < 4) {
 				for (int i = 0; i < number; i++) {
-					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", (Color32)new Color32((byte)(40 * (4 - badEffectTime)), (byte)(90 * (4 - badEffectTime)), (byte)(20 * (4 - badEffectTime)), 255));
+					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", new Color32((byte)(40 * (4 - badEffectTime)), (byte)(90 * (4 - badEffectTime)), (byte)(20 * (4 - badEffectTime)), 255));
 				}
 			} else if (badEffectTime < 5) {
 				for (int i = 0; i < number; i++) {
-					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", (Color32)new Color32((byte)(110 * (badEffectTime - 4)), (byte)(100 * (badEffectTime - 4)), (byte)(30 * (badEffectTime - 4)), 255));
+					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", new Color32((byte)(110 * (badEffectTime - 4)), (byte)(100 * (badEffectTime - 4)), (byte)(30 * (badEffectTime - 4)), 255));
 				}
 			} else if (badEffectTime < 6) {
 				for (int i = 0; i < number; i++) {
-					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", (Color32)new Color32((byte)(110 * (6 - badEffectTime)), (byte)(100 * (6 - badEffectTime)), (byte)(30 * (6 - badEffectTime)), 255));
+					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", new Color32((byte)(110 * (6 - badEffectTime)), (byte)(100 * (6 - badEffectTime)), (byte)(30 * (6 - badEffectTime)), 255));
 				}
 			} else {
 				for (int i = 0; i < number; i++) {
@@ -186,19 +186,19 @@ public partial class Troop : MonoBehaviour {
 			badEffectTime += Time.deltaTime;
 			if (badEffectTime < 1) {
 				for (int i = 0; i < number; i++) {
-					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", (Color32)new Color32((byte)(100 * badEffectTime), (byte)(30 * badEffectTime), (byte)(30 * badEffectTime), 255));
+					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", new Color32((byte)(100 * badEffectTime), (byte)(30 * badEffectTime), (byte)(30 * badEffectTime), 255));
 				}
 			} else if (badEffectTime < 2) {
 				for (int i = 0; i < number; i++) {
-					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", (Color32)new Color32((byte)(100 * ((2 - badEffectTime))), (byte)(30 * (2 - badEffectTime)), (byte)(30 * (2 - badEffectTime)), 255));
+					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", new Color32((byte)(100 * ((2 - badEffectTime))), (byte)(30 * (2 - badEffectTime)), (byte)(30 * (2 - badEffectTime)), 255));
 				}
 			} else if (badEffectTime < 3) {
 				for (int i = 0; i < number; i++) {
-					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", (Color32)new Color32((byte)(40 * (badEffectTime - 2)), (byte)(90 * (badEffectTime - 2)), (byte)(20 * (badEffectTime - 2)), 255));
+					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", new Color32((byte)(40 * (badEffectTime - 2)), (byte)(90 * (badEffectTime - 2)), (byte)(20 * (badEffectTime - 2)), 255));
 				}
 			} else if (badEffectTime < 4) {
 				for (int i = 0; i < number; i++) {
-					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", (Color32)new Color32((byte)(40 * (4 - badEffectTime)), (byte)(90 * (4 - badEffectTime)), (byte)(20 * (4 - badEffectTime)), 255));
+					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", new Color32((byte)(40 * (4 - badEffectTime)), (byte)(90 * (4 - badEffectTime)), (byte)(20 * (4 - badEffectTime)), 255));
 				}
 			} else {
 				for (int i = 0; i < number; i++) {
@@ -210,19 +210,19 @@ public partial class Troop : MonoBehaviour {
 			badEffectTime += Time.deltaTime;
 			if (badEffectTime < 1) {
 				for (int i = 0; i < number; i++) {
-					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", (Color32)new Color32((byte)(100 * badEffectTime), (byte)(30 * badEffectTime), (byte)(30 * badEffectTime), 255));
+					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", new Color32((byte)(100 * badEffectTime), (byte)(30 * badEffectTime), (byte)(30 * badEffectTime), 255));
 				}
 			} else if (badEffectTime < 2) {
 				for (int i = 0; i < number; i++) {
-					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", (Color32)new Color32((byte)(100 * ((2 - badEffectTime))), (byte)(30 * (2 - badEffectTime)), (byte)(30 * (2 - badEffectTime)), 255));
+					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", new Color32((byte)(100 * ((2 - badEffectTime))), (byte)(30 * (2 - badEffectTime)), (byte)(30 * (2 - badEffectTime)), 255));
 				}
 			} else if (badEffectTime < 3) {
 				for (int i = 0; i < number; i++) {
-					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", (Color32)new Color32((byte)(110 * (badEffectTime - 2)), (byte)(100 * (badEffectTime - 2)), (byte)(30 * (badEffectTime - 2)), 255));
+					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", new Color32((byte)(110 * (badEffectTime - 2)), (byte)(100 * (badEffectTime - 2)), (byte)(30 * (badEffectTime - 2)), 255));
 				}
 			} else if (badEffectTime < 4) {
 				for (int i = 0; i < number; i++) {
-					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", (Color32)new Color32((byte)(110 * (4 - badEffectTime)), (byte)(100 * (4 - badEffectTime)), (byte)(30 * (4 - badEffectTime)), 255));
+					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", new Color32((byte)(110 * (4 - badEffectTime)), (byte)(100 * (4 - badEffectTime)), (byte)(30 * (4 - badEffectTime)), 255));
 				}
 			} else {
 				for (int i = 0; i < number; i++) {
@@ -234,19 +234,19 @@ public partial class Troop : MonoBehaviour {
 			badEffectTime += Time.deltaTime;
 			if (badEffectTime < 1) {
 				for (int i = 0; i < number; i++) {
-					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", (Color32)new Color32((byte)(40 * badEffectTime), (byte)(90 * badEffectTime), (byte)(20 * badEffectTime), 255));
+					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", new Color32((byte)(40 * badEffectTime), (byte)(90 * badEffectTime), (byte)(20 * badEffectTime), 255));
 				}
 			} else if (badEffectTime < 2) {
 				for (int i = 0; i < number; i++) {
-					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", (Color32)new Color32((byte)(40 * (2 - badEffectTime)), (byte)(90 * (2 - badEffectTime)), (byte)(20 * (2 - badEffectTime)), 255));
+					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", new Color32((byte)(40 * (2 - badEffectTime)), (byte)(90 * (2 - badEffectTime)), (byte)(20 * (2 - badEffectTime)), 255));
 				}
 			} else if (badEffectTime < 3) {
 				for (int i = 0; i < number; i++) {
-					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", (Color32)new Color32((byte)(110 * (badEffectTime - 2)), (byte)(100 * (badEffectTime - 2)), (byte)(30 * (badEffectTime - 2)), 255));
+					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", new Color32((byte)(110 * (badEffectTime - 2)), (byte)(100 * (badEffectTime - 2)), (byte)(30 * (badEffectTime - 2)), 255));
 				}
 			} else if (badEffectTime < 4) {
 				for (int i = 0; i < number; i++) {
-					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", (Color32)new Color32((byte)(110 * (4 - badEffectTime)), (byte)(100 * (4 - badEffectTime)), (byte)(30 * (4 - badEffectTime)), 255));
+					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", new Color32((byte)(110 * (4 - badEffectTime)), (byte)(100 * (4 - badEffectTime)), (byte)(30 * (4 - badEffectTime)), 255));
 				}
 			} else {
 				for (int i = 0; i < number; i++) {
@@ -258,11 +258,11 @@ public partial class Troop : MonoBehaviour {
 			badEffectTime += Time.deltaTime;
 			if (badEffectTime < 1) {
 				for (int i = 0; i < number; i++) {
-					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", (Color32)new Color32((byte)(100 * badEffectTime), (byte)(30 * badEffectTime), (byte)(30 * badEffectTime), 255));
+					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", new Color32((byte)(100 * badEffectTime), (byte)(30 * badEffectTime), (byte)(30 * badEffectTime), 255));
 				}
 			} else if (badEffectTime < 2) {
 				for (int i = 0; i < number; i++) {
-					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", (Color32)new Color32((byte)(100 * ((2 - badEffectTime))), (byte)(30 * (2 - badEffectTime)), (byte)(30 * (2 - badEffectTime)), 255));
+					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", new Color32((byte)(100 * ((2 - badEffectTime))), (byte)(30 * (2 - badEffectTime)), (byte)(30 * (2 - badEffectTime)), 255));
 				}
 			} else {
 				for (int i = 0; i < number; i++) {
@@ -274,11 +274,11 @@ public partial class Troop : MonoBehaviour {
 			badEffectTime += Time.deltaTime;
 			if (badEffectTime < 1) {
 				for (int i = 0; i < number; i++) {
-					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", (Color32)new Color32((byte)(40 * badEffectTime), (byte)(90 * badEffectTime), (byte)(20 * badEffectTime), 255));
+					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", new Color32((byte)(40 * badEffectTime), (byte)(90 * badEffectTime), (byte)(20 * badEffectTime), 255));
 				}
 			} else if (badEffectTime < 2) {
 				for (int i = 0; i < number; i++) {
-					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", (Color32)new Color32((byte)(40 * (2 - badEffectTime)), (byte)(90 * (2 - badEffectTime)), (byte)(20 * (2 - badEffectTime)), 255));
+					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", new Color32((byte)(40 * (2 - badEffectTime)), (byte)(90 * (2 - badEffectTime)), (byte)(20 * (2 - badEffectTime)), 255));
 				}
 			} else {
 				for (int i = 0; i < number; i++) {
@@ -290,11 +290,11 @@ public partial class Troop : MonoBehaviour {
 			badEffectTime += Time.deltaTime;
 			if (badEffectTime < 1) {
 				for (int i = 0; i < number; i++) {
-					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", (Color32)new Color32((byte)(110 * badEffectTime), (byte)(100 * badEffectTime), (byte)(30 * badEffectTime), 255));
+					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", new Color32((byte)(110 * badEffectTime), (byte)(100 * badEffectTime), (byte)(30 * badEffectTime), 255));
 				}
 			} else if (badEffectTime < 2) {
 				for (int i = 0; i < number; i++) {
-					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", (Color32)new Color32((byte)(110 * (2 - badEffectTime)), (byte)(100 * (2 - badEffectTime)), (byte)(30 * (2 - badEffectTime)), 255));
+					unitSprites[i].GetComponent<SpriteRenderer>().material.SetColor("_ColorRGBA_Color_1", new Color32((byte)(110 * (2 - badEffectTime)), (byte)(100 * (2 - badEffectTime)), (byte)(30 * (2 - badEffectTime)), 255));
 				}
 			} else {
 				for (int i = 0; i < number; i++) {
@@ -365,7 +365,7 @@ public partial class Troop : MonoBehaviour {
 						}
 					}
 					for (int i = 0; i < count; i++) {
-						int a = teamHurts[(int)UnityEngine.Random.Range(0, teamHurts.Count)];
+						int a = teamHurts[UnityEngine.Random.Range(0, teamHurts.Count)];
 						teamHurts.Remove(a);
 						string animationName = "hitSL";
 						if (unit.Organism > 0) {

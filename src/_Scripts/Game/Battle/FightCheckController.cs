@@ -157,16 +157,16 @@ public class FightCheckController : MonoBehaviour
         }
 
         // 获取动力源当前长度
-        int _PowerCount = (int)(_PowerLength * ((float)defenceTroop.currentPower / (float)defenceTroop.MaxPower));
+        int _PowerCount = (int)(_PowerLength * (defenceTroop.currentPower / (float)defenceTroop.MaxPower));
         // 获取士气当前长度
-        int _MoraleCount = (int)(_MoraleLength * ((float)defenceTroop.currentMorale / (float)defenceTroop.MaxMorale));
+        int _MoraleCount = (int)(_MoraleLength * (defenceTroop.currentMorale / (float)defenceTroop.MaxMorale));
 
         // 获取能源最大长度
         if (defenceTroop.MaxEnergy > 0)
         {
             int _EnergyLength = EnergyToLength(defenceTroop.MaxEnergy);
             // 获取能源当前长度
-            int _EnergyCount = (int)(_EnergyLength * ((float)defenceTroop.currentEnergy / (float)defenceTroop.MaxEnergy));
+            int _EnergyCount = (int)(_EnergyLength * (defenceTroop.currentEnergy / (float)defenceTroop.MaxEnergy));
             // 能源最大
             leftEnergyMax.sizeDelta = new Vector2(_EnergyLength, 14f);
             // 能源
@@ -211,15 +211,15 @@ public class FightCheckController : MonoBehaviour
             _RightMoraleLength = 128;
         }
         // 获取动力源当前长度
-        int _RightPowerCount = (int)(_RightPowerLength * ((float)attackTroop.currentPower / (float)attackTroop.MaxPower));
+        int _RightPowerCount = (int)(_RightPowerLength * (attackTroop.currentPower / (float)attackTroop.MaxPower));
         // 获取士气当前长度
-        int _RightMoraleCount = (int)(_RightMoraleLength * ((float)attackTroop.currentMorale / (float)attackTroop.MaxMorale));
+        int _RightMoraleCount = (int)(_RightMoraleLength * (attackTroop.currentMorale / (float)attackTroop.MaxMorale));
         // 获取能源最大长度
         if (attackTroop.MaxEnergy > 0)
         {
             int _RightEnergyLength = EnergyToLength(attackTroop.MaxEnergy);
             // 获取能源当前长度
-            int _RightEnergyCount = (int)(_RightEnergyLength * ((float)attackTroop.currentEnergy / (float)attackTroop.MaxEnergy));
+            int _RightEnergyCount = (int)(_RightEnergyLength * (attackTroop.currentEnergy / (float)attackTroop.MaxEnergy));
             // 能源最大
             rightEnergyMax.sizeDelta = new Vector2(_RightEnergyLength, 14f);
             // 能源
@@ -451,15 +451,15 @@ public class FightCheckController : MonoBehaviour
             _MoraleLength = 128;
         }
         // 获取动力源当前长度
-        int _PowerCount = (int)(_PowerLength * ((float)attackTroop.currentPower / (float)attackTroop.MaxPower));
+        int _PowerCount = (int)(_PowerLength * (attackTroop.currentPower / (float)attackTroop.MaxPower));
         // 获取士气当前长度
-        int _MoraleCount = (int)(_MoraleLength * ((float)attackTroop.currentMorale / (float)attackTroop.MaxMorale));
+        int _MoraleCount = (int)(_MoraleLength * (attackTroop.currentMorale / (float)attackTroop.MaxMorale));
          // 获取能源最大长度
         if (attackTroop.MaxEnergy > 0)
         {
             int _EnergyLength = EnergyToLength(attackTroop.MaxEnergy);
             // 获取能源当前长度
-            int _EnergyCount = (int)(_EnergyLength * ((float)attackTroop.currentEnergy / (float)attackTroop.MaxEnergy));
+            int _EnergyCount = (int)(_EnergyLength * (attackTroop.currentEnergy / (float)attackTroop.MaxEnergy));
             // 能源最大
             leftEnergyMax.sizeDelta = new Vector2(_EnergyLength, 14f);
             // 能源
@@ -504,15 +504,15 @@ public class FightCheckController : MonoBehaviour
             _RightMoraleLength = 128;
         }
         // 获取动力源当前长度
-        int _RightPowerCount = (int)(_RightPowerLength * ((float)defenceTroop.currentPower / (float)defenceTroop.MaxPower));
+        int _RightPowerCount = (int)(_RightPowerLength * (defenceTroop.currentPower / (float)defenceTroop.MaxPower));
         // 获取士气当前长度
-        int _RightMoraleCount = (int)(_RightMoraleLength * ((float)defenceTroop.currentMorale / (float)defenceTroop.MaxMorale));
+        int _RightMoraleCount = (int)(_RightMoraleLength * (defenceTroop.currentMorale / (float)defenceTroop.MaxMorale));
         // 获取能源最大长度
         if (defenceTroop.MaxEnergy > 0)
         {
             int _RightEnergyLength = EnergyToLength(defenceTroop.MaxEnergy);
             // 获取能源当前长度
-            int _RightEnergyCount = (int)(_RightEnergyLength * ((float)defenceTroop.currentEnergy / (float)defenceTroop.MaxEnergy));
+            int _RightEnergyCount = (int)(_RightEnergyLength * (defenceTroop.currentEnergy / (float)defenceTroop.MaxEnergy));
             // 能源最大
             rightEnergyMax.sizeDelta = new Vector2(_RightEnergyLength, 14f);
             // 能源

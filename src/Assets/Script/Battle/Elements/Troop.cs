@@ -165,7 +165,7 @@ public partial class Troop : MonoBehaviour
         {
             foreach (var te in effectList)
             {
-                if ((object)te.effect == (object)troopEffect.effect)
+                if (te.effect == troopEffect.effect)
                 {
                     repeat = true;
                     te.time = troopEffect.time;

@@ -80,7 +80,7 @@ public partial class Troop : MonoBehaviour
         int number = GetNumber();
         for (int i = 9; i >= 0; i--)
         {
-            float a = 0.1f * (float)i;
+            float a = 0.1f * i;
             for (int j = 0; j < number; j++)
             {
                 Color color = unitSprites[j].GetComponent<SpriteRenderer>().color;
@@ -175,7 +175,7 @@ public partial class Troop : MonoBehaviour
                 {
                     if (factionPolicys[i].effectType == 145)
                     {
-                        rate += 0.01 * (double)factionPolicys[i].parameter1;
+                        rate += 0.01 * factionPolicys[i].parameter1;
                     }
                 }
             }
@@ -183,7 +183,7 @@ public partial class Troop : MonoBehaviour
             {
                 rate += 0.15;
             }
-            int val = (int)((double)damage * rate);
+            int val = (int)(damage * rate);
             if (currentPower + val > MaxPower)
             {
                 val = MaxPower - currentPower;
@@ -276,14 +276,14 @@ public partial class Troop : MonoBehaviour
                 {
                     if (Side != Sides.Enemy && Side != Sides.EnemyAid || !EffectListContain(15))
                     {
-                        int previousInt = (int)((float)(100 * previous) / (float)MaxPower);
-                        pow.GetComponent<RectTransform>().sizeDelta = new Vector2((float)previousInt, 4f);
+                        int previousInt = (int)(100 * previous / (float)MaxPower);
+                        pow.GetComponent<RectTransform>().sizeDelta = new Vector2(previousInt, 4f);
                         powBar.SetActive(true);
                         for (int i = 1; i <= 10; i++)
                         {
                             yield return new WaitForSeconds(0.02f);
-                            int nowInt = (int)(EasingEquations.EaseInQuad((float)previous / (float)MaxPower, (float)now / (float)MaxPower, (float)i * 0.1f) * 100f);
-                            pow.GetComponent<RectTransform>().sizeDelta = new Vector2((float)nowInt, 4f);
+                            int nowInt = (int)(EasingEquations.EaseInQuad(previous / (float)MaxPower, now / (float)MaxPower, i * 0.1f) * 100f);
+                            pow.GetComponent<RectTransform>().sizeDelta = new Vector2(nowInt, 4f);
                         }
                         yield return new WaitForSeconds(0.1f);
                         powBar.SetActive(false);
@@ -304,14 +304,14 @@ public partial class Troop : MonoBehaviour
                 {
                     if (Side != Sides.Enemy && Side != Sides.EnemyAid || !EffectListContain(15))
                     {
-                        int previousInt = (int)((float)(100 * previous) / (float)MaxEnergy);
-                        en.GetComponent<RectTransform>().sizeDelta = new Vector2((float)previousInt, 4f);
+                        int previousInt = (int)(100 * previous / (float)MaxEnergy);
+                        en.GetComponent<RectTransform>().sizeDelta = new Vector2(previousInt, 4f);
                         enBar.SetActive(true);
                         for (int i = 1; i <= 10; i++)
                         {
                             yield return new WaitForSeconds(0.02f);
-                            int nowInt = (int)(EasingEquations.EaseInQuad((float)previous / (float)MaxEnergy, (float)now / (float)MaxEnergy, (float)i * 0.1f) * 100f);
-                            en.GetComponent<RectTransform>().sizeDelta = new Vector2((float)nowInt, 4f);
+                            int nowInt = (int)(EasingEquations.EaseInQuad(previous / (float)MaxEnergy, now / (float)MaxEnergy, i * 0.1f) * 100f);
+                            en.GetComponent<RectTransform>().sizeDelta = new Vector2(nowInt, 4f);
                         }
                         yield return new WaitForSeconds(0.1f);
                         enBar.SetActive(false);
@@ -332,14 +332,14 @@ public partial class Troop : MonoBehaviour
                 {
                     if (Side != Sides.Enemy && Side != Sides.EnemyAid || !EffectListContain(15))
                     {
-                        int previousInt = (int)((float)(100 * previous) / (float)MaxMorale);
-                        mo.GetComponent<RectTransform>().sizeDelta = new Vector2((float)previousInt, 4f);
+                        int previousInt = (int)(100 * previous / (float)MaxMorale);
+                        mo.GetComponent<RectTransform>().sizeDelta = new Vector2(previousInt, 4f);
                         moBar.SetActive(true);
                         for (int i = 1; i <= 10; i++)
                         {
                             yield return new WaitForSeconds(0.02f);
-                            int nowInt = (int)(EasingEquations.EaseInQuad((float)previous / (float)MaxMorale, (float)now / (float)MaxMorale, (float)i * 0.1f) * 100f);
-                            mo.GetComponent<RectTransform>().sizeDelta = new Vector2((float)nowInt, 4f);
+                            int nowInt = (int)(EasingEquations.EaseInQuad(previous / (float)MaxMorale, now / (float)MaxMorale, i * 0.1f) * 100f);
+                            mo.GetComponent<RectTransform>().sizeDelta = new Vector2(nowInt, 4f);
                         }
                         yield return new WaitForSeconds(0.1f);
                         moBar.SetActive(false);
@@ -360,14 +360,14 @@ public partial class Troop : MonoBehaviour
                 {
                     if (Side != Sides.Enemy && Side != Sides.EnemyAid || !EffectListContain(15))
                     {
-                        int previousInt = (int)((float)(100 * previous) / (float)Shield.shieldDurability);
-                        sd.GetComponent<RectTransform>().sizeDelta = new Vector2((float)previousInt, 4f);
+                        int previousInt = (int)(100 * previous / (float)Shield.shieldDurability);
+                        sd.GetComponent<RectTransform>().sizeDelta = new Vector2(previousInt, 4f);
                         sdBar.SetActive(true);
                         for (int i = 1; i <= 10; i++)
                         {
                             yield return new WaitForSeconds(0.02f);
-                            int nowInt = (int)(EasingEquations.EaseInQuad((float)previous / (float)Shield.shieldDurability, (float)now / (float)Shield.shieldDurability, (float)i * 0.1f) * 100f);
-                            sd.GetComponent<RectTransform>().sizeDelta = new Vector2((float)nowInt, 4f);
+                            int nowInt = (int)(EasingEquations.EaseInQuad(previous / (float)Shield.shieldDurability, now / (float)Shield.shieldDurability, i * 0.1f) * 100f);
+                            sd.GetComponent<RectTransform>().sizeDelta = new Vector2(nowInt, 4f);
                         }
                         yield return new WaitForSeconds(0.1f);
                         sdBar.SetActive(false);

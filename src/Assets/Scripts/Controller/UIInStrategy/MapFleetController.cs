@@ -145,7 +145,7 @@ public class MapFleetController : MonoBehaviour {
 
     //船団のパワーを示すゲージを表示
     public void SetPower() {
-        int power = (int)(PowerToLength(fleet.TotalPowerMax) * ((float)fleet.TotalPower / (float)fleet.TotalPowerMax));
+        int power = (int)(PowerToLength(fleet.TotalPowerMax) * (fleet.TotalPower / (float)fleet.TotalPowerMax));
         fleetPower.sizeDelta = new Vector2(power, 8);
     }
 
@@ -188,18 +188,18 @@ public class MapFleetController : MonoBehaviour {
                     if (power > 40000) {
                         //4万超
                         parameter += 20;
-                        parameter += (int)(power - 40000) / 1000;
+                        parameter += (power - 40000) / 1000;
                     } else {
-                        parameter += (int)(power - 30000) / 500;
+                        parameter += (power - 30000) / 500;
                     }
                 } else {
-                    parameter += (int)(power - 20000) / 400;
+                    parameter += (power - 20000) / 400;
                 }
             } else {
-                parameter += (int)(power - 10000) / 333;
+                parameter += (power - 10000) / 333;
             }
         } else {
-            parameter = (int)(power / 250);
+            parameter = power / 250;
         }
         if (parameter > 128) {
             parameter = 128;

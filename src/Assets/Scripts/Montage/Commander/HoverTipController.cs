@@ -171,15 +171,15 @@ public class HoverTipController : MonoBehaviour, IPointerEnterHandler, IPointerE
                 switch (type)
                 {
                     case TipType.Help:
-                        if (localPos.x < (float)Screen.width * 0.1 || (localPos.x < (float)Screen.width * 0.2 && localPos.y > (float)Screen.height * 0.2 && localPos.y < (float)Screen.height * 0.8))
+                        if (localPos.x < Screen.width * 0.1 || (localPos.x < Screen.width * 0.2 && localPos.y > Screen.height * 0.2 && localPos.y < Screen.height * 0.8))
                         {
                             tip.GetComponent<BaseHoveTip>().Show(text, 0);
                         }
-                        else if (localPos.x > (float)Screen.width * 0.9 || (localPos.x > (float)Screen.width * 0.8 && localPos.y > (float)Screen.height * 0.2 && localPos.y < (float)Screen.height * 0.8))
+                        else if (localPos.x > Screen.width * 0.9 || (localPos.x > Screen.width * 0.8 && localPos.y > Screen.height * 0.2 && localPos.y < Screen.height * 0.8))
                         {
                             tip.GetComponent<BaseHoveTip>().Show(text, 1);
                         }
-                        else if (localPos.y >= (float)Screen.height * 0.5)
+                        else if (localPos.y >= Screen.height * 0.5)
                         {
                             tip.GetComponent<BaseHoveTip>().Show(text, 2);
                         }
@@ -191,15 +191,15 @@ public class HoverTipController : MonoBehaviour, IPointerEnterHandler, IPointerE
                     case TipType.Weapon:
                     case TipType.Effect:
                     case TipType.Building:
-                        if (localPos.x < (float)Screen.width * 0.1 || (localPos.x < (float)Screen.width * 0.2 && localPos.y > (float)Screen.height * 0.2 && localPos.y < (float)Screen.height * 0.8))
+                        if (localPos.x < Screen.width * 0.1 || (localPos.x < Screen.width * 0.2 && localPos.y > Screen.height * 0.2 && localPos.y < Screen.height * 0.8))
                         {
                             tip.GetComponent<BaseHoveTip>().Show(id, count, 0);
                         }
-                        else if (localPos.x > (float)Screen.width * 0.9 || (localPos.x > (float)Screen.width * 0.8 && localPos.y > (float)Screen.height * 0.2 && localPos.y < (float)Screen.height * 0.8))
+                        else if (localPos.x > Screen.width * 0.9 || (localPos.x > Screen.width * 0.8 && localPos.y > Screen.height * 0.2 && localPos.y < Screen.height * 0.8))
                         {
                             tip.GetComponent<BaseHoveTip>().Show(id, count, 1);
                         }
-                        else if (localPos.y >= (float)Screen.height * 0.5)
+                        else if (localPos.y >= Screen.height * 0.5)
                         {
                             tip.GetComponent<BaseHoveTip>().Show(id, count, 2);
                         }
@@ -218,15 +218,15 @@ public class HoverTipController : MonoBehaviour, IPointerEnterHandler, IPointerE
                     case TipType.Status:
                     case TipType.Faction:
                     case TipType.Rank:
-                        if (localPos.x < (float)Screen.width * 0.1 || (localPos.x < (float)Screen.width * 0.2 && localPos.y > (float)Screen.height * 0.2 && localPos.y < (float)Screen.height * 0.8))
+                        if (localPos.x < Screen.width * 0.1 || (localPos.x < Screen.width * 0.2 && localPos.y > Screen.height * 0.2 && localPos.y < Screen.height * 0.8))
                         {
                             tip.GetComponent<BaseHoveTip>().Show(id, 0);
                         }
-                        else if (localPos.x > (float)Screen.width * 0.9 || (localPos.x > (float)Screen.width * 0.8 && localPos.y > (float)Screen.height * 0.2 && localPos.y < (float)Screen.height * 0.8))
+                        else if (localPos.x > Screen.width * 0.9 || (localPos.x > Screen.width * 0.8 && localPos.y > Screen.height * 0.2 && localPos.y < Screen.height * 0.8))
                         {
                             tip.GetComponent<BaseHoveTip>().Show(id, 1);
                         }
-                        else if (localPos.y >= (float)Screen.height * 0.5)
+                        else if (localPos.y >= Screen.height * 0.5)
                         {
                             tip.GetComponent<BaseHoveTip>().Show(id, 2);
                         }
@@ -237,15 +237,15 @@ public class HoverTipController : MonoBehaviour, IPointerEnterHandler, IPointerE
                         break;
                     case TipType.UnitData:
                     case TipType.UnitShield:
-                        if (localPos.x < (float)Screen.width * 0.1 || (localPos.x < (float)Screen.width * 0.2 && localPos.y > (float)Screen.height * 0.2 && localPos.y < (float)Screen.height * 0.8))
+                        if (localPos.x < Screen.width * 0.1 || (localPos.x < Screen.width * 0.2 && localPos.y > Screen.height * 0.2 && localPos.y < Screen.height * 0.8))
                         {
                             tip.GetComponent<BaseHoveTip>().Show(unit, 0);
                         }
-                        else if (localPos.x > (float)Screen.width * 0.9 || (localPos.x > (float)Screen.width * 0.8 && localPos.y > (float)Screen.height * 0.2 && localPos.y < (float)Screen.height * 0.8))
+                        else if (localPos.x > Screen.width * 0.9 || (localPos.x > Screen.width * 0.8 && localPos.y > Screen.height * 0.2 && localPos.y < Screen.height * 0.8))
                         {
                             tip.GetComponent<BaseHoveTip>().Show(unit, 1);
                         }
-                        else if (localPos.y >= (float)Screen.height * 0.5)
+                        else if (localPos.y >= Screen.height * 0.5)
                         {
                             tip.GetComponent<BaseHoveTip>().Show(unit, 2);
                         }
@@ -257,15 +257,15 @@ public class HoverTipController : MonoBehaviour, IPointerEnterHandler, IPointerE
                     case TipType.UnitWeapon:
                     case TipType.UnitAblity:
                     case TipType.TroopShield:
-                        if (localPos.x < (float)Screen.width * 0.1 || (localPos.x < (float)Screen.width * 0.2 && localPos.y > (float)Screen.height * 0.2 && localPos.y < (float)Screen.height * 0.8))
+                        if (localPos.x < Screen.width * 0.1 || (localPos.x < Screen.width * 0.2 && localPos.y > Screen.height * 0.2 && localPos.y < Screen.height * 0.8))
                         {
                             tip.GetComponent<BaseHoveTip>().Show(unit, count, 0);
                         }
-                        else if (localPos.x > (float)Screen.width * 0.9 || (localPos.x > (float)Screen.width * 0.8 && localPos.y > (float)Screen.height * 0.2 && localPos.y < (float)Screen.height * 0.8))
+                        else if (localPos.x > Screen.width * 0.9 || (localPos.x > Screen.width * 0.8 && localPos.y > Screen.height * 0.2 && localPos.y < Screen.height * 0.8))
                         {
                             tip.GetComponent<BaseHoveTip>().Show(unit, count, 1);
                         }
-                        else if (localPos.y >= (float)Screen.height * 0.5)
+                        else if (localPos.y >= Screen.height * 0.5)
                         {
                             tip.GetComponent<BaseHoveTip>().Show(unit, count, 2);
                         }
@@ -275,15 +275,15 @@ public class HoverTipController : MonoBehaviour, IPointerEnterHandler, IPointerE
                         }
                         break;
                     case TipType.TextList:
-                        if (localPos.x < (float)Screen.width * 0.1 || (localPos.x < (float)Screen.width * 0.2 && localPos.y > (float)Screen.height * 0.2 && localPos.y < (float)Screen.height * 0.8))
+                        if (localPos.x < Screen.width * 0.1 || (localPos.x < Screen.width * 0.2 && localPos.y > Screen.height * 0.2 && localPos.y < Screen.height * 0.8))
                         {
                             tip.GetComponent<BaseHoveTip>().Show(texts, 0);
                         }
-                        else if (localPos.x > (float)Screen.width * 0.9 || (localPos.x > (float)Screen.width * 0.8 && localPos.y > (float)Screen.height * 0.2 && localPos.y < (float)Screen.height * 0.8))
+                        else if (localPos.x > Screen.width * 0.9 || (localPos.x > Screen.width * 0.8 && localPos.y > Screen.height * 0.2 && localPos.y < Screen.height * 0.8))
                         {
                             tip.GetComponent<BaseHoveTip>().Show(texts, 1);
                         }
-                        else if (localPos.y >= (float)Screen.height * 0.5)
+                        else if (localPos.y >= Screen.height * 0.5)
                         {
                             tip.GetComponent<BaseHoveTip>().Show(texts, 2);
                         }

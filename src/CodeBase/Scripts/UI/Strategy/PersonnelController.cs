@@ -99,7 +99,7 @@ public class PersonnelController : MonoBehaviour
 			UnityEngine.Object.Destroy(this.commanderBack.GetChild(i).gameObject);
 		}
 		this.pensonnelButtons = new List<Button>();
-		this.commanderBack.sizeDelta = new Vector2((float)(134 * (faction.fleets.Count - 1)), this.commanderBack.sizeDelta.y);
+		this.commanderBack.sizeDelta = new Vector2(134 * (faction.fleets.Count - 1), this.commanderBack.sizeDelta.y);
 		int j = 2;
 		int count = faction.FactionCommanders().Count;
 		if (count > 0)
@@ -110,7 +110,7 @@ public class PersonnelController : MonoBehaviour
 				int i_ = obj[k];
 				GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/UI/Strategy/personnelButton"));
 				gameObject.transform.SetParent(this.commanderBack, false);
-				gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector2((float)j, 0f);
+				gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector2(j, 0f);
 				gameObject.GetComponent<PersonnelButton>().Show(i_);
 				this.pensonnelButtons.Add(gameObject.GetComponent<Button>());
 				j += 134;

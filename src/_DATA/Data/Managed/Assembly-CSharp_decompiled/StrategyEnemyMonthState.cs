@@ -76,7 +76,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 			}
 			Commander co4 = Informations.Instance.GetCommander(targets17[order].commander);
 			targetCommanderName = LanguageCollect.Instance.GetMenuName(co4.name);
-			int rate = Mathf.Clamp(15 + co.Intellect - (int)((float)co4.Intellect * 0.5f) + faction.assassinBonus[0], 0, 100);
+			int rate = Mathf.Clamp(15 + co.Intellect - (int)(co4.Intellect * 0.5f) + faction.assassinBonus[0], 0, 100);
 			if (targets17[order].status.Contains(7))
 			{
 				rate /= 2;
@@ -175,7 +175,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 				}
 				Commander co2 = Informations.Instance.GetCommander(targets9[order].commander);
 				targetCommanderName = LanguageCollect.Instance.GetMenuName(co2.name);
-				int result2 = Mathf.Clamp(20 + co.Intellect - (int)((float)co2.Intellect * 0.5f) + faction.assassinBonus[0], 0, 100);
+				int result2 = Mathf.Clamp(20 + co.Intellect - (int)(co2.Intellect * 0.5f) + faction.assassinBonus[0], 0, 100);
 				if (targets9[order].status.Contains(7))
 				{
 					result2 /= 2;
@@ -302,7 +302,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 			}
 			Commander co5 = Informations.Instance.GetCommander(targets10[order].commander);
 			targetCommanderName = LanguageCollect.Instance.GetMenuName(co5.name);
-			int result3 = Mathf.Clamp(10 + co.Intellect - (int)((float)co5.Intellect * 0.5f) + (int)((float)co.Military * 0.5f) - (int)((float)co5.Military * 0.25f) + faction.assassinBonus[0], 0, 100);
+			int result3 = Mathf.Clamp(10 + co.Intellect - (int)(co5.Intellect * 0.5f) + (int)(co.Military * 0.5f) - (int)(co5.Military * 0.25f) + faction.assassinBonus[0], 0, 100);
 			List<Policy> pList = faction.GetAvailablePolicys();
 			if (pList.Count > 0)
 			{
@@ -437,7 +437,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 			}
 			Commander co6 = Informations.Instance.GetCommander(targets4[order].commander);
 			targetCommanderName = LanguageCollect.Instance.GetMenuName(co6.name);
-			int result4 = Mathf.Clamp(20 + co.Intellect - (int)((float)co6.Intellect * 0.5f) + (int)((float)co.Military * 0.5f) - (int)((float)co6.Military * 0.25f) + faction.assassinBonus[0], 0, 100);
+			int result4 = Mathf.Clamp(20 + co.Intellect - (int)(co6.Intellect * 0.5f) + (int)(co.Military * 0.5f) - (int)(co6.Military * 0.25f) + faction.assassinBonus[0], 0, 100);
 			if (targets4[order].status.Contains(7))
 			{
 				result4 /= 2;
@@ -550,7 +550,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 			}
 			Commander co11 = Informations.Instance.GetCommander(targets16[order].commander);
 			targetCommanderName = LanguageCollect.Instance.GetMenuName(co11.name);
-			int result16 = Mathf.Clamp(20 + co.Intellect - (int)((float)co11.Intellect * 0.5f) + faction.assassinBonus[0], 0, 100);
+			int result16 = Mathf.Clamp(20 + co.Intellect - (int)(co11.Intellect * 0.5f) + faction.assassinBonus[0], 0, 100);
 			if (targets16[order].status.Contains(7))
 			{
 				result16 /= 2;
@@ -649,7 +649,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 			}
 			Commander co8 = Informations.Instance.GetCommander(targets14[order].commander);
 			targetCommanderName = LanguageCollect.Instance.GetMenuName(co8.name);
-			int failResult2 = Mathf.Clamp(15 + co.Intellect - (int)((float)co8.Intellect * 0.5f) + faction.assassinBonus[0], 0, 100);
+			int failResult2 = Mathf.Clamp(15 + co.Intellect - (int)(co8.Intellect * 0.5f) + faction.assassinBonus[0], 0, 100);
 			if (targets14[order].status.Contains(7))
 			{
 				failResult2 /= 2;
@@ -760,7 +760,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 			}
 			Commander co9 = Informations.Instance.GetCommander(targets11[order].commander);
 			targetCommanderName = LanguageCollect.Instance.GetMenuName(co9.name);
-			int result15 = Mathf.Clamp(20 + co.Intellect - (int)((float)co9.Intellect * 0.5f) + faction.assassinBonus[0], 0, 100);
+			int result15 = Mathf.Clamp(20 + co.Intellect - (int)(co9.Intellect * 0.5f) + faction.assassinBonus[0], 0, 100);
 			if (targets11[order].status.Contains(7))
 			{
 				result15 /= 2;
@@ -856,7 +856,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 			}
 			Commander co10 = Informations.Instance.GetCommander(targets8[order].commander);
 			targetCommanderName = LanguageCollect.Instance.GetMenuName(co10.name);
-			int failResult4 = Mathf.Clamp(15 + co.Intellect - (int)((float)co10.Intellect * 0.5f) + faction.assassinBonus[0], 0, 100);
+			int failResult4 = Mathf.Clamp(15 + co.Intellect - (int)(co10.Intellect * 0.5f) + faction.assassinBonus[0], 0, 100);
 			if (targets8[order].status.Contains(7))
 			{
 				failResult4 /= 2;
@@ -988,7 +988,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 			Commander co13 = Informations.Instance.GetCommander(target2.commander);
 			targetCommanderName = LanguageCollect.Instance.GetMenuName(co12.name);
 			string target2CommanderName = LanguageCollect.Instance.GetMenuName(co13.name);
-			int result = Mathf.Clamp(30 + co.Intellect - (int)((float)co12.Intellect * 0.5f) - (int)((float)co13.Intellect * 0.25f) + faction.assassinBonus[0], 0, 100);
+			int result = Mathf.Clamp(30 + co.Intellect - (int)(co12.Intellect * 0.5f) - (int)(co13.Intellect * 0.25f) + faction.assassinBonus[0], 0, 100);
 			if (targets22[order].status.Contains(7))
 			{
 				result /= 2;
@@ -1133,7 +1133,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 			}
 			Commander co14 = Informations.Instance.GetCommander(targets5[order].commander);
 			targetCommanderName = LanguageCollect.Instance.GetMenuName(co14.name);
-			int result17 = Mathf.Clamp(25 + co.Intellect - (int)((float)co14.Intellect * 0.5f) + faction.assassinBonus[0], 0, 100);
+			int result17 = Mathf.Clamp(25 + co.Intellect - (int)(co14.Intellect * 0.5f) + faction.assassinBonus[0], 0, 100);
 			if (targets5[order].status.Contains(7))
 			{
 				result17 /= 2;
@@ -1233,7 +1233,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 			}
 			Commander co15 = Informations.Instance.GetCommander(targets3[order].commander);
 			targetCommanderName = LanguageCollect.Instance.GetMenuName(co15.name);
-			int result5 = Mathf.Clamp(25 + co.Intellect - (int)((float)co15.Intellect * 0.5f) + faction.assassinBonus[0], 0, 100);
+			int result5 = Mathf.Clamp(25 + co.Intellect - (int)(co15.Intellect * 0.5f) + faction.assassinBonus[0], 0, 100);
 			if (targets3[order].status.Contains(7))
 			{
 				result5 /= 2;
@@ -1264,7 +1264,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 			if (resluat < result5)
 			{
 				co.GetCommanderExp(Informations.strategySkillSuccessExp);
-				int result6 = (int)((double)targets3[order].TotalPower * 0.01) + co.Intellect * 5;
+				int result6 = (int)(targets3[order].TotalPower * 0.01) + co.Intellect * 5;
 				faction.alienKnowledge += result6;
 			}
 			else
@@ -1525,7 +1525,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 				failResult6 += 20;
 			}
 			int result19 = Random.Range(0, 100);
-			int ChangeResistance = (int)(0.5 * (double)(20 + co.Intellect));
+			int ChangeResistance = (int)(0.5 * (20 + co.Intellect));
 			if (targets20[order].resistance + ChangeResistance > 100)
 			{
 				ChangeResistance = 100 - targets20[order].resistance;
@@ -1608,7 +1608,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 			targetPlanetName = LanguageCollect.Instance.GetMenuName(targets21[order].name);
 			int result20 = Mathf.Clamp((30 + co.Intellect) / 3 + faction.assassinBonus[0], 0, 100);
 			int result21 = Random.Range(0, 100);
-			int ChangeResistance2 = (int)(0.15 * (double)(20 + co.Intellect));
+			int ChangeResistance2 = (int)(0.15 * (20 + co.Intellect));
 			int result22 = Random.Range(0, 100);
 			if (targets21[order].resistance + ChangeResistance2 > 100)
 			{
@@ -1705,7 +1705,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 			}
 			targetPlanetName = LanguageCollect.Instance.GetMenuName(targets15[order].name);
 			Random.Range(0, 100);
-			int CalmDown = (int)(0.5 * (double)(20 + co.Intellect));
+			int CalmDown = (int)(0.5 * (20 + co.Intellect));
 			if (targets15[order].resistance < CalmDown)
 			{
 				CalmDown = targets15[order].resistance;
@@ -1757,7 +1757,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 			}
 			targetPlanetName = LanguageCollect.Instance.GetMenuName(targets13[order].name);
 			Random.Range(0, 100);
-			int Defense = (int)(2.5 * (double)(20 + co.Intellect));
+			int Defense = (int)(2.5 * (20 + co.Intellect));
 			if (targets13[order].DefenseMax - targets13[order].defense < Defense)
 			{
 				Defense = targets13[order].DefenseMax - targets13[order].defense;
@@ -1950,7 +1950,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 				}
 				Commander co17 = Informations.Instance.GetCommander(tFleets2[order].commander);
 				targetCommanderName = LanguageCollect.Instance.GetMenuName(co17.name);
-				int result10 = Mathf.Clamp(15 + co.Intellect - (int)((float)co17.Intellect * 0.5f) + faction.assassinBonus[0], 0, 100);
+				int result10 = Mathf.Clamp(15 + co.Intellect - (int)(co17.Intellect * 0.5f) + faction.assassinBonus[0], 0, 100);
 				if (tFleets2[order].status.Contains(7))
 				{
 					result10 /= 2;

@@ -192,7 +192,7 @@ public partial class BattleOtherTurnState : BattleState
     {
         owner.fightCheckCtrl.fightButton.onClick.RemoveAllListeners();
         SoundController.Instance.PlaySound("Effect/UI/buttonH");
-        playerAction = (int)owner.fightCheckCtrl.counterOrder;
+        playerAction = owner.fightCheckCtrl.counterOrder;
         yield return new WaitForSeconds(0.2f);
         owner.fightCheckCtrl.gameObject.SetActive(false);
 
