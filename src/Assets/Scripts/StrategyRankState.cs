@@ -219,11 +219,11 @@ public class StrategyRankState : StrategyState
 			yield return new WaitForSeconds(0.2f);
 			int commander = Informations.Instance.imperialRanks[owner.imperialRankCtrl.selectOrder];
 			int faction = 0;
-			Informations.Instance.imperialRanks[owner.imperialRankCtrl.selectOrder] = 0;
 			Rank rank = Informations.Instance.GetRank(owner.imperialRankCtrl.selectOrder);
 			Faction player = Informations.Instance.GetFaction(Controller.playFaction);
 			if (player.influence >= rank.dismissCost)
 			{
+				Informations.Instance.imperialRanks[owner.imperialRankCtrl.selectOrder] = 0;
 				for (int i = 1; i < Informations.factionNum; i++)
 				{
 					Faction faction2 = Informations.Instance.GetFaction(i);
